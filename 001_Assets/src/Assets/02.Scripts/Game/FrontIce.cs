@@ -1,0 +1,38 @@
+using UnityEngine;
+
+namespace EveryPang.Game
+{
+    public class FrontIce : FrontBase
+    {
+        public override bool SubLevel(int sub_)
+        {
+            if (base.SubLevel(sub_))
+            {
+                if (this.level <= 0)
+                {
+                    if (GameManager.I.missionBoard.missionBoardInfo.stageKind == MyData.Data.eStageKind.RemoveIce &&
+                        GameManager.I.missionBoard.missionBoardInfo.remainCount > 0)
+                    {
+                        --GameManager.I.missionBoard.missionBoardInfo.remainCount;
+                    }
+
+                    GameManager.I.AddQuestBlock(this.frontInfo.blockKind);
+                }
+
+                return true;
+            }
+
+            return false;
+        }
+
+        public override void CreateDestroyEffect()
+        {
+            GameObject obj = Evdanix.GameObjectManager.I.CreateGameObject("Particle", "Particle_IceEffect");
+            obj.transform.SetParent(GameManager.I.root);
+            obj.transform.position = this.transform.position;
+            obj.GetComponent<ParticleEffectObject>().Play();
+
+            Evdanix.GameSoundManager.I.PlaySound("FX", "game-ice_break");
+        }
+    }
+}

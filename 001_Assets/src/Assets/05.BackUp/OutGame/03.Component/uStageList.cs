@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace EveryPang.OutGame
+{
+	public class uStageList : MonoBehaviour
+	{
+	}
+}

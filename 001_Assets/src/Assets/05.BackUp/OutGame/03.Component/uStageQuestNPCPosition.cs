@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace EveryPang.OutGame
+{
+	public class uStageQuestNPCPosition : MonoBehaviour
+	{
+		[SerializeField]
+		private MapStageInfo parentStage_;
+
+		public void SetParentStage(MapStageInfo _stage)
+		{
+			parentStage_ = _stage;
+		}
+
+		public MapStageInfo GetParentStage()
+		{
+			return parentStage_;
+		}
+	}
+}

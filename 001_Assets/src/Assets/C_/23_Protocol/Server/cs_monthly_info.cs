@@ -1,0 +1,57 @@
+using UnityEngine;
+
+namespace EveryPang.OutGame
+{
+	public class cs_monthly_info_s : IProtocolServer
+	{
+		public int uid;
+		public int ukey;
+		public cs_monthly_info_s() {}
+		public cs_monthly_info_s(IUserInfo uinfo)
+		{
+			uid = uinfo.uid;
+			ukey = uinfo.ukey;
+		}
+		public WWWForm ToForm()
+		{
+			var data = new WWWForm();
+			data.AddField("uid", uid);
+			data.AddField("ukey", ukey);
+			return data;
+		}
+	}
+
+	public class cs_monthly_info_c : BaseProtocolClient
+	{
+		public int end_time;
+		public mail_box_info[] mail_box_info;
+		public int guide_flag;
+		public int end_time_2;
+		public int guide_flag_2;
+	}
+
+	public class cs_monthly_info_packet : BasePacket<cs_monthly_info_c>
+	{
+		public IProtocolServer _data;
+
+		public cs_monthly_info_packet(IProtocolServer data) 
+		{
+			_data = data;
+		}
+		//기본 생성 (다른 시스템을 위해서)
+		public cs_monthly_info_packet(IUserInfo uinfo) 
+		{
+			_data = new cs_monthly_info_s(uinfo);
+		}
+
+		public override string PageName {
+			get {
+				return "cs_monthly_info";
+			}
+		}
+
+		public override WWWForm MakeWWWForm() {
+			return _data != null ? _data.ToForm () : null;
+		}
+	}
+}

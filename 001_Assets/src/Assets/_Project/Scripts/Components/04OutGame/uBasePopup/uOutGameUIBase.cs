@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EveryPang.OutGame {
+	public class uOutGameUIBase : MonoBehaviour {
+		public virtual void OnClickClose() {
+
+		}
+	}
+}

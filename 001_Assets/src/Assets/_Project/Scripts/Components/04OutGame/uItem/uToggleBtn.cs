@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace EveryPang.OutGame {
+    public class uToggleBtn : MonoBehaviour {
+
+        // Use this for initialization
+        void Start() {
+
+        }
+        
+        // Update is called once per frame
+        void Update() {
+
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Spine
+{
+	public enum AttachmentType {
+		region, boundingbox, mesh, skinnedmesh
+	}
+}

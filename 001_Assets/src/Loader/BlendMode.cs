@@ -1,0 +1,7 @@
+namespace Spine
+{
+	public enum BlendMode
+	{
+		normal, additive, multiply, screen
+	}
+}

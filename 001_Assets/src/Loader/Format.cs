@@ -1,0 +1,7 @@
+namespace Spine
+{
+	public enum Format
+	{
+		Alpha, Intensity, LuminanceAlpha, RGB565, RGBA4444, RGB888, RGBA8888
+	}
+}

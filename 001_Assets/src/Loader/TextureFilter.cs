@@ -1,0 +1,7 @@
+namespace Spine
+{
+	public enum TextureFilter
+	{
+		Nearest, Linear, MipMap, MipMapNearestNearest, MipMapLinearNearest, MipMapNearestLinear, MipMapLinearLinear
+	}
+}

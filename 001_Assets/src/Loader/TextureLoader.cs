@@ -1,0 +1,8 @@
+namespace Spine
+{
+	public interface TextureLoader
+	{
+		void Load (AtlasPage page, string path);
+		void Unload (object texture);
+	}
+}

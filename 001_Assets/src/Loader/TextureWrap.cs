@@ -1,0 +1,7 @@
+namespace Spine
+{
+	public enum TextureWrap
+	{
+		MirroredRepeat, ClampToEdge, Repeat
+	}
+}

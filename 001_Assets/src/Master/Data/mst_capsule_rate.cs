@@ -1,0 +1,66 @@
+using System;
+using UnityEngine;
+
+namespace MyData.Data
+{
+    public class mst_capsule_rate : ASingleKeyData
+    {
+
+        // 코드 생성기 쪽에서 Data 파일을 그냥 생성하니까
+        // 혹시라도 다른 이유로 생성자가 없는 경우 방지
+        public mst_capsule_rate() { }
+
+        public mst_capsule_rate(
+              int _id
+            , int _ver
+            , int _capsule_id
+            , eGoodsType _goods_type
+            , int _goods_price
+            , int _goods_vol
+            , int _normal_rate
+            , int _rate_up_rate
+        )
+        {
+              id = _id;
+              ver = _ver;
+              capsule_id = _capsule_id;
+              goods_type = _goods_type;
+              goods_price = _goods_price;
+              goods_vol = _goods_vol;
+              normal_rate = _normal_rate;
+              rate_up_rate = _rate_up_rate;
+        }
+
+        public int          id                                     { get; private set; }
+        public int          ver                                    { get; private set; }
+        public int          capsule_id                             { get; private set; }
+        public eGoodsType   goods_type                             { get; private set; }
+        public int          goods_price                            { get; private set; }
+        public int          goods_vol                              { get; private set; }
+        public int          normal_rate                            { get; private set; }
+        public int          rate_up_rate                           { get; private set; }
+
+        protected override void OnSetData(SQLiteQuery _query)
+        {
+              id = _query.GetInteger("id");
+              ver = _query.GetInteger("ver");
+              capsule_id = _query.GetInteger("capsule_id");
+              goods_type = (eGoodsType)_query.GetInteger("goods_type");
+              goods_price = _query.GetInteger("goods_price");
+              goods_vol = _query.GetInteger("goods_vol");
+              normal_rate = _query.GetInteger("normal_rate");
+              rate_up_rate = _query.GetInteger("rate_up_rate");
+        }
+
+    public static AData GetInstance()
+		{
+			return new mst_capsule_rate();
+		}				
+
+    public override Type GetKey1Type()
+		{
+			return id.GetType();
+		}
+    
+	}
+}

@@ -1,0 +1,14 @@
+namespace EveryPang.OutGame
+{
+	using UnityEngine;
+
+	public class uMailItemRecieveResult : MonoBehaviour
+	{
+		[SerializeField]
+		UILabel title_;
+		[SerializeField]
+		UILabel message_;
+		[SerializeField]
+		uIcon itemIcon_;
+	}
+}

@@ -1,0 +1,63 @@
+using Evdanix;
+using UnityEngine;
+
+namespace EveryPang.Game
+{
+    public class BlockPoisonMushroom : BlockBase
+    {
+        private bool _removeFlag;
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            this._removeFlag = false;
+        }
+
+        protected override void Update_Remove()
+        {
+            if (state != State.REMOVE) return;
+
+            _stepTime += Time.deltaTime;
+
+            switch (_step)
+            {
+                case 0:
+                    if (_stepTime >= 0.2f)
+                    {
+                        AnimatorStateInfo state_info = animator.GetCurrentAnimatorStateInfo(0);
+                        if (state_info.IsName("PoisonMushroom-Remove") && state_info.normalizedTime >= 0.99f)
+                        {
+                            Destroy();
+                        }
+                    }
+                    break;
+            }
+        }
+
+        // 블럭 차감
+        public override bool SubLevel(int sub_)
+        {
+            if (linkCell != null && linkCell.isProtection) return false;
+            if (_removeFlag) return false;
+
+            Destroy(true);
+
+            GameManager.I.AddQuestBlock(blockInfo.blockKind);
+            return true;
+        }
+
+        public override void Remove()
+        {
+            SubLevel(level);
+        }
+
+        public override void Destroy(bool effect_)
+        {
+            if (state == State.REMOVE) return;
+
+            SetState(State.REMOVE);
+
+            GameSoundManager.I.PlaySound("FX", "game-mushroom_break");
+        }
+    }
+}

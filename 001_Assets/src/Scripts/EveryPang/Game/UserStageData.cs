@@ -1,0 +1,9 @@
+using UnityEngine;
+using LitJson;
+
+namespace EveryPang.Game
+{
+    public class TestManager : MonoBehaviour
+    {
+    }
+}

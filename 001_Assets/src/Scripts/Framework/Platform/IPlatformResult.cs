@@ -1,0 +1,9 @@
+namespace EveryPang.OutGame
+{
+	using UnityEngine;
+ 
+	public interface IPlatformResult
+	{
+		string Error { get; }
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace EveryPang.Game
+{
+    public class BossHedgehogFront : BossHedgehogBase
+    {
+    }
+}

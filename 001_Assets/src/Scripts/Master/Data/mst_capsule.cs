@@ -1,0 +1,63 @@
+using System;
+using System.Text;
+using UnityEngine;
+
+namespace MyData.Data
+{
+    public class mst_capsule : ASingleKeyData
+    {
+
+        // 코드 생성기 쪽에서 Data 파일을 그냥 생성하니까
+        // 혹시라도 다른 이유로 생성자가 없는 경우 방지
+        public mst_capsule() { }
+
+        public mst_capsule(
+              int _id
+            , int _ver
+            , string _capsule_name
+            , int _capsule_id
+            , eGoodsType _goods_type
+            , int _goods_price
+            , int _goods_vol
+        )
+        {
+              id = _id;
+              ver = _ver;
+              capsule_name = _capsule_name;
+              capsule_id = _capsule_id;
+              goods_type = _goods_type;
+              goods_price = _goods_price;
+              goods_vol = _goods_vol;
+        }
+
+        public int          id                                     { get; private set; }
+        public int          ver                                    { get; private set; }
+        public string       capsule_name                           { get; private set; }
+        public int          capsule_id                             { get; private set; }
+        public eGoodsType   goods_type                             { get; private set; }
+        public int          goods_price                            { get; private set; }
+        public int          goods_vol                              { get; private set; }
+
+        protected override void OnSetData(SQLiteQuery _query)
+        {
+              id = _query.GetInteger("id");
+              ver = _query.GetInteger("ver");
+              capsule_name = _query.GetString("capsule_name");
+              capsule_id = _query.GetInteger("capsule_id");
+              goods_type = (eGoodsType)_query.GetInteger("goods_type");
+              goods_price = _query.GetInteger("goods_price");
+              goods_vol = _query.GetInteger("goods_vol");
+        }
+
+    public static AData GetInstance()
+		{
+			return new mst_capsule();
+		}				
+
+    public override Type GetKey1Type()
+		{
+			return id.GetType();
+		}
+    
+	}
+}

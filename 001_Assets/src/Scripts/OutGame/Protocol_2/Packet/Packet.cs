@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace EveryPang.OutGame
+{
+    public abstract class Packet : IPacket
+    {
+        public abstract string PageName { get; }
+        public abstract WWW GetWWW();
+        public abstract WWW Repeat(int count);
+        public abstract void Clear();
+        public abstract WWWForm MakeWWWForm();
+        public string cachedResult { get; protected set; }
+
+        public virtual void OnSuccess(string text)
+        {
+            cachedResult = text;
+        }
+
+        public bool Equal(Packet packet)
+        {
+            if (this.PageName != packet.PageName)
+                return false;
+
+            string temp1 = System.Text.Encoding.UTF8.GetString(this.MakeWWWForm().data);
+            string temp2 = System.Text.Encoding.UTF8.GetString(packet.MakeWWWForm().data);
+
+            return temp1 == temp2;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NewOutGame
+{
+    public class uOutGamePopUpUIBase : uOutGameUIBase
+    {
+    }
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace NewOutGame
+{
+    public class uOutGameSubUIBase : uOutGameUIBase
+    {
+
+    }
+
+}

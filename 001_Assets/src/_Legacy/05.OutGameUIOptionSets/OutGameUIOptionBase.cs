@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EveryPang.OutGame
+{
+    public class OutGameUIOptionBase
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DontDestroyOnLoadObject : MonoBehaviour
+{
+	void Awake()
+	{
+		DontDestroyOnLoad(this);
+	}
+}
