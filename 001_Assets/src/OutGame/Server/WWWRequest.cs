@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using DrabeNo.Common;
-using DrabeNo.ObnenixPlatform;
+using EveryPang.Common;
+using EveryPang.ObnenixPlatform;
 
 
-namespace DrabeNo.OutGame
+namespace EveryPang.OutGame
 {
     public class WWWRequest
     {
@@ -1747,6 +1747,22 @@ namespace DrabeNo.OutGame
             IUserInfo U = (uinfo == null) ? UserInfoManager.Instance : uinfo;
 
             cs_package_character_info_packet packet = new cs_package_character_info_packet(U);
+
+            packet.SetDelegateSet(deldata);
+            WWWManager.Instance.AddRequestQueue(packet, 15.0f, 2);
+        }
+
+        /// <summary>
+        /// CS 레이블 : package_specials
+        /// uri : /package_specials/
+        /// HTTP Method : POST
+        /// 박스 특별 구매
+        /// </summary>
+        public static void Requestpackage_specials(DelegateSet<cs_package_specials_c> deldata, int _buy_check_id, string _developerpayload, string _purchase_token, int _purchase_time, string _receipt, string _order_id, IUserInfo uinfo = null)
+        {
+            IUserInfo U = (uinfo == null) ? UserInfoManager.Instance : uinfo;
+
+            cs_package_specials_packet packet = new cs_package_specials_packet(U, _buy_check_id, _developerpayload, _purchase_token, _purchase_time, _receipt, _order_id);
 
             packet.SetDelegateSet(deldata);
             WWWManager.Instance.AddRequestQueue(packet, 15.0f, 2);

@@ -1,6 +1,6 @@
 using Midavex.Base;
 using Midavex.SDK;
-using DrabeNo.ObnenixPlatform;
+using EveryPang.ObnenixPlatform;
 using LitJson;
 using MyData.Data;
 using System;
@@ -14,7 +14,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using com.adjust.sdk;
 
-namespace DrabeNo.OutGame
+namespace EveryPang.OutGame
 {
     public class NetworkManager : MonoBehaviour
     {
@@ -1323,7 +1323,7 @@ namespace DrabeNo.OutGame
             });
 
             WWWRequest.Requestgame_end(_delstartdel, stageindex, UserInfoManager.Instance.StageStartKey,
-            (int)eGAME_END_CLEAR_FLAG.CLEAR, score, cleargrade, useblocks, specialdrop, remainturn);
+            (int)eGAME_END_CLEAR_FLAG.CLEAR, score, cleargrade, useblocks, specialdrop, remainturn, null);
         }
 
         public void RequestGameFail(int stageindex, int clearflag, Action<cs_game_end_c> complate = null, Action<string> error = null,

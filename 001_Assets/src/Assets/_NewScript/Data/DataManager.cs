@@ -52,7 +52,7 @@ namespace MyData.Data
 
         static private string[] LoadAllTextFiles(string _directoryPath)
         {
-            var rootPath = Application.dataPath.Replace("Assets", string.Empty);
+            var rootPath = Application.dataPath + "/../";
             
             Debug.Log("DataManager: Loading Text Files Path : " + rootPath + _directoryPath);
             var filesPaths = Directory.GetFiles(rootPath + _directoryPath, "*.txt");
@@ -63,7 +63,7 @@ namespace MyData.Data
                 return null;
             }
 
-            var validFilePaths = new string[filesPaths.Length];
+            var validFilePaths = Array.ConvertAll(filesPaths, File.ReadAllText);
 
             return validFilePaths;
         }
@@ -101,6 +101,17 @@ namespace MyData.Data
 
         public static void InsertAllDatas()
         {
+            var sqliteQeuryExcuter = new SQEInsert();
+            var textFiles = LoadAllTextFiles(Common.InsertQueryResourcesDirectoryPath);
+
+            if (textFiles == null || textFiles.Length <= 0)
+            {
+                return;
+            }
+            for (int i = 0; i < textFiles.Length; i++)
+            {
+                sqliteQeuryExcuter.Execute(textFiles[i], string.Empty);
+            }
         }
 
         public static void SelectAllDatas()
