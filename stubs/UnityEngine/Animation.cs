@@ -1,0 +1,183 @@
+// Headless Unity engine stand-in: Animator (states played by name or hash, normalizedTime growing over
+// stand-in time; every state lasts DefaultStateLength seconds as no clips are loaded; a trigger plays the
+// state of that name), AnimatorStateInfo, AnimationCurve and Keyframe.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        internal const float DefaultStateLength = 1f;
+        const string BaseLayer = "Base Layer.";
+
+        [SerializeField] string m_State = "";
+        [SerializeField] int m_StateHash;
+        [SerializeField] float m_Speed = 1f;
+        float m_StartTime;
+        float m_StartNormalized;
+        readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
+
+        public float speed
+        {
+            get { return m_Speed; }
+            set
+            {
+                m_StartNormalized = Normalized();
+                m_StartTime = Time.time;
+                m_Speed = value;
+            }
+        }
+
+        // Unity hashes names with CRC32; any stable string hash does here.
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
+        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            string full = stateName.StartsWith(BaseLayer, StringComparison.Ordinal) ? stateName : BaseLayer + stateName;
+            Enter(stateName.StartsWith(BaseLayer, StringComparison.Ordinal) ? stateName.Substring(BaseLayer.Length) : stateName, StringToHash(full), normalizedTime);
+        }
+
+        public void Play(int stateNameHash) => Play(stateNameHash, -1, float.NegativeInfinity);
+        public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
+        public void Play(int stateNameHash, int layer, float normalizedTime) => Enter(null, stateNameHash, normalizedTime);
+
+        public void CrossFade(string stateName, float transitionDuration) => Play(stateName, -1, 0f);
+        public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName, layer, 0f);
+
+        // Playing the state already playing without a time keeps its time, as in Unity.
+        void Enter(string name, int hash, float normalizedTime)
+        {
+            if (float.IsNegativeInfinity(normalizedTime))
+            {
+                if (hash == m_StateHash) return;
+                normalizedTime = 0f;
+            }
+            m_State = name;
+            m_StateHash = hash;
+            m_StartNormalized = normalizedTime;
+            m_StartTime = Time.time;
+        }
+
+        public void SetTrigger(string name)
+        {
+            m_Parameters[StringToHash(name)] = true;
+            Play(name, 0, 0f);
+        }
+
+        public void ResetTrigger(string name) => m_Parameters.Remove(StringToHash(name));
+        public void SetBool(string name, bool value) => m_Parameters[StringToHash(name)] = value;
+        public bool GetBool(string name) => m_Parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b;
+        public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
+        public int GetInteger(string name) => m_Parameters.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0;
+        public void SetFloat(string name, float value) => m_Parameters[StringToHash(name)] = value;
+        public float GetFloat(string name) => m_Parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f;
+
+        float Normalized() => m_StartNormalized + (Time.time - m_StartTime) * m_Speed / DefaultStateLength;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+            => new AnimatorStateInfo(m_State, m_StateHash, Normalized(), DefaultStateLength, m_Speed);
+
+        internal override void EngineAwake()
+        {
+            m_StartTime = Time.time;
+            if (m_StateHash == 0) m_StateHash = StringToHash(BaseLayer);
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        readonly string m_Name;
+        readonly int m_FullPathHash;
+        readonly float m_NormalizedTime;
+        readonly float m_Length;
+        readonly float m_Speed;
+
+        internal AnimatorStateInfo(string name, int fullPathHash, float normalizedTime, float length, float speed)
+        {
+            m_Name = name;
+            m_FullPathHash = fullPathHash;
+            m_NormalizedTime = normalizedTime;
+            m_Length = length;
+            m_Speed = speed;
+        }
+
+        public float normalizedTime => m_NormalizedTime;
+        public float length => m_Length;
+        public float speed => m_Speed;
+        public int fullPathHash => m_FullPathHash;
+        public int shortNameHash => m_Name != null ? Animator.StringToHash(m_Name) : m_FullPathHash;
+        public int nameHash => m_FullPathHash;
+        public bool loop => false;
+
+        public bool IsName(string name)
+        {
+            int h = Animator.StringToHash(name);
+            return h == m_FullPathHash || h == shortNameHash || Animator.StringToHash("Base Layer." + name) == m_FullPathHash;
+        }
+    }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys = new Keyframe[0];
+
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public int length => keys.Length;
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float t = (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+            => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+
+        // Cubic Hermite between the surrounding keys; clamped outside them.
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            if (time >= keys[keys.Length - 1].time) return keys[keys.Length - 1].value;
+            int i = 1;
+            while (keys[i].time < time) i++;
+            Keyframe a = keys[i - 1], b = keys[i];
+            float dt = b.time - a.time;
+            float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+            return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * dt * a.outTangent
+                 + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+        }
+    }
+}

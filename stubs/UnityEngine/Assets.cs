@@ -1,0 +1,128 @@
+// Headless Unity engine stand-in: art and data assets. No art is loaded: textures, sprites, materials, shaders,
+// fonts, audio clips and meshes are blank placeholders that keep the state the code sets on them.
+using System;
+using System.Text;
+
+namespace UnityEngine
+{
+    internal static class Assets
+    {
+        // A blank asset of type t (Texture, Sprite, Material...), or null for types that cannot be made blank.
+        internal static Object Placeholder(Type t, string name)
+        {
+            if (t.IsAbstract || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) return null;
+            try
+            {
+                var o = (Object)Activator.CreateInstance(t, true);
+                o.name = name;
+                return o;
+            }
+            catch (MissingMethodException)
+            {
+                return null;
+            }
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] m_Bytes;
+
+        public TextAsset() : this(new byte[0]) { }
+        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+        public byte[] bytes => m_Bytes;
+
+        public string text
+        {
+            get
+            {
+                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+            }
+        }
+
+        public override string ToString() => text;
+    }
+
+    public class Texture : Object
+    {
+        [SerializeField] int m_Width = 4;
+        [SerializeField] int m_Height = 4;
+
+        public virtual int width { get { return m_Width; } set { m_Width = value; } }
+        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+    }
+
+    public class Texture2D : Texture
+    {
+        static Texture2D s_White;
+
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        public static Texture2D whiteTexture => s_White ?? (s_White = new Texture2D(4, 4) { name = "UnityWhite" });
+    }
+
+    public class Sprite : Object
+    {
+        [SerializeField] Texture2D m_Texture;
+        [SerializeField] Rect m_Rect = new Rect(0f, 0f, 4f, 4f);
+        [SerializeField] Vector2 m_Pivot = new Vector2(2f, 2f);
+
+        public Texture2D texture => m_Texture ?? (m_Texture = new Texture2D(4, 4) { name = name });
+        public Rect rect => m_Rect;
+        public Vector2 pivot => m_Pivot;
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(m_Rect.width / 100f, m_Rect.height / 100f, 0f));
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+            => new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        [SerializeField] Shader m_Shader;
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] Texture m_MainTexture;
+        [SerializeField] Vector2 m_MainTextureScale = Vector2.one;
+        [SerializeField] Vector2 m_MainTextureOffset = Vector2.zero;
+        [SerializeField] int m_RenderQueue = 3000;
+
+        public Material() { }
+        public Material(Shader shader) { m_Shader = shader; }
+        public Material(Material source)
+        {
+            m_Shader = source.m_Shader;
+            m_Color = source.m_Color;
+            m_MainTexture = source.m_MainTexture;
+            m_MainTextureScale = source.m_MainTextureScale;
+            m_MainTextureOffset = source.m_MainTextureOffset;
+            m_RenderQueue = source.m_RenderQueue;
+            name = source.name;
+        }
+
+        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
+        public Color color { get { return m_Color; } set { m_Color = value; } }
+        public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
+        public Vector2 mainTextureScale { get { return m_MainTextureScale; } set { m_MainTextureScale = value; } }
+        public Vector2 mainTextureOffset { get { return m_MainTextureOffset; } set { m_MainTextureOffset = value; } }
+        public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
+    }
+
+    public class Font : Object { }
+
+    public class Mesh : Object { }
+
+    public class AudioClip : Object
+    {
+        [SerializeField] float m_Length = 1f;
+
+        public float length => m_Length;
+    }
+}

@@ -1,0 +1,108 @@
+// Headless Unity engine stand-in: Debug and its logger, writing to the console and to Application.logMessageReceived.
+using System;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public interface ILogger
+    {
+        LogType filterLogType { get; set; }
+        bool logEnabled { get; set; }
+        bool IsLogTypeAllowed(LogType logType);
+        void Log(LogType logType, object message);
+    }
+
+    public class Logger : ILogger
+    {
+        public LogType filterLogType { get; set; } = LogType.Log;
+        public bool logEnabled { get; set; } = true;
+
+        public bool IsLogTypeAllowed(LogType logType)
+        {
+            if (!logEnabled) return false;
+            if (logType == LogType.Exception || filterLogType == LogType.Exception) return true;
+            return logType <= filterLogType;
+        }
+
+        public void Log(LogType logType, object message)
+        {
+            if (IsLogTypeAllowed(logType)) Debug.Write(logType, ToText(message), "");
+        }
+
+        internal static string ToText(object message) => message == null ? "Null" : message.ToString();
+    }
+
+    public static class Debug
+    {
+        static readonly object s_Lock = new object();
+        [ThreadStatic] static bool t_InCallback;
+        internal static Logger s_Logger = new Logger();
+
+        public static ILogger logger => s_Logger;
+        public static ILogger unityLogger => s_Logger;
+        public static bool isDebugBuild => false;
+
+        public static void Log(object message) => s_Logger.Log(LogType.Log, message);
+        public static void Log(object message, Object context) => s_Logger.Log(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => s_Logger.Log(LogType.Log, string.Format(format, args));
+        public static void LogFormat(Object context, string format, params object[] args) => LogFormat(format, args);
+        public static void LogWarning(object message) => s_Logger.Log(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => s_Logger.Log(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => s_Logger.Log(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => s_Logger.Log(LogType.Error, message);
+        public static void LogError(object message, Object context) => s_Logger.Log(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => s_Logger.Log(LogType.Error, string.Format(format, args));
+
+        public static void LogException(Exception exception) => LogException(exception, null);
+        public static void LogException(Exception exception, Object context)
+        {
+            if (s_Logger.IsLogTypeAllowed(LogType.Exception))
+                Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+        }
+
+        public static void Assert(bool condition)
+        {
+            if (!condition) s_Logger.Log(LogType.Assert, "Assertion failed");
+        }
+
+        public static void Assert(bool condition, object message)
+        {
+            if (!condition) s_Logger.Log(LogType.Assert, message);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+
+        internal static void Write(LogType type, string condition, string stackTrace)
+        {
+            if (EngineHost.LogToConsole)
+            {
+                lock (s_Lock)
+                {
+                    string prefix = type == LogType.Log ? "" : type + ": ";
+                    Console.Out.WriteLine(prefix + condition);
+                    if (type == LogType.Exception && stackTrace.Length > 0) Console.Out.WriteLine(stackTrace);
+                }
+            }
+            if (t_InCallback) return;
+            t_InCallback = true;
+            try
+            {
+                Application.RaiseLog(condition, stackTrace, type);
+            }
+            finally
+            {
+                t_InCallback = false;
+            }
+        }
+    }
+}

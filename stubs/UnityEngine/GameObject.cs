@@ -1,0 +1,184 @@
+// Headless Unity engine stand-in: GameObject (components, activation, tags, messages).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        internal bool m_Live;          // takes part in the lifecycle (Awake/OnEnable/Update...)
+        internal bool m_IsAsset;       // a prefab template or asset-bundle object: never live
+        internal bool m_Destroying;
+        internal bool m_Registered;
+        internal int m_SceneHandle;
+        string m_Tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { Engine.RegisterNew(this); }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        // Unregistered object: a template, a clone under construction or a scene object being built.
+        internal GameObject(string name, bool unregistered)
+        {
+            this.name = name;
+            m_Transform = new Transform();
+            m_Transform.m_GameObject = this;
+            m_Components.Add(m_Transform);
+        }
+
+        public Transform transform => m_Transform;
+        public GameObject gameObject => this;
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
+        public bool CompareTag(string t) => m_Tag == t;
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.SceneOfHandle(m_Transform.root.m_GameObject.m_SceneHandle);
+
+        public bool activeSelf => m_ActiveSelf;
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = m_Transform; t != null; t = t.m_Parent)
+                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value || m_Destroyed) return;
+            m_ActiveSelf = value;
+            Engine.RefreshTree(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type) => Engine.AddComponent(this, type);
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in m_Components)
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Components)
+                if (!c.m_Destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null;
+        }
+
+        public T[] GetComponents<T>() => Collect<T>(false, false, false).ToArray();
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Collect<T>(false, false, false)); }
+        public Component[] GetComponents(Type type) => Collect<Component>(false, false, false, type).ToArray();
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            List<T> l = Collect<T>(true, false, includeInactive, null, true);
+            return l.Count > 0 ? l[0] : default(T);
+        }
+        public Component GetComponentInChildren(Type type)
+        {
+            List<Component> l = Collect<Component>(true, false, false, type, true);
+            return l.Count > 0 ? l[0] : null;
+        }
+        public T[] GetComponentsInChildren<T>() => Collect<T>(true, false, false).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(true, false, includeInactive).ToArray();
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            results.AddRange(Collect<T>(true, false, includeInactive));
+        }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+            => Collect<Component>(true, false, includeInactive, type).ToArray();
+
+        public T GetComponentInParent<T>()
+        {
+            List<T> l = Collect<T>(false, true, false, null, true);
+            return l.Count > 0 ? l[0] : default(T);
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Collect<T>(false, true, includeInactive).ToArray();
+
+        internal List<T> Collect<T>(bool children, bool parents, bool includeInactive, Type type = null, bool firstOnly = false)
+        {
+            var result = new List<T>();
+            type = type ?? typeof(T);
+            if (children) CollectDown(m_Transform, type, includeInactive, firstOnly, result);
+            else if (parents)
+            {
+                for (Transform t = m_Transform; t != null && !(firstOnly && result.Count > 0); t = t.m_Parent)
+                    if (includeInactive || t.m_GameObject.activeInHierarchy) AddOwn(t.m_GameObject, type, firstOnly, result);
+            }
+            else AddOwn(this, type, false, result);
+            return result;
+        }
+
+        static void CollectDown<T>(Transform t, Type type, bool includeInactive, bool firstOnly, List<T> result)
+        {
+            if (!includeInactive && !t.m_GameObject.activeInHierarchy) return;
+            AddOwn(t.m_GameObject, type, firstOnly, result);
+            for (int i = 0; i < t.m_Children.Count && !(firstOnly && result.Count > 0); i++)
+                CollectDown(t.m_Children[i], type, includeInactive, firstOnly, result);
+        }
+
+        static void AddOwn<T>(GameObject go, Type type, bool firstOnly, List<T> result)
+        {
+            foreach (Component c in go.m_Components)
+            {
+                if (c.m_Destroyed || !type.IsInstanceOfType(c)) continue;
+                result.Add((T)(object)c);
+                if (firstOnly) return;
+            }
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool any = false;
+            foreach (Transform t in m_Transform.SubtreeSnapshot()) any |= Messages.Send(t.m_GameObject, methodName, parameter);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+
+        public static GameObject Find(string name) => Engine.FindGameObject(name);
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in Engine.LiveObjects())
+                if (go.m_Tag == tag && go.activeInHierarchy) return go;
+            return null;
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var list = new List<GameObject>();
+            foreach (GameObject go in Engine.LiveObjects())
+                if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
+            return list.ToArray();
+        }
+    }
+}
