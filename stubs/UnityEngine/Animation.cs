@@ -76,18 +76,13 @@ namespace UnityEngine
             Play(name, 0, 0f);
         }
 
-        public void ResetTrigger(string name) => m_Parameters.Remove(StringToHash(name));
         public void SetBool(string name, bool value) => m_Parameters[StringToHash(name)] = value;
-        public bool GetBool(string name) => m_Parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b;
         public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
-        public int GetInteger(string name) => m_Parameters.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => m_Parameters[StringToHash(name)] = value;
-        public float GetFloat(string name) => m_Parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f;
 
         float Normalized() => m_StartNormalized + (Time.time - m_StartTime) * m_Speed / DefaultStateLength;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-            => new AnimatorStateInfo(m_State, m_StateHash, Normalized(), DefaultStateLength, m_Speed);
+            => new AnimatorStateInfo(m_State, m_StateHash, Normalized(), DefaultStateLength);
 
         internal override void EngineAwake()
         {
@@ -102,29 +97,23 @@ namespace UnityEngine
         readonly int m_FullPathHash;
         readonly float m_NormalizedTime;
         readonly float m_Length;
-        readonly float m_Speed;
 
-        internal AnimatorStateInfo(string name, int fullPathHash, float normalizedTime, float length, float speed)
+        internal AnimatorStateInfo(string name, int fullPathHash, float normalizedTime, float length)
         {
             m_Name = name;
             m_FullPathHash = fullPathHash;
             m_NormalizedTime = normalizedTime;
             m_Length = length;
-            m_Speed = speed;
         }
 
         public float normalizedTime => m_NormalizedTime;
         public float length => m_Length;
-        public float speed => m_Speed;
         public int fullPathHash => m_FullPathHash;
-        public int shortNameHash => m_Name != null ? Animator.StringToHash(m_Name) : m_FullPathHash;
-        public int nameHash => m_FullPathHash;
-        public bool loop => false;
 
         public bool IsName(string name)
         {
             int h = Animator.StringToHash(name);
-            return h == m_FullPathHash || h == shortNameHash || Animator.StringToHash("Base Layer." + name) == m_FullPathHash;
+            return h == m_FullPathHash || (m_Name != null && name == m_Name) || Animator.StringToHash("Base Layer." + name) == m_FullPathHash;
         }
     }
 
@@ -154,16 +143,6 @@ namespace UnityEngine
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
-        public int length => keys.Length;
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-            => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         // Cubic Hermite between the surrounding keys; clamped outside them.
         public float Evaluate(float time)

@@ -36,13 +36,11 @@ namespace UnityEngine
 
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string dataPath => EngineHost.DataPath;
         public static string streamingAssetsPath => Path.Combine(EngineHost.DataPath ?? "", "StreamingAssets");
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit() => EngineHost.QuitRequested = true;
 
@@ -74,18 +72,16 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static float s_Time, s_Unscaled, s_Real;
+        internal static float s_Time, s_Real;
         internal static float s_DeltaTime = 1f / 30f;
         internal static int s_Frame;
 
         public static float time => s_Time;
         public static float deltaTime => s_DeltaTime;
         public static float smoothDeltaTime => s_DeltaTime;
-        public static float unscaledTime => s_Unscaled;
         public static float unscaledDeltaTime => EngineHost.FrameTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup => s_Real;
-        public static float timeSinceLevelLoad => s_Time - SceneManagement.SceneManager.s_LoadTime;
         public static int frameCount => s_Frame;
         public static float timeScale { get; set; } = 1f;
 
@@ -94,13 +90,12 @@ namespace UnityEngine
             s_Frame++;
             s_DeltaTime = EngineHost.FrameTime * timeScale;
             s_Time += s_DeltaTime;
-            s_Unscaled += EngineHost.FrameTime;
             s_Real += EngineHost.FrameTime;
         }
 
         internal static void Reset()
         {
-            s_Time = s_Unscaled = s_Real = 0f;
+            s_Time = s_Real = 0f;
             s_Frame = 0;
             s_DeltaTime = EngineHost.FrameTime;
             timeScale = 1f;
@@ -111,14 +106,13 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
         public static int width { get; internal set; } = 720;
         public static int height { get; internal set; } = 1280;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; } = -2;
     }
 
     public static class SystemInfo

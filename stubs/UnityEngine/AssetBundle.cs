@@ -19,11 +19,6 @@ namespace UnityEngine
             return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path)) : null;
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) => LoadFromMemory(binary, "");
-
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => AssetBundleCreateRequest.Done(LoadFromFile(path));
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => AssetBundleCreateRequest.Done(LoadFromMemory(binary));
-
         internal static AssetBundle FromDirectory(string dir)
         {
             var b = new AssetBundle { name = Path.GetFileName(dir.TrimEnd('/', '\\')) };
@@ -79,23 +74,6 @@ namespace UnityEngine
             return key == null ? null : Load(key, type);
         }
 
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => AssetBundleRequest.Done(LoadAsset(name, type));
-        public AssetBundleRequest LoadAssetAsync<T>(string name) => AssetBundleRequest.Done(LoadAsset(name, typeof(T)));
-
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-        public T[] LoadAllAssets<T>() where T : Object => Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o);
-
-        public Object[] LoadAllAssets(Type type)
-        {
-            var list = new List<Object>();
-            foreach (string k in GetAllAssetNames())
-            {
-                Object o = Load(Find(k), type);
-                if (o != null) list.Add(o);
-            }
-            return list.ToArray();
-        }
-
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects)
@@ -139,30 +117,6 @@ namespace UnityEngine
         }
     }
 
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; private set; }
-
-        internal static AssetBundleCreateRequest Done(AssetBundle b)
-        {
-            var r = new AssetBundleCreateRequest { assetBundle = b };
-            r.Complete();
-            return r;
-        }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; private set; }
-
-        internal static AssetBundleRequest Done(Object o)
-        {
-            var r = new AssetBundleRequest { asset = o };
-            r.Complete();
-            return r;
-        }
-    }
-
     public class AssetBundleManifest : Object
     {
         readonly Dictionary<string, Hash128> m_Hashes = new Dictionary<string, Hash128>();
@@ -183,8 +137,6 @@ namespace UnityEngine
 
         public string[] GetAllAssetBundles() => m_Names.ToArray();
         public Hash128 GetAssetBundleHash(string assetBundleName) => m_Hashes.TryGetValue(assetBundleName, out Hash128 h) ? h : default(Hash128);
-        public string[] GetAllDependencies(string assetBundleName) => new string[0];
-        public string[] GetDirectDependencies(string assetBundleName) => new string[0];
     }
 
     public struct Hash128 : IEquatable<Hash128>
@@ -193,8 +145,6 @@ namespace UnityEngine
         readonly ulong m_Lo;
 
         Hash128(ulong hi, ulong lo) { m_Hi = hi; m_Lo = lo; }
-
-        public bool isValid => m_Hi != 0 || m_Lo != 0;
 
         public static Hash128 Parse(string hashString)
         {
@@ -216,6 +166,5 @@ namespace UnityEngine
     public static class Caching
     {
         public static bool CleanCache() => true;
-        public static bool ClearCache() => true;
     }
 }

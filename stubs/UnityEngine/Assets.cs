@@ -29,7 +29,6 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
 
         public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
         public byte[] bytes => m_Bytes;
@@ -74,10 +73,6 @@ namespace UnityEngine
         public Texture2D texture => m_Texture ?? (m_Texture = new Texture2D(4, 4) { name = name });
         public Rect rect => m_Rect;
         public Vector2 pivot => m_Pivot;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(m_Rect.width / 100f, m_Rect.height / 100f, 0f));
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
     }
 
     public class Shader : Object
@@ -91,7 +86,6 @@ namespace UnityEngine
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] Texture m_MainTexture;
         [SerializeField] Vector2 m_MainTextureScale = Vector2.one;
-        [SerializeField] Vector2 m_MainTextureOffset = Vector2.zero;
         [SerializeField] int m_RenderQueue = 3000;
 
         public Material() { }
@@ -102,7 +96,6 @@ namespace UnityEngine
             m_Color = source.m_Color;
             m_MainTexture = source.m_MainTexture;
             m_MainTextureScale = source.m_MainTextureScale;
-            m_MainTextureOffset = source.m_MainTextureOffset;
             m_RenderQueue = source.m_RenderQueue;
             name = source.name;
         }
@@ -111,7 +104,6 @@ namespace UnityEngine
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
         public Vector2 mainTextureScale { get { return m_MainTextureScale; } set { m_MainTextureScale = value; } }
-        public Vector2 mainTextureOffset { get { return m_MainTextureOffset; } set { m_MainTextureOffset = value; } }
         public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
     }
 

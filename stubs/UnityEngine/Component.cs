@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.m_Transform;
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string t) => m_GameObject.CompareTag(t);
 
         internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
         internal override void SetName(string value)
@@ -30,9 +28,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public Component GetComponent(string type) => m_GameObject.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type);
@@ -47,8 +42,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
         public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => m_GameObject.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component

@@ -58,23 +58,9 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
-        internal float m_Progress;
         public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : m_Progress;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
-        internal void Complete()
-        {
-            m_Done = true;
-            Action<AsyncOperation> c = completed;
-            if (c != null)
-            {
-                try { c(this); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
+        internal void Complete() => m_Done = true;
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -15,19 +15,14 @@ namespace UnityEngine
     public interface ILogger
     {
         LogType filterLogType { get; set; }
-        bool logEnabled { get; set; }
-        bool IsLogTypeAllowed(LogType logType);
-        void Log(LogType logType, object message);
     }
 
     public class Logger : ILogger
     {
         public LogType filterLogType { get; set; } = LogType.Log;
-        public bool logEnabled { get; set; } = true;
 
         public bool IsLogTypeAllowed(LogType logType)
         {
-            if (!logEnabled) return false;
             if (logType == LogType.Exception || filterLogType == LogType.Exception) return true;
             return logType <= filterLogType;
         }
@@ -47,8 +42,6 @@ namespace UnityEngine
         internal static Logger s_Logger = new Logger();
 
         public static ILogger logger => s_Logger;
-        public static ILogger unityLogger => s_Logger;
-        public static bool isDebugBuild => false;
 
         public static void Log(object message) => s_Logger.Log(LogType.Log, message);
         public static void Log(object message, Object context) => s_Logger.Log(LogType.Log, message);
@@ -59,7 +52,6 @@ namespace UnityEngine
         public static void LogWarningFormat(string format, params object[] args) => s_Logger.Log(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => s_Logger.Log(LogType.Error, message);
         public static void LogError(object message, Object context) => s_Logger.Log(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => s_Logger.Log(LogType.Error, string.Format(format, args));
 
         public static void LogException(Exception exception) => LogException(exception, null);
         public static void LogException(Exception exception, Object context)
@@ -77,10 +69,6 @@ namespace UnityEngine
         {
             if (!condition) s_Logger.Log(LogType.Assert, message);
         }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
         internal static void Write(LogType type, string condition, string stackTrace)
         {

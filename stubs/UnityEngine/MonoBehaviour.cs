@@ -12,10 +12,6 @@ namespace UnityEngine
         internal bool m_StartQueued;
         internal Messages.Set m_Messages;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => Scheduler.Start(this, routine, null);
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);

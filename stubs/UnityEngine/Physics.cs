@@ -4,10 +4,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         [SerializeField] bool m_Enabled = true;
-        [SerializeField] bool m_IsTrigger;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
     }
 
     public class BoxCollider : Collider
@@ -24,17 +22,11 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider => null;
-        public Transform transform => null;
-        public Vector3 point => Vector3.zero;
-        public float distance => 0f;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider => null;
-        public Transform transform => null;
-        public Vector2 point => Vector2.zero;
-        public float distance => 0f;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -42,8 +34,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
@@ -53,11 +44,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default(RaycastHit2D);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default(RaycastHit2D);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default(RaycastHit2D);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => new RaycastHit2D[0];
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => new RaycastHit2D[0];
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) => new RaycastHit2D[0];
     }
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             m_Url = url;
-            responseHeaders = new Dictionary<string, string>();
             try
             {
                 if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) ReadLocal(new Uri(url).LocalPath);
@@ -96,24 +95,16 @@ namespace UnityEngine
                 var ms = new MemoryStream();
                 resp.Content.ReadAsStream().CopyTo(ms);
                 m_Bytes = ms.ToArray();
-                responseHeaders["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-                foreach (var h in resp.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                foreach (var h in resp.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                 if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
             }
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) => new WWW(url);
-
         public string url => m_Url;
         public bool isDone => true;
         public float progress => 1f;
-        public float uploadProgress => 1f;
         public string error => m_Error;
         public byte[] bytes => m_Bytes;
         public string text => new TextAsset(m_Bytes).text;
-        public Dictionary<string, string> responseHeaders { get; private set; }
         public override bool keepWaiting => false;
 
         // No image decoding: a blank texture stands for the downloaded picture.
