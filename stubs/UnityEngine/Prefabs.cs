@@ -65,7 +65,7 @@ namespace UnityEngine
                 catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }
                 foreach (Type t in types)
                 {
-                    if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+                    if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters) continue;
                     s_Types[t.FullName.Replace('+', '.')] = t;
                     if (!s_Types.ContainsKey(t.Name) || t.Assembly != s_Stubs) s_Types[t.Name] = t;
                 }
