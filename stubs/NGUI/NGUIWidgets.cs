@@ -59,6 +59,16 @@ public class UIWidget : UIRect
 
     public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(transform); } }
 
+    // The draw call of the panel that shows this widget (none while the widget is inactive or has no panel).
+    public UIDrawCall drawCall
+    {
+        get
+        {
+            UIPanel p = panel;
+            return p != null && isActiveAndEnabled ? p.drawCall : null;
+        }
+    }
+
     public bool UpdateVisibility(bool visibleByAlpha, bool visibleByPanel)
     {
         bool visible = visibleByAlpha && visibleByPanel;
@@ -256,9 +266,12 @@ public class UILabel : UIWidget
     }
 }
 
+// A panel's batch of widgets; only its render queue is kept.
 public class UIDrawCall
 {
     public enum Clipping { None, SoftClip }
+
+    public int renderQueue;
 }
 
 public class UIPanel : UIRect
@@ -274,6 +287,18 @@ public class UIPanel : UIRect
 
     float mAlpha = 1f;
     Vector2 mClipOffset = Vector2.zero;
+    UIDrawCall mDrawCall;
+
+    // Panels render from queue 3000 up, in depth order.
+    internal UIDrawCall drawCall
+    {
+        get
+        {
+            if (mDrawCall == null) mDrawCall = new UIDrawCall();
+            mDrawCall.renderQueue = 3000 + depth;
+            return mDrawCall;
+        }
+    }
 
     public override float alpha
     {
