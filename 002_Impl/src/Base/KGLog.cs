@@ -288,7 +288,7 @@ namespace Midavex.SDK
 					body.Add("playerId", KGLocalPlayer.currentPlayer.playerId);
 				}
 
-				Dictionary<String, Object> json = new Dictionary<string, object>()
+				Dictionary<String, object> json = new Dictionary<string, object>()
 					{
 						{"code", code },
 						{"tag1", tag1 },

@@ -8,6 +8,7 @@ namespace Midavex.SDK
         Guest = 0,
         Obnenix = 1,
         Facebook = 2,
+        FACEBOOK = Facebook,
         Google = 3,
         AppleGameCenter = 4,
     }

@@ -144,6 +144,13 @@ namespace Midavex.SDK.Internal
                         }));
                 });
             }
+            else if(uri == "Noti://MokChatManager.notifyChatMessage")
+            {
+                NZMokChatManager.RegisterChatMessageListener((Dictionary<string, object> msg) =>
+                {
+                    KGAsyncManager.instance.QueueOnMainThread(() => callback(KGRawResult.CreateFromRawData(Midavex.Base.KGResultCode.Success, "", msg)));
+                });
+            }
         }
 
         public void UnregisterNotiHandler(string uri)

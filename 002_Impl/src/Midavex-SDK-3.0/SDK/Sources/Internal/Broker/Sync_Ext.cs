@@ -131,14 +131,14 @@ namespace Midavex.SDK.Internal
         }
     }
 
-    public static KGResult RequestSync(string uri, Func<Dictionary<string, object>> args)
+    public static KGResult RequestSync(string uri, Func<Dictionary<string, object>> @params)
     {
         var ft = new KGUnity.KGFuture<KGResult>();
         KGResult result = new KGResult();
         var ctx = new KGRequestContext<int>()
         {
             uri = uri,
-            args = args(),
+            args = @params(),
             isGetter = true,
         };
 
@@ -398,17 +398,17 @@ namespace Midavex.SDK.Internal
         });
     }
 
-    public static KGUnity.KGFuture<KGResult> Request(string uri, Func<Dictionary<string, object>> initializer, Action<KGResult> exceptionHandler)
+    public static KGUnity.KGFuture<KGResult> Request(string uri, Func<Dictionary<string, object>> @params, Action<KGResult> exceptionHandler = null)
     {
-        return RequestAsync(uri, initializer, null, null);
+        return RequestAsync(uri, @params, null, null);
     }
 
-    public static KGUnity.KGFuture<KGResult> RequestAsync(string uri, Func<Dictionary<string, object>> initializer, Action<KGResult> callback)
+    public static KGUnity.KGFuture<KGResult> RequestAsync(string uri, Func<Dictionary<string, object>> @params, Action<KGResult> callback)
     {
-        return RequestAsync(uri, initializer, null, callback);
+        return RequestAsync(uri, @params, null, callback);
     }
 
-    public static KGUnity.KGFuture<KGResult> RequestAsync(string uri, Func<Dictionary<string, object>> initializer, Action<Dictionary<string, object>> responseHandler, Action<KGResult> callback)
+    public static KGUnity.KGFuture<KGResult> RequestAsync(string uri, Func<Dictionary<string, object>> @params, Action<Dictionary<string, object>> onContent, Action<KGResult> callback)
     {
         var result = new KGResult();
         var ft = new KGUnity.KGFuture<KGResult>();
@@ -416,7 +416,7 @@ namespace Midavex.SDK.Internal
         var ctx = new KGRequestContext<object>()
         {
             uri = uri,
-            args = initializer(),
+            args = @params(),
             callback = callback == null ? (Action<KGResult>)null : (x) => callback(x),
             futureWithoutContent = ft,
         };
@@ -431,8 +431,8 @@ namespace Midavex.SDK.Internal
 
                 if (result.code == KGResultCode.Success)
                 {
-                    if (responseHandler != null && rawResult.content != null)
-                        responseHandler(rawResult.content);
+                    if (onContent != null && rawResult.content != null)
+                        onContent(rawResult.content);
                 }
             }
             catch (System.Exception e)
