@@ -75,8 +75,12 @@ namespace Midavex.Base.Unity
             return true;
         }
 
+        /// <summary>
+        /// Drains the queue every frame. The thread running it is the main thread.
+        /// </summary>
         public IEnumerator MainThreadActionCoroutine()
         {
+            mainThreadId = Thread.CurrentThread.ManagedThreadId;
             while (true)
             {
                 while (RunQueuedAction())
