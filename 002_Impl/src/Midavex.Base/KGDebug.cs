@@ -2,8 +2,6 @@ using System;
 
 namespace Midavex.Base
 {
-    public delegate void Action<T1, T2, T3, T4, T5>(T1 arg1, T2 arg2, T3 arg3, T4 arg4, T5 arg5);
-
     /// <summary>
     /// SDK log: messages at or above logLevel go to logFunc and customLogCallback.
     /// </summary>
