@@ -74,7 +74,7 @@ namespace EveryPang.Player
                 EngineHost.RegisterScene(scene.Key, () =>
                 {
                     foreach (var root in roots)
-                        EngineHost.CreateSceneObject(root.Key, Array.ConvertAll(root.Value, ScriptType));
+                        EngineHost.CreateSceneObject(root.Key, Array.FindAll(Array.ConvertAll(root.Value, ScriptType), t => t != null));
                 });
             }
 
@@ -86,11 +86,12 @@ namespace EveryPang.Player
             return new KeyValuePair<string, string[]>(name, scripts);
         }
 
+        // As Unity does for a script it cannot find: logged, and the object comes up without it.
         static Type ScriptType(string name)
         {
             Type t = typeof(EveryPang.OutGame.WWWUtil).Assembly.GetType(name);
             if (t == null)
-                throw new InvalidOperationException("no script class " + name + " in Assembly-CSharp");
+                Debug.LogError("The referenced script (" + name + ") on this Behaviour is missing!");
             return t;
         }
 

@@ -117,3 +117,24 @@ namespace MyData.Data
         }
     }
 }
+
+namespace MyData.Data
+{
+    public static class SQLiteQueryExtension
+    {
+        /// <summary>
+        /// Step() 뒤에 쿼리가 행에 서 있는지 (행의 id 를 읽을 수 있는지)
+        /// </summary>
+        public static bool IsVailed(this SQLiteQuery _query)
+        {
+            try
+            {
+                return _query.GetString("id") != null;
+            }
+            catch (System.InvalidOperationException)
+            {
+                return false;
+            }
+        }
+    }
+}

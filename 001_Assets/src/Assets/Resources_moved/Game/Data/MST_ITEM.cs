@@ -2,11 +2,13 @@ using System;
 
 namespace MyData.Data
 {
+#if false // eItemKind is defineData.cs's (None, Ready, Ingame), the one the code uses
     public enum eItemKind{
         NORMAL=0,
         SKILL=1,
         RANDOM=2
     };
+#endif
     public class MST_ITEM : ADoubleKeyData
     {
         public MST_ITEM ()
