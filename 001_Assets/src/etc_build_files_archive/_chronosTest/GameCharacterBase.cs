@@ -104,7 +104,7 @@ namespace EveryPang.Game
 					GameObject effect = CreateEffect(happyEffectPrefab, happyEffectBones[_bonesIndex]);
 					if (effect != null)
                     {
-						if (happyEffectBones[_bonesIndex].worldX > 0.0f)
+						if (happyEffectBones[_bonesIndex].WorldX > 0.0f)
                         {
 							effect.transform.localScale = new Vector3(-1.0f, 1.0f, 1.0f);
 						}

@@ -513,7 +513,7 @@ namespace EveryPang.Game
 			bossHp.SetHp((int)hp);
 		}
 
-        public virtual void Damage(int damage_, bool special_)
+        public virtual void Damage(int damage_, bool special_ = true)
         {
 			if(state == State.DEATH)
 			{

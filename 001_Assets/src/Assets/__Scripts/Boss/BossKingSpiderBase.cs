@@ -62,8 +62,8 @@ namespace EveryPang.Game
 					} else {
 						transform.position = _endPos;
 
-						for (int i = 0; i < bossInfo.size + 2; i++) {
-							for (int k = 0; k < bossInfo.size + 2; k++) {
+						for (int i = 0; i < (int)bossInfo.size + 2; i++) {
+							for (int k = 0; k < (int)bossInfo.size + 2; k++) {
 								Cell cell = linkCell.GetNearCell (i, k);
 								if (cell != null) {
 									DestroyObject (cell);
@@ -275,8 +275,8 @@ namespace EveryPang.Game
 
 		public override bool CheckEnableMove (Cell cell_)
 		{
-			for (int i = 0; i < bossInfo.size + 2; i++) {
-				for (int k = 0; k < bossInfo.size + 2; k++) {
+			for (int i = 0; i < (int)bossInfo.size + 2; i++) {
+				for (int k = 0; k < (int)bossInfo.size + 2; k++) {
 					Cell cell = cell_.GetNearCell (i, k);
 					if (cell == null) {
 						return false;

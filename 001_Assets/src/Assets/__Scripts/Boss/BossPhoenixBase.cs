@@ -311,8 +311,8 @@ namespace EveryPang.Game
 
 			SetResurrectionCursor(0);
 
-			for (int i = 0; i < bossInfo.size + 2; i++) {
-				for (int k = 0; k < bossInfo.size + 2; k++) {
+			for (int i = 0; i < (int)bossInfo.size + 2; i++) {
+				for (int k = 0; k < (int)bossInfo.size + 2; k++) {
 					Cell cell = linkCell.GetNearCell (i, k);
 					if (cell != null) {
 						if (cell.linkBlock != null) {

@@ -331,6 +331,7 @@ namespace EveryPang.Game
 
             SKUNK_STUN1 = 2,
             SKUNK_STUN2 = 3,
+            SKUNK_STURN1 = SKUNK_STUN1,
         }
         public Type type;
 

@@ -13,6 +13,7 @@ namespace EveryPang.Game
         const int _yCellCount = 11;
         public static int xCellCount{get { return _xCellCount; } }
         public static int yCellCount{get { return _yCellCount; } }
+        public const float cellSize = 84f;
 
         public bool alignToCenter = false;
         public int[] medalScores = new int[3];

@@ -1,5 +1,6 @@
 using UnityEngine;
 using MyData;
+using Data = MyData.Data;
 using Evdanix;
 using System.Collections.Generic;
 using DG.Tweening;
@@ -169,7 +170,7 @@ namespace EveryPang.Game
             cell_.DisableDrop(disable_drop_time);
 
             //매치된 블록일 경우
-            if (cell_.matchType != Cell.MatchType.NONE)
+            if (cell_.matchType != Define.MatchType.NONE)
             {
                 return 0;
             }

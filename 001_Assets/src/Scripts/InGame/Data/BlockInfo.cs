@@ -1,5 +1,6 @@
 using System;
 using MyData;
+using Data = MyData.Data;
 
 namespace EveryPang.Game
 {
@@ -30,7 +31,8 @@ namespace EveryPang.Game
             VERTICAL = 1,
             HORIZONTAL = 2,
             BIG = 3,
-            BUTTERFLY = 4
+            BUTTERFLY = 4,
+            NORMAL = NONE, TEMPORARY_LINE = VERTICAL, PERMANENCE_LINE = HORIZONTAL,  // 이전 버전의 이름
         }
 
         //--------------------------------------------------------------------------------------------------

@@ -14,7 +14,8 @@ namespace EveryPang.Game
             EMPTY,          // 출입 불가능한 셀
             BASE,           // 일반 셀
             CREATE,         // 생성 셀
-            OUT             // 배출 셀
+            OUT,            // 배출 셀
+            NONE = EMPTY, DISABLED = EMPTY, DISABLE = EMPTY,   // 이전 버전의 이름
         }
 
         public class PortalInfo : ICloneable
@@ -24,6 +25,7 @@ namespace EveryPang.Game
                 EMPTY,      // X
                 TYPE_0,     // ▼
                 TYPE_1,     // ▲
+                NONE = EMPTY,
             }
 
             //--------------------------------------------------------------------------------------------------

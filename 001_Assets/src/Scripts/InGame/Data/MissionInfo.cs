@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MyData;
+using Data = MyData.Data;
 using EveryPang.Game.Define;
 
 namespace EveryPang.Game
@@ -23,6 +24,7 @@ namespace EveryPang.Game
             ,REMOVE_HAY
             ,REMOVE_ICE
             ,SPREAD_ANTIDOTES
+            ,NONE = SCORE   // 이전 버전의 이름
         }
 
         [Serializable]

@@ -8,6 +8,7 @@ using MyData;
 using MyData.Data;
 using EveryPang.OutGame;
 using Evdanix;
+using Util = Evdanix.Util;
 using SecureTypeForUnity;
 
 
@@ -950,7 +951,7 @@ namespace EveryPang.Game
 								for (int i = 0; i < GameStageManager.I.cellList.list.Count; i++)
 								{
 									Cell cell = GameStageManager.I.cellList.list[i];
-									if (cell.matchType != Cell.MatchType.NONE)
+									if (cell.matchType != Define.MatchType.NONE)
 									{
 										GameObject effectObject = GameObjectManager.I.CreateGameObject("Effect", "BlockMatchEffect");
 										effectObject.transform.SetParent(root);
@@ -1533,7 +1534,7 @@ namespace EveryPang.Game
 						for (int i = 0; i < GameStageManager.I.cellList.list.Count; i++)
 						{
 							Cell cell = GameStageManager.I.cellList.list[i];
-							if (cell.matchType != Cell.MatchType.NONE)
+							if (cell.matchType != Define.MatchType.NONE)
 							{
 								GameObject effectObject = GameObjectManager.I.CreateGameObject("Effect", "BlockMatchEffect");
 								effectObject.transform.SetParent(root);
@@ -1820,7 +1821,7 @@ namespace EveryPang.Game
 							for (int i = 0; i < GameStageManager.I.cellList.list.Count; i++)
 							{
 								Cell cell = GameStageManager.I.cellList.list[i];
-								if (cell.matchType != Cell.MatchType.NONE)
+								if (cell.matchType != Define.MatchType.NONE)
 								{
 									GameObject effectObject = GameObjectManager.I.CreateGameObject("Effect", "BlockMatchEffect");
 									effectObject.transform.SetParent(root);

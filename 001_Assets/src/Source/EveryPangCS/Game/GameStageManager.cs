@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using LitJson;
 using EveryPang.Game.Define;
 using Evdanix;
+using Util = Evdanix.Util;
 using EveryPang.OutGame;
 
 namespace EveryPang.Game
@@ -14,6 +15,7 @@ namespace EveryPang.Game
 		
 		private const int MATCH_RESULT_NONE			= 0;	// 매치 없음
 		private const int MATCH_RESULT_IMMEDIATELY	= 1;	// 즉시 매치
+		public const float cellSize = StageInfo.cellSize;
 		
 		public Transform	cellRoot;				// 셀 Root
 		public Transform	blockRoot;				// 블럭 Root

@@ -16,6 +16,7 @@ namespace EveryPang.Game
 			GREEN	= 800,
 			DAMAGE	= 900,
 			HEAL	= 1000,
+			BOSS_HP_MINUS = DAMAGE, BOSS_HP_PLUS = HEAL,
 		}
 		
 		public MultipleNGUI2DSprite ngui2DSprite;

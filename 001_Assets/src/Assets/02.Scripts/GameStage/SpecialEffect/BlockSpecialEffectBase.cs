@@ -100,7 +100,7 @@ namespace EveryPang.Game
 			}
 
 			// 타입이 NONE이면 패스				
-			if (cell_.cellInfo.type == Cell.Type.NONE)
+			if (cell_.cellInfo.type == CellInfo.Type.NONE)
 			{
 				return 0;
 			}
@@ -194,7 +194,7 @@ namespace EveryPang.Game
 			}
 			
 			// 타입이 NONE이면 패스				
-			if (cell_.cellInfo.type == Cell.Type.NONE)
+			if (cell_.cellInfo.type == CellInfo.Type.NONE)
 			{
 				return;
 			}
@@ -277,7 +277,7 @@ namespace EveryPang.Game
 				{
 					continue;
 				}
-				if (cell.cellInfo.type == Cell.Type.NONE)
+				if (cell.cellInfo.type == CellInfo.Type.NONE)
 				{
 					continue;
 				}
@@ -369,7 +369,7 @@ namespace EveryPang.Game
 					if (cell.linkBlock != null && cell.linkBlock.blockInfo.type == BlockInfo.Type.MATERIAL)
 					{
 						Cell parent_cell = null;
-						if (cell.cellInfo.portalInfoIn.type == Cell.PortalInfo.Type.NONE)
+						if (cell.cellInfo.portalInfoIn.type == CellInfo.PortalInfo.Type.NONE)
 						{
 							parent_cell = cell.bottomCell;
 						}
@@ -479,7 +479,7 @@ namespace EveryPang.Game
 				{
 					continue;
 				}
-				if (cell.cellInfo.type == Cell.Type.NONE)
+				if (cell.cellInfo.type == CellInfo.Type.NONE)
 				{
 					continue;
 				}

@@ -1584,9 +1584,9 @@ namespace EveryPang.Game
                 if(linkBoss != null && linkBoss.linkCell == this)
                 {
                     BossBase tmpBoss = linkBoss;
-                    for(int i = 0; i < tmpBoss.bossInfo.size + 2; ++i)
+                    for(int i = 0; i < (int)tmpBoss.bossInfo.size + 2; ++i)
                     {
-                        for(int j = 0; j < tmpBoss.bossInfo.size + 2; ++j)
+                        for(int j = 0; j < (int)tmpBoss.bossInfo.size + 2; ++j)
                         {
                             Cell tmpCell = GetNearCell(i, j);
                             tmpCell.SetLinkBoss(null, false);
@@ -1603,9 +1603,9 @@ namespace EveryPang.Game
                         boss_.linkCell.SetLinkBoss(null, true);
                     }
 
-                    for(int i = 0; i < boss_.bossInfo.size + 2; ++i)
+                    for(int i = 0; i < (int)boss_.bossInfo.size + 2; ++i)
                     {
-                        for(int j = 0; j < boss_.bossInfo.size + 2; ++j)
+                        for(int j = 0; j < (int)boss_.bossInfo.size + 2; ++j)
                         {
                             Cell tmpCell = GetNearCell(i, j);
                             tmpCell.SetLinkBoss(boss_, false);

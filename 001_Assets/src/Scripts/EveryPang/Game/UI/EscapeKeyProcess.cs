@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using EveryPang;
 using Evdanix;
+using Util = Evdanix.Util;
 using EveryPang.OutGame;
 
 namespace EveryPang.Game

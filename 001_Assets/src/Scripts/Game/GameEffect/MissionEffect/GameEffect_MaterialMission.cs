@@ -1,5 +1,6 @@
 using Evdanix;
 using MyData;
+using Data = MyData.Data;
 using UnityEngine;
 
 namespace EveryPang.Game

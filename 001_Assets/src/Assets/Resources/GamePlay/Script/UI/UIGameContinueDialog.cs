@@ -1,5 +1,6 @@
 using UnityEngine;
 using MyData;
+using Data = MyData.Data;
 using EveryPang.OutGame;
 using Evdanix;
 

@@ -21,7 +21,8 @@ namespace EveryPang.Game
 			INDIRECT,
 			INHERITANCE,
 			CUTOFF,
-			CONDITIONAL_INDIRECT
+			CONDITIONAL_INDIRECT,
+			NONE = DISABLE,	// 이전 버전의 이름
 		}	
 
 		#endregion

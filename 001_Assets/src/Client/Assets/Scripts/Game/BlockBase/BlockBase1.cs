@@ -18,6 +18,7 @@ namespace EveryPang.Game
 			SELECT,
 			REMOVE,
 			HINT,
+			IDLE = WAIT,	// 이전 버전의 이름
 		}
 
 		[HideInInspector]
@@ -178,7 +179,7 @@ namespace EveryPang.Game
 			Cell next_cell = CheckNextCell();
 			if(next_cell != null && DOTween.IsTweening(transform) == false && next_cell.disableDrop == false)
 			{
-				if(next_cell.cellInfo.portalInfoOut.type != CellInfo.Type.NONE && next_cell != linkCell)
+				if(next_cell.cellInfo.portalInfoOut.type != CellInfo.PortalInfo.Type.NONE && next_cell != linkCell)
 				{
 					linkCell.SetLinkBlock(null);
 					next_cell.SetLinkBlock(this);
@@ -229,7 +230,7 @@ namespace EveryPang.Game
 				Cell next_cell = CheckNextCell();
 				if(next_cell != null && DOTween.IsTweening(transform) == false && next_cell.disableDrop == false)
 				{
-					if(next_cell.cellInfo.portalInfoOut.type != CellInfo.Type.NONE && next_cell != linkCell)
+					if(next_cell.cellInfo.portalInfoOut.type != CellInfo.PortalInfo.Type.NONE && next_cell != linkCell)
 					{
 						linkCell.SetLinkBlock(null);
 						next_cell.SetLinkBlock(this);
@@ -270,7 +271,7 @@ namespace EveryPang.Game
 			Cell next_cell = CheckNextCell();
 			if(next_cell != null && DOTween.IsTweening(transform) == false && next_cell.disableDrop == false)
 			{
-				if(next_cell.cellInfo.portalInfoOut.type != CellInfo.Type.NONE && next_cell != linkCell)
+				if(next_cell.cellInfo.portalInfoOut.type != CellInfo.PortalInfo.Type.NONE && next_cell != linkCell)
 				{
 					linkCell.SetLinkBlock(null);
 					next_cell.SetLinkBlock(this);
@@ -421,7 +422,7 @@ namespace EveryPang.Game
 			{
 				return bottom_cell;
 			}
-			else if(linkCell.cellInfo.portalInfoIn.type != CellInfo.Type.NONE)
+			else if(linkCell.cellInfo.portalInfoIn.type != CellInfo.PortalInfo.Type.NONE)
 			{
 				Cell n_cell = GameStageManager.I.cellArray[linkCell.cellInfo.portalInfoIn.linkCoord.x, linkCell.cellInfo.portalInfoIn.linkCoord.y];
 

@@ -64,7 +64,7 @@ public class ItemEffect_ReadyRainbowEffect : ItemEffectBase
 			if(GameStageManager.I.animalBoxDic.ContainsKey(cell.linkBlock.blockInfo.type) == true)
 				continue;
 
-			if(cell.matchType != Cell.matchType_.NONE)
+			if(cell.matchType != Define.MatchType.NONE)
 				continue;
 
 			list_cell.Add(cell);

@@ -19,7 +19,7 @@ namespace EveryPang.Game
             --totalCount;
         }
 
-        protected virtual void CreateObstockObject(eBlockKind block_kind, Cell target_cell, int obstock_block_level)
+        protected virtual void CreateObstockObject(eBlockKind block_kind, Cell target_cell, int obstock_block_level = 1)
         {
             if (block_kind == eBlockKind.PoisonMushroom)
             {
