@@ -17,17 +17,35 @@ namespace Evdanix
 
 		public List<SpriteData> spriteList = new List<SpriteData>();
 
-		public SpriteRenderer spriteRenderer { get; private set; }
-		public Dictionary<int, Sprite> spriteDic { get; private set; }
+		private SpriteRenderer _spriteRenderer;
+		private Dictionary<int, Sprite> _spriteDic;
 
-		void Awake()
+		// 꺼진 채로 쓰일 수도 있어서 (Awake 전) 처음 쓸 때 찾는다
+		public SpriteRenderer spriteRenderer
 		{
-			spriteRenderer = GetComponent<SpriteRenderer>();
-
-			spriteDic = new Dictionary<int, Sprite>();
-			for(int i = 0; i < spriteList.Count; ++i)
+			get
 			{
-				spriteDic[spriteList[i].id] = spriteList[i].sprite;
+				if(_spriteRenderer == null)
+				{
+					_spriteRenderer = GetComponent<SpriteRenderer>();
+				}
+				return _spriteRenderer;
+			}
+		}
+
+		public Dictionary<int, Sprite> spriteDic
+		{
+			get
+			{
+				if(_spriteDic == null)
+				{
+					_spriteDic = new Dictionary<int, Sprite>();
+					for(int i = 0; i < spriteList.Count; ++i)
+					{
+						_spriteDic[spriteList[i].id] = spriteList[i].sprite;
+					}
+				}
+				return _spriteDic;
 			}
 		}
 

@@ -120,7 +120,7 @@ namespace EveryPang.Game
 
                 int item_count = 0;
 
-                if((Data.eGoodsType)_mstItemAddTurn.item2_type == Data.eGoodsType.Goods)
+                if((Data.eGoodsType)_mstItemAddTurn.item2_type == Data.eGoodsType.None)
                 {
                     itemIcon[0].gameObject.SetActive(false);
                 }
@@ -131,7 +131,7 @@ namespace EveryPang.Game
                     item_count++;
                 }
 
-                if((Data.eGoodsType)_mstItemAddTurn.item3_type == Data.eGoodsType.Goods)
+                if((Data.eGoodsType)_mstItemAddTurn.item3_type == Data.eGoodsType.None)
                 {
                     itemIcon[1].gameObject.SetActive(false);
                 }
