@@ -35,5 +35,10 @@ namespace EveryPang.OutGame
 		{
 			HeartDemand = 805,
 		}
+
+		public enum CharSkillType
+		{
+			Production = 1001, // 재화 생산 스킬 (skill_type 2000 미만)
+		}
 	}
 }
