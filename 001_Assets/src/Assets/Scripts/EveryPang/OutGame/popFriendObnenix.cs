@@ -95,7 +95,7 @@ namespace EveryPang.OutGame
 
 			inviteCountLB.text = string.Format(StringLocalUtil.GetStrTable("invite_obnenix_02"), UserInfoManager.Instance.Kakaoinvitecount);
 
-			PlatformManager.Instance.LoadInvitableFriendObnenix((PlatformResultBase end) => {
+			PlatformManager.Instance.LoadInvitableFriendObnenix((ObnenixPlatform.PlatformResultBase end) => {
 				var count = PlatformManager.Instance.cachedInviteFriendList.Count;
 				if(count > 1)
 					count = Mathf.CeilToInt((float)count/3f);

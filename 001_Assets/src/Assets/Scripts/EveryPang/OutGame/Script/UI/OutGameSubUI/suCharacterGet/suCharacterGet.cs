@@ -151,7 +151,7 @@ namespace EveryPang.OutGame
 		#region 출구분리용 임시
 		public void OnClickConfirm()
 		{
-			OutGameUIManager.Instance.CloseSubUI(null);
+			OutGameUIManager.Instance.CloseSubUI();
 		}
 
 		public void OnClickCharInfo()

@@ -123,7 +123,7 @@ namespace EveryPang.OutGame
 			else
 			{
 				Debug.Log("Data Is Not Define Type : " + _optionBase.GetType().ToString());
-				OutGameUIManager.Instance.CloseSubUI(null);
+				OutGameUIManager.Instance.CloseSubUI();
 			}
 		}
 
@@ -188,7 +188,7 @@ namespace EveryPang.OutGame
 					yield return new WaitForSeconds(1);
 					
 					OutGameUIManager.Instance.ClearPrevUIList();
-					OutGameUIManager.Instance.CloseSubUI(null);
+					OutGameUIManager.Instance.CloseSubUI();
 					OutGameUIManager.Instance.OpenSubUI(eOutGameSubUIType.SU_CharacterGet, new suCharacterGetUIData(UserInfoManager.Instance.UserInfo.characterInfo.SearchCharInfoFromIdx(cachedFxPieceData.charIdx), null, true)).onClosed_ = delegate ()
 					{
 						if(cachedFXData.fxEnd != null)
@@ -223,7 +223,7 @@ namespace EveryPang.OutGame
 				(
 					delegate ()
 					{
-						OutGameUIManager.Instance.CloseSubUI(null);
+						OutGameUIManager.Instance.CloseSubUI();
 					}
 			);
 		}
@@ -254,7 +254,7 @@ namespace EveryPang.OutGame
 		public override void OnClickClose()
 		{				
 			base.OnClickClose();
-			OutGameUIManager.Instance.CloseSubUI(null);
+			OutGameUIManager.Instance.CloseSubUI();
 		}
 		
 
