@@ -36,6 +36,16 @@ namespace UnityEngine
             return original is GameObject ? clone : map[original];
         }
 
+        // A copy of a template that stays a template (not live): a prefab nested in another prefab's text file.
+        internal static GameObject Copy(GameObject src)
+        {
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            GameObject clone = CloneTree(src, map);
+            foreach (KeyValuePair<Object, Object> pair in map)
+                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, 0);
+            return clone;
+        }
+
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
             var go = new GameObject(src.name, true)

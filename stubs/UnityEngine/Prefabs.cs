@@ -2,7 +2,9 @@
 // and fills their serialized fields as a saved prefab would have them: a field of a concrete Component or
 // GameObject type gets a blank child object carrying that component, strings "", arrays and lists empty,
 // [Serializable] classes an instance, art assets a blank placeholder. Depth-limited, no type twice on a path.
+// A prefab text file may add what a saved view holds beyond that (element counts, prefab references, scripts, children).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -30,21 +32,165 @@ namespace UnityEngine
             return go;
         }
 
-        // A prefab text file: the script class names on its root, one per line ('#' starts a comment line).
+        // A prefab text file: the script class names on its root, one per line ('#' starts a comment line);
+        // then, where a view holds more than blank fields, lines "<target> = <value>" (see Set).
         internal static GameObject LoadTemplate(string name, string text)
         {
             var types = new List<Type>();
+            var sets = new List<string>();
             foreach (string raw in text.Split('\n'))
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal)) continue;
+                if (line.Contains('=')) { sets.Add(line); continue; }
                 Type t = FindType(line);
                 if (t == null) Debug.LogWarning("The referenced script (" + line + ") on prefab " + name + " is missing!");
                 else types.Add(t);
             }
             GameObject go = Build(name, types);
+            foreach (string line in sets) Set(go, name, line);
             foreach (Transform t in go.m_Transform.SubtreeSnapshot()) t.m_GameObject.m_IsAsset = true;
             return go;
+        }
+
+        // "<field path> = <N>": an array or list field gets N elements, each filled as a field of that type.
+        // "<field path> = @<Resources path>": a GameObject/Component field refers to that prefab (e.g. a list-item prefab).
+        // "<field path> = <Class> ...": the field's object (a blank child when none) carries these scripts too.
+        // "[<field path>]/<name> = [@<Resources path> | <Class> ...]": a child <name> of the field's object (of the root
+        // when the path is empty): blank, a copy of that prefab, or carrying these scripts.
+        // A field path is field names from the root's scripts joined by '.', "name[i]" for an element.
+        static void Set(GameObject root, string prefab, string line)
+        {
+            int eq = line.IndexOf('=');
+            string target = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+            int slash = target.IndexOf('/');
+            string fieldPath = slash < 0 ? target : target.Substring(0, slash);
+            Slot slot = fieldPath.Length == 0 ? null : Find(root, fieldPath);
+            if (fieldPath.Length > 0 && slot == null)
+            {
+                Debug.LogWarning("Prefab " + prefab + ": no field " + fieldPath);
+                return;
+            }
+            if (slash >= 0)
+            {
+                GameObject parent = slot == null ? root : ObjectOf(slot.Get());
+                if (parent == null) return;
+                string childName = target.Substring(slash + 1).Trim();
+                GameObject child;
+                if (value.StartsWith("@", StringComparison.Ordinal))
+                {
+                    var src = Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject;
+                    if (src == null) { Debug.LogWarning("Prefab " + prefab + ": no prefab " + value); return; }
+                    child = Cloner.Copy(src);
+                    child.name = childName;
+                }
+                else
+                {
+                    child = new GameObject(childName, true);
+                    AddScripts(child, value);
+                }
+                child.m_Transform.SetParent(parent.m_Transform, false);
+                return;
+            }
+            Type type = slot.Type;
+            if (int.TryParse(value, out int count))
+            {
+                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                IList list = type.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < count; i++)
+                {
+                    object v = MakeValue(element, slot.Name + "[" + i + "]", slot.Owner, 1, new HashSet<Type>());
+                    if (type.IsArray) list[i] = v; else list.Add(v);
+                }
+                slot.Set(list);
+            }
+            else if (value.StartsWith("@", StringComparison.Ordinal))
+            {
+                var src = Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject;
+                if (src == null) Debug.LogWarning("Prefab " + prefab + ": no prefab " + value);
+                else slot.Set(type == typeof(GameObject) ? (object)src : src.GetComponent(type));
+            }
+            else
+            {
+                GameObject go = ObjectOf(slot.Get());
+                if (go == null)
+                {
+                    go = new GameObject(slot.Name, true);
+                    go.m_Transform.SetParent(slot.Owner.m_Transform, false);
+                }
+                Component added = AddScripts(go, value).Find(c => type.IsInstanceOfType(c));
+                slot.Set(type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : added ?? go.GetComponent(type));
+            }
+        }
+
+        static GameObject ObjectOf(object v) => v as GameObject ?? (v as Component)?.m_GameObject;
+
+        static List<Component> AddScripts(GameObject go, string classes)
+        {
+            var added = new List<Component>();
+            foreach (string name in classes.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                Type t = FindType(name);
+                if (t == null) { Debug.LogWarning("The referenced script (" + name + ") is missing!"); continue; }
+                if (go.GetComponent(t) != null) continue;
+                Component c = Engine.AddComponent(go, t);
+                if (c == null) continue;
+                Fill(c, go, 1, new HashSet<Type> { t });
+                added.Add(c);
+            }
+            return added;
+        }
+
+        // A field (or an element of an array/list field) reached by a field path.
+        sealed class Slot
+        {
+            internal object Holder;
+            internal FieldInfo Field;
+            internal int Index = -1;
+            internal GameObject Owner;
+            internal string Name;
+            internal Type Type => Index < 0 ? Field.FieldType : Field.FieldType.IsArray ? Field.FieldType.GetElementType() : Field.FieldType.GetGenericArguments()[0];
+            internal object Get() => Index < 0 ? Field.GetValue(Holder) : ((IList)Field.GetValue(Holder))[Index];
+            internal void Set(object v)
+            {
+                if (Index < 0) Field.SetValue(Holder, v);
+                else ((IList)Field.GetValue(Holder))[Index] = v;
+            }
+        }
+
+        static Slot Find(GameObject root, string path)
+        {
+            Slot slot = null;
+            object current = root;
+            GameObject owner = root;
+            foreach (string segment in path.Split('.'))
+            {
+                string name = segment.Trim();
+                int index = -1, bracket = name.IndexOf('[');
+                if (bracket >= 0)
+                {
+                    index = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
+                    name = name.Substring(0, bracket);
+                }
+                IEnumerable<object> holders = current is GameObject g ? g.m_Components.ConvertAll(c => (object)c) : new List<object> { current };
+                slot = null;
+                foreach (object h in holders)
+                {
+                    if (h == null || h is Transform) continue;
+                    FieldInfo f = Array.Find(SerializedFields.Of(h.GetType()), x => x.Name == name);
+                    if (f != null) { slot = new Slot { Holder = h, Field = f, Owner = owner, Name = name }; break; }
+                }
+                if (slot == null) return null;
+                if (index >= 0)
+                {
+                    if (!(slot.Field.GetValue(slot.Holder) is IList list) || index >= list.Count) return null;
+                    slot.Index = index;
+                }
+                current = slot.Get();
+                if (current == null) return slot;
+                owner = ObjectOf(current) ?? owner;
+            }
+            return slot;
         }
 
         internal static Type FindType(string name)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using com.adjust.sdk;
-using EveryPang.MyData.Data;
 using MyData.Data;
 using UnityEngine;
 
