@@ -53,47 +53,50 @@ namespace UnityEngine
             return go;
         }
 
+        // "<field path> = <text>": a string, number, bool or enum field gets that value ("quotes" optional for text).
         // "<field path> = <N>": an array or list field gets N elements, each filled as a field of that type.
         // "<field path> = @<Resources path>": a GameObject/Component field refers to that prefab (e.g. a list-item prefab).
+        // "<field path> = &<object path>": a GameObject/Component field refers to that object of this prefab.
         // "<field path> = <Class> ...": the field's object (a blank child when none) carries these scripts too.
-        // "[<field path>]/<name> = [@<Resources path> | <Class> ...]": a child <name> of the field's object (of the root
-        // when the path is empty): blank, a copy of that prefab, or carrying these scripts.
-        // A field path is field names from the root's scripts joined by '.', "name[i]" for an element.
+        // "<object path>/<name> = [@<Resources path> | <Class> ...]": a child <name> of that object: blank, a copy of
+        // that prefab, or carrying these scripts.
+        // A field path is field names from the root's scripts joined by '.', "name[i]" for an element; an object path
+        // is a field path (empty: the root) and then child names, each after a '/'.
         static void Set(GameObject root, string prefab, string line)
         {
             int eq = line.IndexOf('=');
             string target = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
-            int slash = target.IndexOf('/');
-            string fieldPath = slash < 0 ? target : target.Substring(0, slash);
-            Slot slot = fieldPath.Length == 0 ? null : Find(root, fieldPath);
-            if (fieldPath.Length > 0 && slot == null)
-            {
-                Debug.LogWarning("Prefab " + prefab + ": no field " + fieldPath);
-                return;
-            }
+            int slash = target.LastIndexOf('/');
             if (slash >= 0)
             {
-                GameObject parent = slot == null ? root : ObjectOf(slot.Get());
-                if (parent == null) return;
-                string childName = target.Substring(slash + 1).Trim();
+                GameObject parent = FindObject(root, target.Substring(0, slash));
+                if (parent == null) { Debug.LogWarning("Prefab " + prefab + ": no object " + target.Substring(0, slash)); return; }
                 GameObject child;
                 if (value.StartsWith("@", StringComparison.Ordinal))
                 {
                     var src = Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject;
                     if (src == null) { Debug.LogWarning("Prefab " + prefab + ": no prefab " + value); return; }
                     child = Cloner.Copy(src);
-                    child.name = childName;
+                    child.name = target.Substring(slash + 1);
                 }
                 else
                 {
-                    child = new GameObject(childName, true);
+                    child = new GameObject(target.Substring(slash + 1), true);
                     AddScripts(child, value);
                 }
                 child.m_Transform.SetParent(parent.m_Transform, false);
                 return;
             }
+            Slot slot = Find(root, target);
+            if (slot == null) { Debug.LogWarning("Prefab " + prefab + ": no field " + target); return; }
             Type type = slot.Type;
-            if (int.TryParse(value, out int count))
+            if (type == typeof(string))
+                slot.Set(value.Trim('"'));
+            else if (type.IsEnum)
+                slot.Set(Enum.Parse(type, value));
+            else if (type.IsPrimitive)
+                slot.Set(Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+            else if ((type.IsArray || SerializedFields.IsList(type)) && int.TryParse(value, out int count))
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                 IList list = type.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
@@ -104,11 +107,11 @@ namespace UnityEngine
                 }
                 slot.Set(list);
             }
-            else if (value.StartsWith("@", StringComparison.Ordinal))
+            else if (value.StartsWith("@", StringComparison.Ordinal) || value.StartsWith("&", StringComparison.Ordinal))
             {
-                var src = Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject;
-                if (src == null) Debug.LogWarning("Prefab " + prefab + ": no prefab " + value);
-                else slot.Set(type == typeof(GameObject) ? (object)src : src.GetComponent(type));
+                GameObject go = value[0] == '@' ? Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject : FindObject(root, value.Substring(1));
+                if (go == null) Debug.LogWarning("Prefab " + prefab + ": no object " + value);
+                else slot.Set(type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : go.GetComponent(type));
             }
             else
             {
@@ -121,6 +124,23 @@ namespace UnityEngine
                 Component added = AddScripts(go, value).Find(c => type.IsInstanceOfType(c));
                 slot.Set(type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : added ?? go.GetComponent(type));
             }
+        }
+
+        static GameObject FindObject(GameObject root, string path)
+        {
+            string[] parts = path.Split('/');
+            GameObject go = root;
+            if (parts[0].Trim().Length > 0)
+            {
+                Slot slot = Find(root, parts[0].Trim());
+                go = slot == null ? null : ObjectOf(slot.Get());
+            }
+            for (int i = 1; i < parts.Length && go != null; i++)
+            {
+                Transform child = go.m_Transform.m_Children.Find(t => t.m_GameObject.name == parts[i].Trim());
+                go = child == null ? null : child.m_GameObject;
+            }
+            return go;
         }
 
         static GameObject ObjectOf(object v) => v as GameObject ?? (v as Component)?.m_GameObject;
