@@ -115,7 +115,7 @@ namespace EveryPang.GameServer
                 case GoodsType.SpecialPackage:
                     for (int i = 0; i < vol; i++)
                         foreach (var row in Master.Where("mst_package_all", "package_id", price).ToList())
-                            Grant(u, now, row.I("item_type"), row.I("item_price"), row.I("item_vol") + row.I("bonus_vol"), g);
+                            Grant(u, now, row.I("item_type"), row.I("item_price"), row.I("item_vol"), g);
                     return;
                 default:
                     int cap;

@@ -74,8 +74,9 @@ namespace EveryPang.GameServer
                 Require(ProductKind(id) == "mst_product_price", Err.MstInfo);
                 var g = new Gain();
                 int first = Purchase(r, id);
+                // item_vol already counts bonus_vol (RubyItem shows item_vol as the total, the bonus as a part of it)
                 foreach (Row row in Master.Where("mst_product_all", "product_id", id).ToList())
-                    Grant(r.User, r.Now, row.I("item_type"), row.I("item_price"), row.I("item_vol") + row.I("bonus_vol"), g);
+                    Grant(r.User, r.Now, row.I("item_type"), row.I("item_price"), row.I("item_vol"), g);
                 var a = new JsonObject { ["first"] = first };
                 Fill(r, a, g);
                 return a;
@@ -91,7 +92,7 @@ namespace EveryPang.GameServer
                 u.MonthlyStart[id] = r.Now.Date;
                 u.MonthlyDelivered[id] = 0;
                 foreach (Row row in Master.Where("mst_product_all", "product_id", id))
-                    g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.Monthly, row.I("item_type"), row.I("item_price"), row.I("item_vol") + row.I("bonus_vol")));
+                    g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.Monthly, row.I("item_type"), row.I("item_price"), row.I("item_vol")));
                 foreach (Row row in Master.Where("mst_product_daily_all", "product_id", id).Where(x => x.I("im_item_vol") > 0))
                     g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.Monthly, row.I("im_item_type"), row.I("im_item_price"), row.I("im_item_vol")));
                 var a = new JsonObject { ["first"] = first };
@@ -225,7 +226,7 @@ namespace EveryPang.GameServer
                 MailPackage(r.User, r.Now, id, g);
             else
                 foreach (Row row in Master.Where("mst_product_all", "product_id", id))
-                    g.Mails.Add(AddMail(r.User, r.Now, 0, MailMsg.Purchase, row.I("item_type"), row.I("item_price"), row.I("item_vol") + row.I("bonus_vol")));
+                    g.Mails.Add(AddMail(r.User, r.Now, 0, MailMsg.Purchase, row.I("item_type"), row.I("item_price"), row.I("item_vol")));
             var a = new JsonObject();
             Fill(r, a, g);
             return a;
@@ -234,7 +235,7 @@ namespace EveryPang.GameServer
         void MailPackage(UserState u, DateTime now, int packageId, Gain g)
         {
             foreach (Row row in Master.Where("mst_package_all", "package_id", packageId))
-                g.Mails.Add(AddMail(u, now, 0, MailMsg.Purchase, row.I("item_type"), row.I("item_price"), row.I("item_vol") + row.I("bonus_vol")));
+                g.Mails.Add(AddMail(u, now, 0, MailMsg.Purchase, row.I("item_type"), row.I("item_price"), row.I("item_vol")));
         }
 
         int MonthlyDays(int productId)
@@ -266,15 +267,18 @@ namespace EveryPang.GameServer
                     a["end_time" + suffix] = -1;
                     continue;
                 }
-                int today = Math.Min((r.Now.Date - start).Days + 1, MonthlyDays(id));
+                // one mst_product_daily_all row per pass: day = its length in days, da_item = each day's reward
+                int days = MonthlyDays(id);
+                int today = Math.Min((r.Now.Date - start).Days + 1, days);
                 while (u.MonthlyDelivered[id] < today)
                 {
-                    int day = ++u.MonthlyDelivered[id];
-                    foreach (Row row in Master.Where("mst_product_daily_all", "product_id", id).Where(x => x.I("day") == day && x.I("da_item_vol") > 0))
+                    ++u.MonthlyDelivered[id];
+                    foreach (Row row in Master.Where("mst_product_daily_all", "product_id", id).Where(x => x.I("da_item_vol") > 0))
                         g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.MonthlyDaily, row.I("da_item_type"), row.I("da_item_price"), row.I("da_item_vol")));
                 }
                 DateTime end = MonthlyEnd(u, id);
-                a["end_time" + suffix] = end > r.Now ? Secs(r.Now, end) : -1;
+                // end_time: the days left after today (the client shows end_time + 1 days, day 30 - end_time of the pass)
+                a["end_time" + suffix] = end > r.Now ? days - today : -1;
                 a["guide_flag" + suffix] = end > r.Now ? 0 : 1;
             }
             if (passes.Count < 2)
