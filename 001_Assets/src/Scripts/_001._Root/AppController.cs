@@ -180,7 +180,7 @@ namespace EveryPang.OutGame
                 testSetting_.testRequestImageNotice_ = false;
                 var dels = DelegateSet<cs_image_notice_info_c>.ErrorNDataDel(__data =>
                 {
-                    OutGameUIManager.Instance.OpenServerNoticePopup(__data.notice_list[0]);
+                    OutGameUIManager.Instance.OpenServerNoticePopup(__data.notice_list[0], false);
                 });
 
                 WWWRequest.Requestimage_notice_info(dels, null);

@@ -56,11 +56,20 @@ namespace MyData.Data
     public class SQEInsert : ASqliteQueryExecuter
     {
         /// <summary>
-        /// _query 뒤에 _data(행 값들)를 붙여 실행한다. Insert 텍스트가 행까지 담고 있으면 _data 는 비워 둔다.
+        /// _query 뒤에 _data(행 값들)를 붙여 한 줄에 한 문장씩, 한 트랜잭션으로 실행한다.
+        /// Insert 텍스트가 행까지 담고 있으면 _data 는 비워 둔다.
         /// </summary>
         public void Execute(string _query, string _data)
         {
-            Execute(_query + _data);
+            Execute("BEGIN");
+            foreach (string line in (_query + _data).Split('\n'))
+            {
+                if (line.Trim().Length > 0)
+                {
+                    Execute(line);
+                }
+            }
+            Execute("COMMIT");
         }
     }
 

@@ -794,7 +794,7 @@ namespace EveryPang.OutGame
         void Login(PlatformManager.eLoginType type)
         {
             OutGameUIManager.Instance.ShowIndicator(true);
-            PlatformManager.Instance.Login(type, (PlatformResultBase result) =>
+            PlatformManager.Instance.Login(type, (result) =>
             {
                 OutGameUIManager.Instance.ShowIndicator(false);
                 if (PlatformManager.Instance.IsIDPLogin == true)
