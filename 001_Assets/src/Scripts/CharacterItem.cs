@@ -149,8 +149,8 @@ namespace EveryPang.OutGame
                     {
                         if (TableSkillData.goods_type == eGoodsType.Heart)
                         {
-                            skill.foregroundWidget.spriteName = "bar_gauge_harvesting_heart";
-                            skill.backgroundWidget.spriteName = "bg_gauge_harvesting_heart";
+                            ((UISprite)skill.foregroundWidget).spriteName = "bar_gauge_harvesting_heart";
+                            ((UISprite)skill.backgroundWidget).spriteName = "bg_gauge_harvesting_heart";
                             fxSkillEnd.namePrefix = "heart";
 
                             skill.gameObject.SetActive(true);
@@ -159,8 +159,8 @@ namespace EveryPang.OutGame
                         }
                         else if (TableSkillData.goods_type == eGoodsType.Gold)
                         {
-                            skill.foregroundWidget.spriteName = "bar_gauge_harvesting";
-                            skill.backgroundWidget.spriteName = "bg_gauge_harvesting";
+                            ((UISprite)skill.foregroundWidget).spriteName = "bar_gauge_harvesting";
+                            ((UISprite)skill.backgroundWidget).spriteName = "bg_gauge_harvesting";
                             fxSkillEnd.namePrefix = "coin";
 
                             skill.gameObject.SetActive(true);
@@ -169,8 +169,8 @@ namespace EveryPang.OutGame
                         }
                         else if (TableSkillData.goods_type == eGoodsType.Item)
                         {
-                            skill.foregroundWidget.spriteName = "bar_gauge_harvesting_item";
-                            skill.backgroundWidget.spriteName = "bg_gauge_harvesting_item";
+                            ((UISprite)skill.foregroundWidget).spriteName = "bar_gauge_harvesting_item";
+                            ((UISprite)skill.backgroundWidget).spriteName = "bg_gauge_harvesting_item";
                             fxSkillEnd.namePrefix = "item";
 
                             skill.gameObject.SetActive(true);
@@ -179,8 +179,8 @@ namespace EveryPang.OutGame
                         }
                         else
                         {
-                            skill.foregroundWidget.spriteName = "bar_gauge_harvesting";
-                            skill.backgroundWidget.spriteName = "bg_gauge_harvesting";
+                            ((UISprite)skill.foregroundWidget).spriteName = "bar_gauge_harvesting";
+                            ((UISprite)skill.backgroundWidget).spriteName = "bg_gauge_harvesting";
                             fxSkillEnd.namePrefix = "coin";
 
                             skill.gameObject.SetActive(true);

@@ -13,6 +13,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 using com.adjust.sdk;
+using KGResultCode = Midavex.SDK.KGResultCode;
 
 namespace EveryPang.OutGame
 {

@@ -332,6 +332,7 @@ namespace MyData.Data
 		, CharacterPiece
 		, CharSpecialPiece
 		, SpecialPackage
+		, FREETICKET
 	}
 
 	public enum eMailMsgParameter

@@ -2864,7 +2864,7 @@ namespace EveryPang.Game
 			EveryPang.OutGame.UserQuestInfo userQuestInfo = UserInfoManager.Instance.UserInfo.questInfo_;
 			foreach (KeyValuePair<int, EveryPang.OutGame.QuestInfo> keyValue in userQuestInfo.DicUserQuestInfo_)
 			{
-				if(keyValue.Value.questState_ != EveryPang.OutGame.QuestInfo.QuestState.WAIT)
+				if(keyValue.Value.questState_ != EveryPang.OutGame.ServerDefine.QuestState.Progress)
 				{
 					continue;
 				}

@@ -5,6 +5,7 @@ namespace EveryPang.ObnenixPlatform
     using UnityEngine.SocialPlatforms.GameCenter;
     using Midavex.SDK;
     using Midavex.Base;
+    using KGResultCode = Midavex.SDK.KGResultCode;
 
     public class PlatformResultBase
     {

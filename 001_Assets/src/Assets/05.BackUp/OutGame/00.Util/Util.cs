@@ -235,7 +235,7 @@ namespace EveryPang.OutGame
 			if(spine.skeletonAnimation.AnimationName == idleAnimationName)
 			{
 				// 랜덤 에니메이션을 재생하자.
-				spine.PlayAnimation(animationNames[UnityEngine.Random.Range(0, animationNames.Length)]);
+				spine.PlayAnimation(animationNames[UnityEngine.Random.Range(0, animationNames.Length)], false);
 			}
 		}
 		#endregion

@@ -60,7 +60,7 @@ namespace EveryPang.OutGame
                     StringLocalUtil.GetStrTable("popup_title01"),
                     StringLocalUtil.GetStrTable("error01")).onClosed_ = () =>
                     {
-                        OutGameUIManager.Instance.CloseSubUI(null);
+                        OutGameUIManager.Instance.CloseSubUI();
                     };
 
                 IsInitStart = false;

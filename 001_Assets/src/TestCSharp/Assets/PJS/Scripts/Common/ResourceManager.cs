@@ -406,7 +406,7 @@ namespace EveryPang.OutGame
 			GameObject objCopy = GameObject.Instantiate<GameObject>( obj );
 			
 			MapPiece mapPiece = objCopy.GetComponent<MapPiece>();
-			mapPiece.Init( _chapterID, _mapIndex, mapID );
+			mapPiece.Init( _chapterID, _mapIndex, mapID, false );
 			
 			return mapPiece;
 		}

@@ -529,7 +529,7 @@ namespace EveryPang.OutGame
                     var noticeInfo = noticeInfoToShow[0];
                     OutGameUIManager.Instance.OpenServerNoticePopup(noticeInfo, false, () => 
                     {
-                        UserInfoManager.Instance.UserInfo.noticeInfo_.SetShownNotice((PopupType)noticeInfo.msg_type);
+                        UserInfoManager.Instance.UserInfo.noticeInfo_.SetShownNotice(noticeInfo.msg_type);
                         CheckPopupAndDisplay(_onEnd);
                     });
                 }
@@ -680,7 +680,7 @@ namespace EveryPang.OutGame
                                 {
                                     _inGameResultSuccessFlag = 0;
                                     SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 0);
-                                    WWWRequest.Requestcheck_d(null, string.Format("Game result of local data is error - stageId : {0}, stageStartKey : {1}", stageId, stageStartKey));
+                                    WWWRequest.Requestcheck_d(string.Format("Game result of local data is error - stageId : {0}, stageStartKey : {1}", stageId, stageStartKey));
                                     Debug.Log(string.Format("Game result of local data is error - stageId : {0}, stageStartKey : {1}", stageId, stageStartKey));
                                 }
                             }
