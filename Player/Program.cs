@@ -27,6 +27,12 @@ namespace EveryPang.Player
                     "EveryPang.OutGame.SoundManager", "EveryPang.OutGame.StageManager", "EveryPang.OutGame.MapStageTable",
                     "EveryPang.OutGame.OutGameTutorialManager", "EveryPang.OutGame.NativeWrapper"),
             },
+            ["OutgameUI"] = new[]
+            {
+                // the out-game screens' manager: its UI roots, blind and loading textures, indicator and input
+                // blockers are its serialized fields; the screens come from Resources/PJS/Prefabs/OutgameUI/
+                Root("OutGameUI", "EveryPang.OutGame.OutGameUIManager"),
+            },
         };
 
         static readonly object s_MasterDataLock = new object();

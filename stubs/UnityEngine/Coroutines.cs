@@ -151,10 +151,10 @@ namespace UnityEngine
                     case IEnumerator nested:
                         var child = new Coroutine { m_Owner = co.m_Owner, m_Routine = nested, m_Parent = co };
                         co.m_Wait = child;
-                        child.m_Waiters.Add(co);
                         s_Coroutines.Add(child);
                         Advance(child);
-                        if (child.m_Done) continue;
+                        if (child.m_Done) continue;   // finished at once: this loop resumes the parent (once)
+                        child.m_Waiters.Add(co);
                         return;
                     default:
                         return;   // null, WaitForEndOfFrame, WaitForFixedUpdate, anything else: a later frame

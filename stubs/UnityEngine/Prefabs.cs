@@ -34,15 +34,18 @@ namespace UnityEngine
         internal static GameObject LoadTemplate(string name, string text)
         {
             var types = new List<Type>();
+            var fieldLines = new List<string>();
             foreach (string raw in text.Split('\n'))
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal)) continue;
+                if (PendingPrefabFields.IsFieldLine(line)) { fieldLines.Add(line); continue; }
                 Type t = FindType(line);
                 if (t == null) Debug.LogWarning("The referenced script (" + line + ") on prefab " + name + " is missing!");
                 else types.Add(t);
             }
             GameObject go = Build(name, types);
+            PendingPrefabFields.Apply(go, fieldLines);
             foreach (Transform t in go.m_Transform.SubtreeSnapshot()) t.m_GameObject.m_IsAsset = true;
             return go;
         }
@@ -72,7 +75,7 @@ namespace UnityEngine
             }
         }
 
-        static void Fill(object target, GameObject owner, int depth, HashSet<Type> path)
+        internal static void Fill(object target, GameObject owner, int depth, HashSet<Type> path)
         {
             foreach (FieldInfo f in SerializedFields.Of(target.GetType()))
             {
@@ -82,7 +85,7 @@ namespace UnityEngine
             }
         }
 
-        static object MakeValue(Type t, string name, GameObject owner, int depth, HashSet<Type> path)
+        internal static object MakeValue(Type t, string name, GameObject owner, int depth, HashSet<Type> path)
         {
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);

@@ -162,6 +162,12 @@ namespace EveryPang.OutGame
             {
                 yield return new WaitUntil(() => string.IsNullOrEmpty(NetworkManager.Instance.TEST_UID) == false);
             }
+
+            // 플랫폼(KGSession) 시작 : 돌아온 유저는 자동 로그인, 타이틀이 IsIDPLogin 을 보기 전에 끝낸다
+            bool platformStarted = false;
+            PlatformManager.Instance.StartPlatform(_result => platformStarted = true);
+            yield return new WaitUntil(() => platformStarted);
+
             yield return SceneManager.LoadSceneAsync(outgameUIScene);
 
             OutGameUIManager.Instance.OpenMainUI(eOutGameMainUIType.MU_Intro, null);
