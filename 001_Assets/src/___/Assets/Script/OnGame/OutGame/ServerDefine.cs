@@ -13,6 +13,7 @@ namespace EveryPang.OutGame
 			Complete = 1, // 완료, 보상 안 받은 상태
 			Rewarded = 2, // 보상 받은 상태
 			None     = 3, // 무시되는 상태
+			Play     = Progress, // 진행 중 (suQuest)
 		}
 		
 		public enum QuestType
@@ -34,6 +35,11 @@ namespace EveryPang.OutGame
 		public enum MailMsgIdx
 		{
 			HeartDemand = 805,
+		}
+
+		public enum CharSkillType
+		{
+			Production = 1001, // 재화 생산 스킬 (skill_type 2000 미만)
 		}
 	}
 }
