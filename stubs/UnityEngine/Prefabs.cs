@@ -57,7 +57,9 @@ namespace UnityEngine
         // "<field path> = <N>": an array or list field gets N elements, each filled as a field of that type.
         // "<field path> = @<Resources path>": a GameObject/Component field refers to that prefab (e.g. a list-item prefab).
         // "<field path> = &<object path>": a GameObject/Component field refers to that object of this prefab.
-        // "<field path> = <Class> ...": the field's object (a blank child when none) carries these scripts too.
+        // "<field path> = <Class> ...": the field's object (a blank child when none) carries these scripts too; a '!'
+        // before them makes it start inactive ("= !" alone: just inactive).
+        // "<field path> = <Class> ..., <Class> ...": an array or list field of these elements (each as above).
         // "<object path>/<name> = [@<Resources path> | <Class> ...]": a child <name> of that object: blank, a copy of
         // that prefab, or carrying these scripts.
         // A field path is field names from the root's scripts joined by '.', "name[i]" for an element; an object path
@@ -96,13 +98,16 @@ namespace UnityEngine
                 slot.Set(Enum.Parse(type, value));
             else if (type.IsPrimitive)
                 slot.Set(Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
-            else if ((type.IsArray || SerializedFields.IsList(type)) && int.TryParse(value, out int count))
+            else if (type.IsArray || SerializedFields.IsList(type))
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                IList list = type.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < count; i++)
+                string[] specs = int.TryParse(value, out int count) ? new string[count] : value.Split(',');
+                IList list = type.IsArray ? Array.CreateInstance(element, specs.Length) : (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < specs.Length; i++)
                 {
-                    object v = MakeValue(element, slot.Name + "[" + i + "]", slot.Owner, 1, new HashSet<Type>());
+                    string name = slot.Name + "[" + i + "]";
+                    object v = specs[i] == null ? MakeValue(element, name, slot.Owner, 1, new HashSet<Type>())
+                        : MakeObject(null, element, name, slot.Owner, specs[i].Trim());
                     if (type.IsArray) list[i] = v; else list.Add(v);
                 }
                 slot.Set(list);
@@ -114,16 +119,23 @@ namespace UnityEngine
                 else slot.Set(type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : go.GetComponent(type));
             }
             else
+                slot.Set(MakeObject(ObjectOf(slot.Get()), type, slot.Name, slot.Owner, value));
+        }
+
+        // The object of a GameObject/Component field (a blank child of owner when go is null) with these scripts added,
+        // inactive when they start with '!'; the field's value is the first added script of its type.
+        static object MakeObject(GameObject go, Type type, string name, GameObject owner, string scripts)
+        {
+            bool inactive = scripts.StartsWith("!", StringComparison.Ordinal);
+            if (inactive) scripts = scripts.Substring(1).Trim();
+            if (go == null)
             {
-                GameObject go = ObjectOf(slot.Get());
-                if (go == null)
-                {
-                    go = new GameObject(slot.Name, true);
-                    go.m_Transform.SetParent(slot.Owner.m_Transform, false);
-                }
-                Component added = AddScripts(go, value).Find(c => type.IsInstanceOfType(c));
-                slot.Set(type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : added ?? go.GetComponent(type));
+                go = new GameObject(name, true);
+                go.m_Transform.SetParent(owner.m_Transform, false);
             }
+            if (inactive) go.m_ActiveSelf = false;
+            Component added = AddScripts(go, scripts).Find(c => type.IsInstanceOfType(c));
+            return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : added ?? go.GetComponent(type);
         }
 
         static GameObject FindObject(GameObject root, string path)
