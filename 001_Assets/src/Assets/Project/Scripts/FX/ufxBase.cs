@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace EveryPang.OutGame
 {
-	// 연출(FX) 오브젝트의 바탕 : PlayFx 로 켜고 재생한다
+	// UI 이펙트의 기본 : PlayFx 로 이펙트 오브젝트를 켠다
 	public class ufxBase : MonoBehaviour
 	{
 		public virtual void PlayFx()
