@@ -19,7 +19,6 @@ namespace EveryPang.Tests.InGame
         {
             EngineHost.Reset();
             EngineHost.DataPath = DataPath();
-            EngineHost.CreateSceneObject("GameManager", typeof(GameManager));
             GameStageManager stage = EngineHost.CreateSceneObject("GameStageManager", typeof(GameStageManager)).GetComponent<GameStageManager>();
 
             var stageInfo = new StageInfo();
@@ -44,6 +43,7 @@ namespace EveryPang.Tests.InGame
 
             stage.Init();
             Assert.Same(stage, GameStageManager.I);
+            EngineHost.CreateSceneObject("GameManager", typeof(GameManager));   // a swapped block's trail hangs under GameManager.root
             return stage;
         }
 
