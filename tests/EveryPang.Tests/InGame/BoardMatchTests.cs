@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-
 using EveryPang.Game;
 using EveryPang.Game.Define;
 using UnityEngine;
