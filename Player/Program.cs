@@ -33,6 +33,8 @@ namespace EveryPang.Player
                 // blockers are its serialized fields; the screens come from Resources/PJS/Prefabs/OutgameUI/
                 Root("OutGameUI", "EveryPang.OutGame.OutGameUIManager"),
             },
+            // "Game", the board's scene (GameManager and its managers), is the in-game part's to add here:
+            // LoadingManager.InGameLoad loads it by name, LoadingManager.OutGameLoad goes back to "OutgameUI".
         };
 
         static readonly object s_MasterDataLock = new object();

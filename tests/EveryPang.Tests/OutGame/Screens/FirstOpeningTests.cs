@@ -1,0 +1,33 @@
+using EveryPang.OutGame;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace EveryPang.Tests.OutGame.Screens
+{
+    // W1: muFirstOpening -> muCharacterSelect -> cs_char_select -> the first stage (cs_game_start, scene "Game")
+    public class FirstOpeningTests
+    {
+        [Fact]
+        public void W1_NewUserChoosesTheFirstCharacterAndStartsTheFirstStage()
+        {
+            ScreensHost.BootToLoginButtons().OnClickGuestLogin();
+            ScreensHost.RunUntilMainUI<muFirstOpening>();
+            muCharacterSelect select = ScreensHost.RunUntilMainUI<muCharacterSelect>();
+
+            select.OnClickRightCharacter();
+            Assert.Equal(1, select._selectIndex);
+            select.OnConfirm();
+            Assert.True(EngineHost.RunUntil(() => select._dialog.activeSelf, 300), "the first dialogue");
+            Assert.Equal("202101", ScreensHost.Last("cs_char_select").Fields["char_midx"]);
+            Assert.Equal(202101, UserInfoManager.Instance.SelectCharMIDX);
+
+            EngineHost.RunFrames(30);
+            select.OnClickNext();   // the whole line
+            EngineHost.RegisterScene("Game", () => { });   // the board itself is the in-game part's (issue 6)
+            select.OnClickNext();   // on to the first stage
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Game", 600), "scene Game");
+            Assert.Contains("cs_game_start", ScreensHost.Pages);
+        }
+    }
+}
