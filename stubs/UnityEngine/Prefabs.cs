@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -61,7 +62,7 @@ namespace UnityEngine
         // before them makes it start inactive ("= !" alone: just inactive).
         // "<field path> = <Class> ..., <Class> ...": an array or list field of these elements (each as above).
         // "<object path>/<name> = [@<Resources path> | <Class> ...]": a child <name> of that object: blank, a copy of
-        // that prefab, or carrying these scripts.
+        // that prefab, or carrying these scripts; "= &<object path>": that object of this prefab, moved there.
         // A field path is field names from the root's scripts joined by '.', "name[i]" for an element; an object path
         // is a field path (empty: the root) and then child names, each after a '/'.
         static void Set(GameObject root, string prefab, string line)
@@ -74,7 +75,13 @@ namespace UnityEngine
                 GameObject parent = FindObject(root, target.Substring(0, slash));
                 if (parent == null) { Debug.LogWarning("Prefab " + prefab + ": no object " + target.Substring(0, slash)); return; }
                 GameObject child;
-                if (value.StartsWith("@", StringComparison.Ordinal))
+                if (value.StartsWith("&", StringComparison.Ordinal))
+                {
+                    child = FindObject(root, value.Substring(1));
+                    if (child == null) { Debug.LogWarning("Prefab " + prefab + ": no object " + value); return; }
+                    child.name = target.Substring(slash + 1);
+                }
+                else if (value.StartsWith("@", StringComparison.Ordinal))
                 {
                     var src = Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject;
                     if (src == null) { Debug.LogWarning("Prefab " + prefab + ": no prefab " + value); return; }
@@ -204,7 +211,9 @@ namespace UnityEngine
                     index = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
                     name = name.Substring(0, bracket);
                 }
-                IEnumerable<object> holders = current is GameObject g ? g.m_Components.ConvertAll(c => (object)c) : new List<object> { current };
+                // on an object, its scripts; on a script, its own fields first, then the other scripts on its object
+                IEnumerable<object> holders = current is GameObject g ? g.m_Components.ConvertAll(c => (object)c)
+                    : current is Component cc ? new List<object> { current }.Concat(cc.m_GameObject.m_Components) : new List<object> { current };
                 slot = null;
                 foreach (object h in holders)
                 {

@@ -18,7 +18,7 @@ namespace EveryPang.Tests.OutGame.Screens
             select.OnClickRightCharacter();
             Assert.Equal(1, select._selectIndex);
             select.OnConfirm();
-            Assert.True(EngineHost.RunUntil(() => select._dialog.activeSelf, 300), "the first dialogue");
+            Assert.True(ScreensHost.Until(() => select._dialog.activeSelf), "the first dialogue");
             Assert.Equal("202101", ScreensHost.Last("cs_char_select").Fields["char_midx"]);
             Assert.Equal(202101, UserInfoManager.Instance.SelectCharMIDX);
 
@@ -26,7 +26,7 @@ namespace EveryPang.Tests.OutGame.Screens
             select.OnClickNext();   // the whole line
             EngineHost.RegisterScene("Game", () => { });   // the board itself is the in-game part's (issue 6)
             select.OnClickNext();   // on to the first stage
-            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Game", 600), "scene Game");
+            Assert.True(ScreensHost.Until(() => SceneManager.GetActiveScene().name == "Game"), "scene Game");
             Assert.Contains("cs_game_start", ScreensHost.Pages);
         }
     }

@@ -13,7 +13,20 @@ namespace EveryPang.Tests.OutGame.Screens
     // Boots as the Player does (Program.Boot) and runs frames; what a test then presses are the screens' own handlers.
     static class ScreensHost
     {
-        public const int MaxFrames = 30 * 60;
+        /// <summary>Frames a millisecond apart (the SDK's sign-in answers come from its own thread) until done, at most
+        /// this long in real time.</summary>
+        public static bool Until(Func<bool> done, int milliseconds = 20000)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.ElapsedMilliseconds > milliseconds)
+                    return false;
+                EngineHost.Frame();
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
+        }
 
         public static GameServer.GameServer Server => Player.Program.Server;
 
@@ -35,26 +48,42 @@ namespace EveryPang.Tests.OutGame.Screens
         {
             Launch(true);
             muTitle title = null;
-            Assert.True(EngineHost.RunUntil(() =>
+            Assert.True(Until(() =>
             {
                 title = UI != null ? UI.CurMainUI_ as muTitle : null;
                 return title != null && (title._obnenixLogin.activeSelf || title._facebookLogin.activeSelf);
-            }, MaxFrames), "the title did not reach its login buttons");
+            }), "the title did not reach its login buttons");
             return title;
         }
 
-        public static T RunUntilMainUI<T>(int maxFrames = MaxFrames) where T : uOutGameMainUIBase
+        /// <summary>A new user through the title, the first opening and the character choice (the left one, 201101);
+        /// then the app restarts (AppController.ResetApp) and the player, signed in already, comes back to the world map.</summary>
+        public static muMainMenu NewUserToWorldMap()
+        {
+            BootToLoginButtons().OnClickGuestLogin();
+            muCharacterSelect select = RunUntilMainUI<muCharacterSelect>();
+            select.OnClickLeftCharacter();
+            select.OnConfirm();
+            Assert.True(Until(() => UserInfoManager.Instance.SelectCharIDX > 0), "cs_char_select");
+
+            AppController.Instance.ResetApp();
+            muMainMenu map = RunUntilMainUI<muMainMenu>();
+            EngineHost.RunFrames(60);
+            return map;
+        }
+
+        public static T RunUntilMainUI<T>() where T : uOutGameMainUIBase
         {
             T ui = null;
-            Assert.True(EngineHost.RunUntil(() => (ui = UI != null ? UI.CurMainUI_ as T : null) != null && UI.IsInputBlockerEnabled() == false, maxFrames),
+            Assert.True(Until(() => (ui = UI != null ? UI.CurMainUI_ as T : null) != null && UI.IsInputBlockerEnabled() == false),
                 "main UI " + typeof(T).Name + " did not open (current: " + (UI?.CurMainUI_ != null ? UI.CurMainUI_.GetType().Name : "none") + ")");
             return ui;
         }
 
-        public static T RunUntilPopUp<T>(int maxFrames = MaxFrames) where T : uOutGamePopUpUIBase
+        public static T RunUntilPopUp<T>() where T : uOutGamePopUpUIBase
         {
             T ui = null;
-            Assert.True(EngineHost.RunUntil(() => (ui = UI.CurPopUpUI_ as T) != null, maxFrames), "popup " + typeof(T).Name + " did not open");
+            Assert.True(Until(() => (ui = UI.CurPopUpUI_ as T) != null), "popup " + typeof(T).Name + " did not open");
             return ui;
         }
 
