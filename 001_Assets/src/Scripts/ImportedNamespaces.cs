@@ -1,20 +1,21 @@
-// Namespaces the game's files import (a using) but no file declares and no file takes a symbol from.
-// A namespace exists for the importing files only if it holds a type, hence the markers.
-namespace EveryPang.Common { internal static class NamespaceMarker { } }
-namespace EveryPang.InGame { internal static class NamespaceMarker { } }
-namespace EveryPang.StringTable { internal static class NamespaceMarker { } }
-namespace EveryPang.OutGame.UI { internal static class NamespaceMarker { } }
-namespace EveryPang.OutGame.Constant { internal static class NamespaceMarker { } }
-namespace EveryPang.ObnenixPlatform.UI { internal static class NamespaceMarker { } }
-namespace EveryPang.Game.Effect { internal static class NamespaceMarker { } }
-namespace EveryPang.Effect { internal static class NamespaceMarker { } }
-namespace MyData.EP { internal static class NamespaceMarker { } }
-namespace MidaVex.Base.Define { internal static class NamespaceMarker { } }
-namespace GameData { internal static class NamespaceMarker { } }
-namespace CommandDefine { internal static class NamespaceMarker { } }
-namespace Purchasing { internal static class NamespaceMarker { } }
-namespace NBase { internal static class NamespaceMarker { } }
-namespace Solvovex { internal static class NamespaceMarker { } }
-namespace JalberixUtil { internal static class NamespaceMarker { } }
-namespace co.selletec.traditional.lib { internal static class NamespaceMarker { } }
-namespace com.ixtador.SKT { internal static class NamespaceMarker { } }
+// Namespaces the code imports with a using but never takes a symbol from, and that no file declares.
+// An empty declaration lets those usings compile.
+namespace CommandDefine { }
+namespace EveryPang.Common { }
+namespace EveryPang.Effect { }
+namespace EveryPang.Game.Effect { }
+namespace EveryPang.InGame { }
+namespace EveryPang.ObnenixPlatform.UI { }
+namespace EveryPang.OutGame.Constant { }
+namespace EveryPang.OutGame.UI { }
+namespace EveryPang.StringTable { }
+namespace EveryPangPacket.Packet.Define { }
+namespace GameData { }
+namespace JalberixUtil { }
+namespace MidaVex.Base.Define { }
+namespace MyData.EP { }
+namespace NBase { }
+namespace Purchasing { }
+namespace Solvovex { }
+namespace co.selletec.traditional.lib { }
+namespace com.ixtador.SKT { }
