@@ -13,6 +13,7 @@ namespace EveryPang.OutGame
 			Complete = 1, // 완료, 보상 안 받은 상태
 			Rewarded = 2, // 보상 받은 상태
 			None     = 3, // 무시되는 상태
+			Play     = Progress, // 진행 중 (suQuest)
 		}
 		
 		public enum QuestType
