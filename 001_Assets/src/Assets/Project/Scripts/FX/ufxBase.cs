@@ -2,12 +2,12 @@ using UnityEngine;
 
 namespace EveryPang.OutGame
 {
-    // FX 기본 : 재생하면 이펙트 오브젝트를 켠다
-    public class ufxBase : MonoBehaviour
-    {
-        public virtual void PlayFx()
-        {
-            gameObject.SetActive(true);
-        }
-    }
+	// UI 이펙트의 기본 : PlayFx 로 이펙트 오브젝트를 켠다
+	public class ufxBase : MonoBehaviour
+	{
+		public virtual void PlayFx()
+		{
+			gameObject.SetActive(true);
+		}
+	}
 }

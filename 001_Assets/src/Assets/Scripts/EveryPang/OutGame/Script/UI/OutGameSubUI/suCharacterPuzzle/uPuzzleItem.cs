@@ -1,29 +1,35 @@
+using System;
 using UnityEngine;
 
 namespace EveryPang.OutGame
 {
-	// 퍼즐 조각 하나 : 캐릭터(tableID)의 몇 번째(indexID, 1부터) 조각인지와 그 아이콘
+	// 캐릭터 퍼즐 조각 하나 : 캐릭터 퍼즐 아틀라스의 조각 그림(1부터), 모은 조각만 보임, 누르면 clickDel
 	public class uPuzzleItem : MonoBehaviour
 	{
 		public UISprite puzzleIcon;
 
-		public int tableID;
-		public int indexID;
+		public int tableID { get; private set; }
+		public int indexID { get; private set; }
 
-		public System.Action<uPuzzleItem> ClickDel { get; set; }
+		public Action<uPuzzleItem> clickDel { get; set; }
 
-		public void SetIcon(int _charMidx, int _index)
+		public void SetIcon(int _tableID, int _indexID)
 		{
-			tableID = _charMidx;
-			indexID = _index;
-			puzzleIcon.spriteName = string.Format("{0}_{1}", _charMidx, _index);
+			tableID = _tableID;
+			indexID = _indexID;
+			puzzleIcon.spriteName = _indexID.ToString();
+		}
+
+		public void SetState(bool _isGet)
+		{
+			puzzleIcon.gameObject.SetActive(_isGet);
 		}
 
 		public void OnClick()
 		{
-			if (ClickDel != null)
+			if (clickDel != null)
 			{
-				ClickDel(this);
+				clickDel(this);
 			}
 		}
 	}

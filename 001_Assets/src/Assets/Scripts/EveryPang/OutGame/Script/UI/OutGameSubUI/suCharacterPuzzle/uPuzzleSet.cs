@@ -1,66 +1,41 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 namespace EveryPang.OutGame
 {
-	// 캐릭터 퍼즐판 : 조각 수(mst_character.piece_vol)만큼 조각을 배치하고, 보유한 조각(char_piece.piece 의 '1')만 채워 보여준다
+	// 캐릭터 퍼즐 판 : 조각(uPuzzleItem)들에 캐릭터 퍼즐 그림을 넣고, char_piece.piece("0110"...)의 '1' 조각을 켠다
 	public class uPuzzleSet : MonoBehaviour
 	{
 		[SerializeField]
-		private uPuzzleItem itemPrefab_;
-
-		private List<uPuzzleItem> items_ = new List<uPuzzleItem>();
+		private uPuzzleItem[] puzzleItems_ = new uPuzzleItem[0];
 
 		public void LoadPuzzle(int _charMidx)
 		{
-			MyData.Data.mst_character charTable = MyData.Data.DataManager.Getmst_character(_charMidx);
-			int pieceCount = charTable != null ? charTable.piece_vol : 0;
-			PuzzleData positionData = Singleton<PuzzlePositionDatas>.Instance.GetPositionDataFromTable(_charMidx);
 			UIAtlas atlas = ResourceManager.Instance.LoadPuzzleAtlas(_charMidx);
-
-			itemPrefab_.gameObject.SetActive(false);
-			while (items_.Count < pieceCount)
+			for (int i = 0; i < puzzleItems_.Length; ++i)
 			{
-				GameObject obj = NGUITools.AddChild(gameObject, itemPrefab_.gameObject);
-				items_.Add(obj.GetComponent<uPuzzleItem>());
-			}
-
-			for (int i = 0; i < items_.Count; ++i)
-			{
-				uPuzzleItem item = items_[i];
-				item.gameObject.SetActive(i < pieceCount);
-				if (i >= pieceCount)
-				{
-					continue;
-				}
-
-				item.puzzleIcon.atlas = atlas;
-				item.SetIcon(_charMidx, i + 1);
-				if (positionData != null && i < positionData.PuzzlePositionList.Count)
-				{
-					item.transform.localPosition = positionData.PuzzlePositionList[i].ToVector3();
-				}
+				puzzleItems_[i].puzzleIcon.atlas = atlas;
+				puzzleItems_[i].SetIcon(_charMidx, i + 1);
 			}
 		}
 
-		public void UpdateIndexer(char_piece _pieceData, System.Action<uPuzzleItem> _onClickItem = null)
+		public void UpdateIndexer(char_piece _pieceData, Action<uPuzzleItem> _onClick = null)
 		{
-			for (int i = 0; i < items_.Count; ++i)
+			for (int i = 0; i < puzzleItems_.Length; ++i)
 			{
-				bool hasPiece = _pieceData != null && _pieceData.piece != null && i < _pieceData.piece.Length && _pieceData.piece[i] == '1';
-				ChangePuzzleState(hasPiece, i);
-				items_[i].ClickDel = _onClickItem;
+				bool isGet = _pieceData != null && _pieceData.piece != null && i < _pieceData.piece.Length && _pieceData.piece[i] == '1';
+				ChangePuzzleState(isGet, i);
+				puzzleItems_[i].clickDel = _onClick;
 			}
 		}
 
-		public void ChangePuzzleState(bool _hasPiece, int _index)
+		public void ChangePuzzleState(bool _isGet, int _index)
 		{
-			if (_index < 0 || _index >= items_.Count)
+			if (_index < 0 || _index >= puzzleItems_.Length)
 			{
 				return;
 			}
-
-			items_[_index].puzzleIcon.gameObject.SetActive(_hasPiece);
+			puzzleItems_[_index].SetState(_isGet);
 		}
 	}
 }
