@@ -54,6 +54,7 @@ namespace UnityEngine
         }
 
         // "<field path> = <N>": an array or list field gets N elements, each filled as a field of that type.
+        // "<field path> = "<text>"": a string field holds that text (e.g. a tween setting's id).
         // "<field path> = @<Resources path>": a GameObject/Component field refers to that prefab (e.g. a list-item prefab).
         // "<field path> = <Class> ...": the field's object (a blank child when none) carries these scripts too.
         // "[<field path>]/<name> = [@<Resources path> | <Class> ...]": a child <name> of the field's object (of the root
@@ -93,7 +94,9 @@ namespace UnityEngine
                 return;
             }
             Type type = slot.Type;
-            if (int.TryParse(value, out int count))
+            if (type == typeof(string) && value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"')
+                slot.Set(value.Substring(1, value.Length - 2));
+            else if (int.TryParse(value, out int count))
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                 IList list = type.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
