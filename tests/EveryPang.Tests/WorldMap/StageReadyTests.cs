@@ -1,0 +1,97 @@
+using EveryPang.OutGame;
+using MyData.Data;
+using UnityEngine;
+using Xunit;
+
+namespace EveryPang.Tests.WorldMap
+{
+    // W3: a stage button on the map opens the stage-ready screen; ready items are bought and chosen there; start
+    // spends a heart and the chosen items (cs_game_start) and loads the board.
+    public class StageReadyTests
+    {
+        [Fact]
+        public void W3_StageReady_BuysAndChoosesReadyItemsAndStartsTheStage()
+        {
+            var s = WorldMapSession.Start(x =>
+            {
+                x.Clear(3, 1);
+                x.User.Ruby = 20;
+                x.Page("item_buy", "shop_idx", "1001");     // one 110010 bought earlier
+            });
+
+            s.Stage(2).OnClickBtn();
+            s.Settle();
+            var ready = WorldMapSession.Sub<suStageReady>();
+            Assert.NotNull(ready);
+            Assert.Equal("STAGE 2", Shown.Field<suStageReady.StageInfo>(ready, "stageInfo_").stageNum_.text);
+            Assert.Equal(3, ready.ItemControls.Length);
+            Assert.Equal(110010, ready.ItemControls[0].cachedTableData.id);
+            Assert.Equal("1", ready.ItemControls[0].itemCountLB.text);
+            Assert.True(ready.ItemControls[1].itemPlusSP.gameObject.activeSelf);   // none of 110020 yet
+
+            // an item the player has none of: the buy popup, then cs_item_buy
+            ready.ItemControls[1].OnClickItem();
+            var buy = WorldMapSession.Pop<popReadyItemBuy>();
+            Assert.NotNull(buy);
+            Assert.Equal("x1", buy.leftItemCountLB.text);
+            Assert.Equal("5", buy.leftItemPriceLB.text);
+            buy.OnClickLeftBuy();
+            s.Settle();
+            Assert.NotNull(WorldMapSession.Pop<popItemGet>());
+            Assert.Equal(10, s.User.Ruby);
+            Assert.Equal(1, s.User.ItemCount(110020));
+            Assert.Equal(10, s.Goods(eGoodsType.Ruby));
+            Assert.Equal("1", ready.ItemControls[1].itemCountLB.text);
+            WorldMapSession.Pop<popItemGet>().OnClickConfirm();
+            s.Settle();
+
+            // choose both, then start
+            ready.ItemControls[0].OnClickItem();
+            ready.ItemControls[1].OnClickItem();
+            Assert.True(ready.ItemControls[1].ItemSelectSP.activeSelf);
+            int hearts = s.User.Heart;
+            ready.OnClickStartBtn();
+            s.Run(() => UserInfoManager.Instance.StageStartKey.Length > 0, 300);
+
+            Assert.Equal(s.User.StartKey, UserInfoManager.Instance.StageStartKey);
+            Assert.Equal(2, s.User.StartStage);
+            Assert.Equal(2, UserInfoManager.Instance.LastPlayStageId);
+            Assert.Equal(hearts - 1, s.User.Heart);
+            Assert.Equal(0, s.User.ItemCount(110010));
+            Assert.Equal(0, s.User.ItemCount(110020));
+            Assert.True(s.Run(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 300), "board scene");
+        }
+
+        [Fact]
+        public void W3_StageReady_NoHeartNoStart()
+        {
+            var s = WorldMapSession.Start(x => x.User.Heart = 0);
+
+            s.Stage(1).OnClickBtn();
+            s.Settle();
+            WorldMapSession.Sub<suStageReady>().OnClickStartBtn();
+            s.Settle();
+
+            Assert.NotNull(WorldMapSession.Pop<popTwoBtn>());             // the heart-charge recommendation
+            Assert.Equal("", UserInfoManager.Instance.StageStartKey);
+            Assert.Equal("", s.User.StartKey);
+            Assert.Equal(0, s.User.Heart);
+        }
+
+        [Fact]
+        public void W3_ReadyItem_NotEnoughRubiesBuysNothing()
+        {
+            var s = WorldMapSession.Start();
+
+            s.Stage(1).OnClickBtn();
+            s.Settle();
+            WorldMapSession.Sub<suStageReady>().ItemControls[0].OnClickItem();
+            WorldMapSession.Pop<popReadyItemBuy>().OnClickRightBuy();
+            s.Settle();
+
+            Assert.NotNull(WorldMapSession.Pop<popTwoBtn>());             // the ruby-shop recommendation
+            Assert.Equal(0, s.User.ItemCount(110010));
+            Assert.Equal(0, s.User.Ruby);
+        }
+    }
+}
