@@ -1,6 +1,7 @@
 using System.Linq;
 using EveryPang.GameServer;
 using EveryPang.OutGame;
+using UnityEngine;
 using Xunit;
 
 namespace EveryPang.Tests.WorldMap
@@ -121,6 +122,23 @@ namespace EveryPang.Tests.WorldMap
             Assert.Contains(2, WorldMapSession.Info.stageInfo_.chapterIdList_RecievedByServer);
             Assert.Equal(21, WorldMapSession.Info.stageInfo_.lastOpenedStageID_);
             Assert.Equal(0, StoredFlag());
+
+            // then the map goes on: chapter 2 opens with its dialogue (chapter_opening) and the first-chapter reward
+            WorldMapSession.Pop<popOneBtn>().OnClickClose();
+            Assert.True(s.Run(() => WorldMapSession.Sub<suChapterOpenDialogue>() != null, 3000), "chapter dialogue");
+            var dialogue = WorldMapSession.Sub<suChapterOpenDialogue>();
+            EngineHost.RunFrames(200);
+            Assert.Equal(StringLocalUtil.GetStrTable("chapter_open_2_1"), Shown.Field<UILabel>(dialogue, "dialogueText_").text);
+            dialogue.OnClickNextButton();
+            EngineHost.RunFrames(200);
+            Assert.Equal(StringLocalUtil.GetStrTable("chapter_open_2_2"), Shown.Field<UILabel>(dialogue, "dialogueText_").text);
+            dialogue.OnClickNextButton();
+            Assert.True(s.Run(() => WorldMapSession.Pop<popFirstChapterReward>() != null, 1500), "first chapter reward");
+            WorldMapSession.Pop<popFirstChapterReward>().OnClickClose();
+            Assert.True(s.Run(() => WorldMapSession.Info.stageInfo_.CharStandingStageID_ == 21, 1500), "character in chapter 2");
+            s.Settle();
+            Assert.Equal("stage_rank_silver", s.StageSprite(20));
+            Assert.Equal("stage_on", s.StageSprite(21));
         }
 
         [Fact]

@@ -19,11 +19,16 @@ namespace EveryPang.Tests.WorldMap
                 x.Page("item_buy", "shop_idx", "1001");     // one 110010 bought earlier
             });
 
-            s.Stage(2).OnClickBtn();
+            s.Stage(1).OnClickBtn();
             s.Settle();
             var ready = WorldMapSession.Sub<suStageReady>();
             Assert.NotNull(ready);
-            Assert.Equal("STAGE 2", Shown.Field<suStageReady.StageInfo>(ready, "stageInfo_").stageNum_.text);
+            Assert.Equal("STAGE 1", Shown.Field<suStageReady.StageInfo>(ready, "stageInfo_").stageNum_.text);
+            Assert.Equal("icon_90_gold", Shown.Field<suStageReady.StageInfo>(ready, "stageInfo_").clearGradeImg_.spriteName);
+            Assert.Equal("icon_plus15", ready.bonusSP.spriteName);
+            // a guest's ranking: only the player's own best score
+            var ranking = Shown.Field<uRankingList>(ready, "rankingList_");
+            Assert.Equal(3000.ToString("N0"), Shown.Field<UILabel>(Shown.Field<uRankingElement>(ranking, "noLoginMyRanking_"), "score_").text);
             Assert.Equal(3, ready.ItemControls.Length);
             Assert.Equal(110010, ready.ItemControls[0].cachedTableData.id);
             Assert.Equal("1", ready.ItemControls[0].itemCountLB.text);
@@ -54,8 +59,8 @@ namespace EveryPang.Tests.WorldMap
             s.Run(() => UserInfoManager.Instance.StageStartKey.Length > 0, 300);
 
             Assert.Equal(s.User.StartKey, UserInfoManager.Instance.StageStartKey);
-            Assert.Equal(2, s.User.StartStage);
-            Assert.Equal(2, UserInfoManager.Instance.LastPlayStageId);
+            Assert.Equal(1, s.User.StartStage);
+            Assert.Equal(1, UserInfoManager.Instance.LastPlayStageId);
             Assert.Equal(hearts - 1, s.User.Heart);
             Assert.Equal(0, s.User.ItemCount(110010));
             Assert.Equal(0, s.User.ItemCount(110020));

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using EveryPang.ObnenixPlatform;
 using EveryPang.GameServer;
 using EveryPang.OutGame;
 using UnityEngine;
@@ -21,13 +23,18 @@ namespace EveryPang.Tests.WorldMap
         public static WorldMapSession Start(Action<WorldMapSession> seed = null)
         {
             var s = new WorldMapSession();
-            EngineHost.Reset();
+            // a new launch on a fresh device: the SDK's and PlatformManager's process statics as at launch
+            EveryPang.Tests.Sdk.SdkHost.StartApp("worldmap", true);
+            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
+            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
+            typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).SetValue(null, fresh);
             EveryPang.Player.Program.Boot();
             Assert.True(EngineHost.RunUntil(() => Title != null && Title.gameObject.activeInHierarchy, 600), "title");
             EngineHost.RunFrames(150);
-            Title.OnClickGuestLogin();
-            Assert.True(EngineHost.RunUntil(() => UserInfoManager.Instance.uid > 0 && NetworkManager.CurrentSequence == null
-                && !(OutGameUIManager.Instance.CurMainUI_ is muTitle), 3000), "first login");
+            if (!PlatformManager.Instance.IsIDPLogin)
+                Title.OnClickGuestLogin();
+            Assert.True(EngineHost.RunUntil(() => UserInfoManager.Instance.uid > 0 && LoggedIn, 3000), "first login");
+            EngineHost.RunFrames(100);
 
             s.User = s.Server.Users.Single(u => u.Uid == UserInfoManager.Instance.uid);
             s.Page("char_select", "char_midx", "201101");
@@ -35,9 +42,15 @@ namespace EveryPang.Tests.WorldMap
                 seed(s);
 
             AppController.Instance.ResetApp();
-            Assert.True(EngineHost.RunUntil(() => MainMenu != null && NetworkManager.CurrentSequence == null, 3000), "world map");
+            Assert.True(EngineHost.RunUntil(() => MainMenu != null, 3000), "world map");
             s.Settle();
             return s;
+        }
+
+        /// <summary>The server-login sequence ran to its end.</summary>
+        public static bool LoggedIn
+        {
+            get { return NetworkManager.SequenceWrapper != null && NetworkManager.SequenceWrapper.IsEnd && NetworkManager.CurrentSequence != null; }
         }
 
         static muTitle Title { get { return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurMainUI_ as muTitle; } }
