@@ -68,6 +68,30 @@ namespace EveryPang.Tests.WorldMap
         }
 
         [Fact]
+        public void W3_StageReady_FriendRankingOfTheStage()
+        {
+            // a friend on the same platform (another phone) who has played stage 1
+            string friendId = EveryPang.Tests.Sdk.SdkHost.LogIn("worldmap-friend", Midavex.SDK.KGIdpCode.Obnenix, newWorld: true).playerId;
+            var s = WorldMapSession.Start(x => x.Clear(2, 1), EveryPang.ObnenixPlatform.PlatformManager.eLoginType.Obnenix, server =>
+            {
+                var friend = server.CreateUser(friendId, "obnenix");
+                friend.Nick = "friend";
+                friend.Stages[1] = new EveryPang.GameServer.StageRecord { Score = 9000, Grade = 3, Clears = 1 };
+            }, newWorld: false);
+
+            s.Stage(1).OnClickBtn();
+            s.Settle();
+            var ranking = Shown.Field<uRankingList>(WorldMapSession.Sub<suStageReady>(), "rankingList_");
+
+            Assert.True(Shown.Field<GameObject>(ranking, "rankingRoot_").activeSelf);
+            var rows = Shown.Field<uRankingElement[]>(ranking, "rankingElementList_");
+            Assert.Equal(9000.ToString("N0"), Shown.Field<UILabel>(rows[0], "score_").text);     // the friend first
+            Assert.Equal(2000.ToString("N0"), Shown.Field<UILabel>(rows[1], "score_").text);     // then the player
+            Assert.False(rows[2].gameObject.activeSelf);
+            Assert.Single(WorldMapSession.Info.stageFriendScoreInfo_.GetFriendScoreInfoList(1).friend_ranking_info);
+        }
+
+        [Fact]
         public void W3_StageReady_NoHeartNoStart()
         {
             var s = WorldMapSession.Start(x => x.User.Heart = 0);
@@ -80,6 +104,18 @@ namespace EveryPang.Tests.WorldMap
             Assert.NotNull(WorldMapSession.Pop<popTwoBtn>());             // the heart-charge recommendation
             Assert.Equal("", UserInfoManager.Instance.StageStartKey);
             Assert.Equal("", s.User.StartKey);
+            Assert.Equal(0, s.User.Heart);
+
+            // with unlimited hearts (bought meanwhile) the same start needs none
+            s.User.UnlimitedHeartUntil = s.Server.Clock().AddHours(1);
+            AppController.Instance.ResetApp();
+            Assert.True(s.Run(() => WorldMapSession.MainMenu != null, 3000));
+            s.Settle();
+            s.Stage(1).OnClickBtn();
+            s.Settle();
+            WorldMapSession.Sub<suStageReady>().OnClickStartBtn();
+            Assert.True(s.Run(() => UserInfoManager.Instance.StageStartKey.Length > 0, 300), "started");
+            Assert.Equal(s.User.StartKey, UserInfoManager.Instance.StageStartKey);
             Assert.Equal(0, s.User.Heart);
         }
 

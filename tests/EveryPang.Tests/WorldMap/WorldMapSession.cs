@@ -20,18 +20,23 @@ namespace EveryPang.Tests.WorldMap
         public GameServer.GameServer Server { get { return EveryPang.Player.Program.Server; } }
         public UserState User { get; private set; }
 
-        public static WorldMapSession Start(Action<WorldMapSession> seed = null)
+        public static WorldMapSession Start(Action<WorldMapSession> seed = null,
+            PlatformManager.eLoginType login = PlatformManager.eLoginType.Guest, Action<GameServer.GameServer> beforeLogin = null, bool newWorld = true)
         {
             var s = new WorldMapSession();
-            // a new launch on a fresh device: the SDK's and PlatformManager's process statics as at launch
-            EveryPang.Tests.Sdk.SdkHost.StartApp("worldmap", true);
+            // a new launch on this device: the SDK's and PlatformManager's process statics as at launch
+            EveryPang.Tests.Sdk.SdkHost.StartApp("worldmap", newWorld);
             var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
             typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
             typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).SetValue(null, fresh);
             EveryPang.Player.Program.Boot();
+            if (beforeLogin != null)
+                beforeLogin(s.Server);
             Assert.True(EngineHost.RunUntil(() => Title != null && Title.gameObject.activeInHierarchy, 600), "title");
             EngineHost.RunFrames(150);
-            if (!PlatformManager.Instance.IsIDPLogin)
+            if (!PlatformManager.Instance.IsIDPLogin && login == PlatformManager.eLoginType.Obnenix)
+                Title.OnClickObnenixLogin();
+            else if (!PlatformManager.Instance.IsIDPLogin)
                 Title.OnClickGuestLogin();
             Assert.True(EngineHost.RunUntil(() => UserInfoManager.Instance.uid > 0 && LoggedIn, 3000), "first login");
             EngineHost.RunFrames(100);
