@@ -162,6 +162,12 @@ namespace EveryPang.OutGame
             {
                 yield return new WaitUntil(() => string.IsNullOrEmpty(NetworkManager.Instance.TEST_UID) == false);
             }
+
+            // 플랫폼(KGSession) 시작 : 돌아온 유저는 자동 로그인, 타이틀이 IsIDPLogin 을 보기 전에 끝낸다
+            bool platformStarted = false;
+            PlatformManager.Instance.StartPlatform(_result => platformStarted = true);
+            yield return new WaitUntil(() => platformStarted);
+
             yield return SceneManager.LoadSceneAsync(outgameUIScene);
 
             OutGameUIManager.Instance.OpenMainUI(eOutGameMainUIType.MU_Intro, null);
@@ -180,7 +186,7 @@ namespace EveryPang.OutGame
                 testSetting_.testRequestImageNotice_ = false;
                 var dels = DelegateSet<cs_image_notice_info_c>.ErrorNDataDel(__data =>
                 {
-                    OutGameUIManager.Instance.OpenServerNoticePopup(__data.notice_list[0], true);
+                    OutGameUIManager.Instance.OpenServerNoticePopup(__data.notice_list[0], false);
                 });
 
                 WWWRequest.Requestimage_notice_info(dels, null);
