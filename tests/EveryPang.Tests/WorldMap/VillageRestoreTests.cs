@@ -101,14 +101,15 @@ namespace EveryPang.Tests.WorldMap
 
             Assert.Contains("suBuildingRestoreEffect", opened);
             var popup = WorldMapSession.Sub<suBuildingRestoreInfoPopup>();
-            Assert.NotNull(popup);                    // opened for the finished building
-            Assert.True(Shown.Field<GameObject>(popup, "confirmBtn_").activeSelf);
+            Assert.NotNull(popup);                    // opened for the finished building, its reward ready
+            Assert.True(Shown.Field<GameObject>(popup, "rewardGetBtn_").activeSelf);
             var building = EveryPang.OutGame.Map.Instance.GetRestorableBuildingObjectListInScroll().Single(b => b.TableId_ == 1);
             Assert.True(building.isBuildingComplete);
             Assert.Equal((int)eVillageRewardState.GetReward, WorldMapSession.Info.villageRestoreInfo_.GetTotalVillageRestoreInfo(1).reward_flag);
 
-            popup.OnClickConfirmButton();
+            popup.OnClickClose();
             Assert.True(s.Run(() => WorldMapSession.Sub<suStageReady>() != null, 1500), "then the next stage");
+            Assert.Equal(7, StageManager.Instance.GetCurSelectedStageID());
         }
     }
 }
