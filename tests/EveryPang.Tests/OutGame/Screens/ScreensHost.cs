@@ -57,8 +57,9 @@ namespace EveryPang.Tests.OutGame.Screens
         }
 
         /// <summary>A new user through the title, the first opening and the character choice (the left one, 201101);
-        /// then the app restarts (AppController.ResetApp) and the player, signed in already, comes back to the world map.</summary>
-        public static muMainMenu NewUserToWorldMap()
+        /// then the app restarts (AppController.ResetApp) and the player, signed in already, comes back to the world map.
+        /// progress, if given, changes the account on the server before the restart.</summary>
+        public static muMainMenu NewUserToWorldMap(Action<UserState> progress = null)
         {
             BootToLoginButtons().OnClickGuestLogin();
             muCharacterSelect select = RunUntilMainUI<muCharacterSelect>();
@@ -66,6 +67,8 @@ namespace EveryPang.Tests.OutGame.Screens
             select.OnConfirm();
             Assert.True(Until(() => UserInfoManager.Instance.SelectCharIDX > 0), "cs_char_select");
 
+            if (progress != null)
+                progress(Server.Users.Single());
             AppController.Instance.ResetApp();
             muMainMenu map = RunUntilMainUI<muMainMenu>();
             EngineHost.RunFrames(60);
