@@ -75,6 +75,26 @@ namespace EveryPang.Tests.OutGame.Screens
             return map;
         }
 
+        /// <summary>Closes the popups the map shows on arrival (today's attendance, the goods it gave, ...) as a player
+        /// would, until the map is at rest: no popup, no sub screen, nothing blocking the input.</summary>
+        public static void CloseMapPopups()
+        {
+            int quiet = 0;
+            uOutGamePopUpUIBase pressed = null;
+            Assert.True(Until(() =>
+            {
+                if (UI.CurPopUpUI_ != null)
+                {
+                    if (UI.CurPopUpUI_ != pressed)
+                        (pressed = UI.CurPopUpUI_).OnClickClose();
+                    quiet = 0;
+                }
+                else if (UI.CurSubUI_ == null && !UI.IsInputBlockerEnabled())
+                    quiet++;
+                return quiet > 60;
+            }), "the map at rest");
+        }
+
         public static T RunUntilMainUI<T>() where T : uOutGameMainUIBase
         {
             T ui = null;
