@@ -46,9 +46,7 @@ namespace EveryPang.Tests.WorldMap
             s.Page("game_start", "stage_idx", "1", "item_info", "null");
             s.Page("game_end", "stage_idx", "1", "start_key", s.User.StartKey, "clear_flag", "1", "score", "100", "grade", "1",
                 "quest_block_info", "[{\"block_midx\":2,\"vol\":30}]", "special_char_drop", "0", "remain_turn", "0", "fail_remain_mission", "null");
-            AppController.Instance.ResetApp();
-            Assert.True(s.Run(() => WorldMapSession.MainMenu != null, 3000));
-            s.Settle();
+            s.Restart();
 
             Icon(1001).OnClick();
             s.Settle();

@@ -56,7 +56,7 @@ namespace EveryPang.Tests.WorldMap
             Assert.True(ready.ItemControls[1].ItemSelectSP.activeSelf);
             int hearts = s.User.Heart;
             ready.OnClickStartBtn();
-            s.Run(() => UserInfoManager.Instance.StageStartKey.Length > 0, 300);
+            s.Run(() => !string.IsNullOrEmpty(UserInfoManager.Instance.StageStartKey), 300);
 
             Assert.Equal(s.User.StartKey, UserInfoManager.Instance.StageStartKey);
             Assert.Equal(1, s.User.StartStage);
@@ -76,6 +76,11 @@ namespace EveryPang.Tests.WorldMap
             {
                 var friend = server.CreateUser(friendId, "obnenix");
                 friend.Nick = "friend";
+                friend.Ukey = 1;
+                server.Answer("cs_char_select", new System.Collections.Generic.Dictionary<string, string>
+                {
+                    ["uid"] = friend.Uid.ToString(), ["ukey"] = "1", ["char_midx"] = "202101",
+                });
                 friend.Stages[1] = new EveryPang.GameServer.StageRecord { Score = 9000, Grade = 3, Clears = 1 };
             }, newWorld: false);
 
@@ -102,19 +107,17 @@ namespace EveryPang.Tests.WorldMap
             s.Settle();
 
             Assert.NotNull(WorldMapSession.Pop<popTwoBtn>());             // the heart-charge recommendation
-            Assert.Equal("", UserInfoManager.Instance.StageStartKey);
+            Assert.True(string.IsNullOrEmpty(UserInfoManager.Instance.StageStartKey));
             Assert.Equal("", s.User.StartKey);
             Assert.Equal(0, s.User.Heart);
 
             // with unlimited hearts (bought meanwhile) the same start needs none
             s.User.UnlimitedHeartUntil = s.Server.Clock().AddHours(1);
-            AppController.Instance.ResetApp();
-            Assert.True(s.Run(() => WorldMapSession.MainMenu != null, 3000));
-            s.Settle();
+            s.Restart();
             s.Stage(1).OnClickBtn();
             s.Settle();
             WorldMapSession.Sub<suStageReady>().OnClickStartBtn();
-            Assert.True(s.Run(() => UserInfoManager.Instance.StageStartKey.Length > 0, 300), "started");
+            Assert.True(s.Run(() => !string.IsNullOrEmpty(UserInfoManager.Instance.StageStartKey), 300), "started");
             Assert.Equal(s.User.StartKey, UserInfoManager.Instance.StageStartKey);
             Assert.Equal(0, s.User.Heart);
         }

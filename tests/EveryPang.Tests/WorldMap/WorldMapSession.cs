@@ -32,13 +32,13 @@ namespace EveryPang.Tests.WorldMap
             EveryPang.Player.Program.Boot();
             if (beforeLogin != null)
                 beforeLogin(s.Server);
-            Assert.True(EngineHost.RunUntil(() => Title != null && Title.gameObject.activeInHierarchy, 600), "title");
+            Assert.True(Pump(() => Title != null && Title.gameObject.activeInHierarchy), "title");
             EngineHost.RunFrames(150);
             if (!PlatformManager.Instance.IsIDPLogin && login == PlatformManager.eLoginType.Obnenix)
                 Title.OnClickObnenixLogin();
             else if (!PlatformManager.Instance.IsIDPLogin)
                 Title.OnClickGuestLogin();
-            Assert.True(EngineHost.RunUntil(() => UserInfoManager.Instance.uid > 0 && LoggedIn, 3000), "first login");
+            Assert.True(Pump(() => UserInfoManager.Instance.uid > 0 && LoggedIn), "first login");
             EngineHost.RunFrames(100);
 
             s.User = s.Server.Users.Single(u => u.Uid == UserInfoManager.Instance.uid);
@@ -46,16 +46,47 @@ namespace EveryPang.Tests.WorldMap
             if (seed != null)
                 seed(s);
 
-            AppController.Instance.ResetApp();
-            Assert.True(EngineHost.RunUntil(() => MainMenu != null, 3000), "world map");
-            s.Settle();
+            s.Restart();
             return s;
+        }
+
+        /// <summary>The game's own restart (AppController.ResetApp): the same platform login, the map again.</summary>
+        public void Restart()
+        {
+            AppController.Instance.ResetApp();
+            Assert.True(Pump(() => MainMenu != null), "world map");
+            Settle();
+            CloseStartPopups();
+        }
+
+        /// <summary>The popups the map shows when it opens (notices, the attendance event and its reward), closed as a player does.</summary>
+        public void CloseStartPopups()
+        {
+            for (int i = 0; i < 10 && OutGameUIManager.Instance.CurPopUpUI_ != null; i++)
+            {
+                OutGameUIManager.Instance.CurPopUpUI_.OnClickClose();
+                Settle();
+            }
         }
 
         /// <summary>The server-login sequence ran to its end.</summary>
         public static bool LoggedIn
         {
             get { return NetworkManager.SequenceWrapper != null && NetworkManager.SequenceWrapper.IsEnd && NetworkManager.CurrentSequence != null; }
+        }
+
+        /// <summary>Frames a millisecond apart (the sign-in SDK answers from its worker threads) until done, at most 30 s.</summary>
+        public static bool Pump(Func<bool> done)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.ElapsedMilliseconds > 30000)
+                    return false;
+                EngineHost.Frame();
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
         }
 
         static muTitle Title { get { return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurMainUI_ as muTitle; } }
