@@ -33,8 +33,16 @@ namespace EveryPang.Player
                 // blockers are its serialized fields; the screens come from Resources/PJS/Prefabs/OutgameUI/
                 Root("OutGameUI", "EveryPang.OutGame.OutGameUIManager"),
             },
-            // "Game", the board's scene (GameManager and its managers), is the in-game part's to add here:
-            // LoadingManager.InGameLoad loads it by name, LoadingManager.OutGameLoad goes back to "OutgameUI".
+            ["Game"] = new[]
+            {
+                // the board (LoadingManager.InGameLoad; OutGameLoad goes back to "OutgameUI"): its camera, the game's
+                // managers with their roots, dialogs and UI as the scene holds them (Resources/GamePlay/Scene/), and the
+                // out-game popups the board opens (item buy, continue, clear rewards)
+                Root("Main Camera", "@GamePlay/Scene/MainCamera"),
+                Root("GameManager", "@GamePlay/Scene/GameManager"),
+                Root("UI Root", "@GamePlay/Scene/UIRoot"),
+                Root("OutGameUI", "EveryPang.OutGame.OutGameUIManager"),
+            },
         };
 
         static readonly object s_MasterDataLock = new object();
@@ -82,7 +90,25 @@ namespace EveryPang.Player
                 EngineHost.RegisterScene(scene.Key, () =>
                 {
                     foreach (var root in roots)
-                        EngineHost.CreateSceneObject(root.Key, Array.FindAll(Array.ConvertAll(root.Value, ScriptType), t => t != null));
+                    {
+                        GameObject go;
+                        if (root.Value.Length == 1 && root.Value[0].StartsWith("@", StringComparison.Ordinal))
+                        {
+                            // a root saved as a prefab in the scene: a copy of it
+                            var prefab = Resources.Load<GameObject>(root.Value[0].Substring(1));
+                            if (prefab == null)
+                            {
+                                Debug.LogError("The scene " + scene.Key + " has no prefab " + root.Value[0]);
+                                continue;
+                            }
+                            go = UnityEngine.Object.Instantiate(prefab);
+                            go.name = root.Key;
+                        }
+                        else
+                            go = EngineHost.CreateSceneObject(root.Key, Array.FindAll(Array.ConvertAll(root.Value, ScriptType), t => t != null));
+                        if (go.GetComponent<Camera>() != null)
+                            go.tag = "MainCamera";  // the scene's camera, tagged as Unity tags a scene's main camera
+                    }
                 });
             }
 
@@ -97,7 +123,7 @@ namespace EveryPang.Player
         // As Unity does for a script it cannot find: logged, and the object comes up without it.
         static Type ScriptType(string name)
         {
-            Type t = typeof(EveryPang.OutGame.WWWUtil).Assembly.GetType(name);
+            Type t = typeof(EveryPang.OutGame.WWWUtil).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType(name);
             if (t == null)
                 Debug.LogError("The referenced script (" + name + ") on this Behaviour is missing!");
             return t;

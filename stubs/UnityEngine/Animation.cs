@@ -1,6 +1,7 @@
 // Headless Unity engine stand-in: Animator (states played by name or hash, normalizedTime growing over
 // stand-in time; every state lasts DefaultStateLength seconds as no clips are loaded; a trigger plays the
-// state of that name), AnimatorStateInfo, AnimationCurve and Keyframe.
+// state of that name; the clips' animation events, named on the prefab, call the object's scripts when the
+// playing state's time passes them), AnimatorStateInfo, AnimationCurve and Keyframe.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +18,15 @@ namespace UnityEngine
         float m_StartTime;
         float m_StartNormalized;
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
+
+        // The controller: a text asset (Resources path) whose lines "<state> <normalizedTime> <method>" are its clips'
+        // animation events. The method is called on the object's scripts (as SendMessage) once the playing state's
+        // time passes that point; "^<method>" goes up to the parents' scripts too (an event-forwarding script's work);
+        // "-active" is the clip's curve turning the object off there.
+        [SerializeField] string m_Controller = "";
+        List<(int hash, float time, string method)> m_EventList;
+        float m_EventsFrom;
+        static readonly List<Animator> s_WithEvents = new List<Animator>();
 
         public float speed
         {
@@ -68,6 +78,38 @@ namespace UnityEngine
             m_StateHash = hash;
             m_StartNormalized = normalizedTime;
             m_StartTime = Time.time;
+            m_EventsFrom = normalizedTime;
+        }
+
+        // After the scripts' Update (as Unity evaluates animators): the events the playing states passed.
+        internal static void StepEvents()
+        {
+            s_WithEvents.RemoveAll(a => !IsAlive(a));
+            foreach (Animator a in s_WithEvents.ToArray())
+            {
+                if (!a.isActiveAndEnabled) continue;
+                float now = a.Normalized();
+                float from = a.m_EventsFrom;
+                a.m_EventsFrom = now;
+                int hash = a.m_StateHash;
+                foreach (var e in a.m_EventList)
+                {
+                    if (e.hash != hash || e.time < from || e.time >= now) continue;
+                    if (e.method == "-active")
+                    {
+                        a.gameObject.SetActive(false);
+                        break;
+                    }
+                    bool up = e.method[0] == '^';
+                    string method = up ? e.method.Substring(1) : e.method;
+                    bool received = false;
+                    for (Transform t = a.transform; t != null && !received; t = up ? t.parent : null)
+                        received = Messages.Send(t.gameObject, method, null);
+                    if (!received)
+                        Debug.LogError("'" + a.name + "' AnimationEvent '" + method + "' has no receiver!");
+                    if (a.m_StateHash != hash) break;   // the event played another state
+                }
+            }
         }
 
         public void SetTrigger(string name)
@@ -88,6 +130,21 @@ namespace UnityEngine
         {
             m_StartTime = Time.time;
             if (m_StateHash == 0) m_StateHash = StringToHash(BaseLayer);
+            if (string.IsNullOrEmpty(m_Controller)) return;
+            var controller = Resources.Load<TextAsset>(m_Controller);
+            if (controller == null)
+            {
+                Debug.LogError("Animator on '" + name + "': no controller " + m_Controller);
+                return;
+            }
+            m_EventList = new List<(int, float, string)>();
+            foreach (string e in controller.text.Split('\n'))
+            {
+                string[] p = e.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (p.Length == 3 && p[0][0] != '#')
+                    m_EventList.Add((StringToHash(BaseLayer + p[0]), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p[2]));
+            }
+            s_WithEvents.Add(this);
         }
     }
 

@@ -44,6 +44,7 @@ namespace UnityEngine
             Engine.RunUpdates(s => s.Update);
             Scheduler.RunInvokes();
             Scheduler.Step(false);
+            Animator.StepEvents();
             Engine.RunUpdates(s => s.LateUpdate);
             Scheduler.Step(true);
             Engine.ProcessDestroyQueue();
@@ -73,6 +74,12 @@ namespace UnityEngine
 
         // Input.GetKeyDown/GetKey(key) true during the next frame, GetKeyUp in the one after.
         public static void KeyDown(KeyCode key) => Input.Press(key);
+
+        // The mouse's left button (a touch) at a screen position: pressed, moved while held, released. Each takes
+        // one frame, in the order given: GetMouseButtonDown / GetMouseButton / GetMouseButtonUp and mousePosition.
+        public static void MouseDown(Vector3 screenPosition) => Input.Mouse(true, screenPosition);
+        public static void MouseMove(Vector3 screenPosition) => Input.Mouse(null, screenPosition);
+        public static void MouseUp(Vector3 screenPosition) => Input.Mouse(false, screenPosition);
 
         // The app goes to the background (true) or comes back (false): OnApplicationPause to the scripts.
         public static void ApplicationPause(bool paused) => Messages.Broadcast("OnApplicationPause", paused);

@@ -1,5 +1,6 @@
 // Headless Unity engine stand-in: Input. Keys come from EngineHost.KeyDown: down (and held) during the next
-// frame, released (GetKeyUp) in the frame after. No mouse or touch device: buttons stay up.
+// frame, released (GetKeyUp) in the frame after. The mouse (left button) comes from EngineHost.MouseDown / MouseMove /
+// MouseUp: each takes effect at the next frame (down or up for that one frame, held in between).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,16 +37,23 @@ namespace UnityEngine
         static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 
         public static bool multiTouchEnabled { get; set; } = true;
-        public static Vector3 mousePosition => Vector3.zero;
+        static readonly List<(bool? down, Vector3 position)> s_MousePending = new List<(bool?, Vector3)>();
+        static bool s_MouseHeld, s_MouseDown, s_MouseUp;
+        static Vector3 s_MousePosition;
+
+        public static Vector3 mousePosition => s_MousePosition;
 
         public static bool GetKey(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetMouseButton(int button) => button == 0 && s_MouseHeld;
+        public static bool GetMouseButtonDown(int button) => button == 0 && s_MouseDown;
+        public static bool GetMouseButtonUp(int button) => button == 0 && s_MouseUp;
 
         internal static void Press(KeyCode key) { lock (s_Pending) s_Pending.Add(key); }
+
+        // down: the button goes down (true), up (false) or only moves (null) at that screen position.
+        internal static void Mouse(bool? down, Vector3 position) { lock (s_MousePending) s_MousePending.Add((down, position)); }
 
         internal static void BeginFrame()
         {
@@ -55,6 +63,16 @@ namespace UnityEngine
                 s_Down = s_Pending;
                 s_Pending = new HashSet<KeyCode>();
             }
+            s_MouseDown = s_MouseUp = false;
+            lock (s_MousePending)
+            {
+                if (s_MousePending.Count == 0) return;
+                var e = s_MousePending[0];
+                s_MousePending.RemoveAt(0);
+                s_MousePosition = e.position;
+                if (e.down == true && !s_MouseHeld) s_MouseHeld = s_MouseDown = true;
+                else if (e.down == false && s_MouseHeld) { s_MouseHeld = false; s_MouseUp = true; }
+            }
         }
 
         internal static void Reset()
@@ -62,6 +80,9 @@ namespace UnityEngine
             s_Pending.Clear();
             s_Down = new HashSet<KeyCode>();
             s_Up = new HashSet<KeyCode>();
+            lock (s_MousePending) s_MousePending.Clear();
+            s_MouseHeld = s_MouseDown = s_MouseUp = false;
+            s_MousePosition = Vector3.zero;
         }
     }
 }

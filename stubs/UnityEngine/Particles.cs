@@ -1,18 +1,18 @@
 // Headless Unity engine stand-in: ParticleSystem as a state machine on stand-in time: it plays on awake,
-// runs for its duration (5 s, Unity's default; no particle assets are loaded) and then stops; one live
-// particle stands for "emitting". ParticleSystemRenderer keeps the renderer state.
+// runs for its duration (5 s, Unity's default, unless the prefab sets m_Duration; no particle assets are
+// loaded) and then stops; one live particle stands for "emitting". ParticleSystemRenderer keeps the renderer state.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        const float Duration = 5f;
+        [SerializeField] float m_Duration = 5f;
         bool m_Playing;
         bool m_Paused;
         float m_Start;
         float m_Elapsed;
 
         float Elapsed => m_Paused ? m_Elapsed : m_Elapsed + Time.time - m_Start;
-        bool Running => m_Playing && Elapsed < Duration;
+        bool Running => m_Playing && Elapsed < m_Duration;
 
         public bool isPlaying => Running && !m_Paused;
         public bool isStopped => !Running;

@@ -1,4 +1,6 @@
-// Headless Unity engine stand-in: colliders and raycasts. There is no physics world, so a raycast finds nothing.
+// Headless Unity engine stand-in: colliders and raycasts. There is no 3D physics world, so a 3D raycast finds
+// nothing; a 2D ray from a point (the touch tests cast zero-length rays) finds the enabled 2D box colliders there
+// on the masked layers.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -17,7 +19,27 @@ namespace UnityEngine
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
     }
 
-    public class Collider2D : Behaviour { }
+    public class Collider2D : Behaviour
+    {
+        internal virtual bool OverlapPoint(Vector2 point) => false;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        [SerializeField] Vector2 m_Offset;
+        [SerializeField] Vector2 m_Size = Vector2.one;
+
+        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
+        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
+
+        internal override bool OverlapPoint(Vector2 point)
+        {
+            Vector3 center = transform.TransformPoint(new Vector3(m_Offset.x, m_Offset.y, 0f));
+            Vector3 scale = transform.lossyScale;
+            return Mathf.Abs(point.x - center.x) <= Mathf.Abs(m_Size.x * scale.x) * 0.5f
+                && Mathf.Abs(point.y - center.y) <= Mathf.Abs(m_Size.y * scale.y) * 0.5f;
+        }
+    }
 
     public struct RaycastHit
     {
@@ -26,7 +48,10 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Collider2D collider => null;
+        internal Collider2D m_Collider;
+
+        public Collider2D collider => m_Collider;
+        public Transform transform => m_Collider == null ? null : m_Collider.transform;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -44,7 +69,22 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default(RaycastHit2D);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) => new RaycastHit2D[0];
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
+            return hits.Length > 0 ? hits[0] : default(RaycastHit2D);
+        }
+
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            var hits = new System.Collections.Generic.List<RaycastHit2D>();
+            foreach (Object o in Engine.FindLive(typeof(Collider2D), false))
+            {
+                var c = (Collider2D)o;
+                if (c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapPoint(origin))
+                    hits.Add(new RaycastHit2D { m_Collider = c });
+            }
+            return hits.ToArray();
+        }
     }
 }

@@ -54,7 +54,9 @@ namespace UnityEngine
             return go;
         }
 
-        // "<field path> = <text>": a string, number, bool or enum field gets that value ("quotes" optional for text).
+        // "<field path> = <text>": a string, number, bool or enum field gets that value ("quotes" optional for text);
+        // a Vector2/Vector3 field "<x> <y> [<z>]".
+        // "<object path>.layer = <layer name>": that object's layer (the root's: "layer = <name>").
         // "<field path> = <N>": an array or list field gets N elements, each filled as a field of that type.
         // "<field path> = @<Resources path>": a GameObject/Component field refers to that prefab (e.g. a list-item prefab).
         // "<field path> = &<object path>": a GameObject/Component field refers to that object of this prefab.
@@ -96,6 +98,13 @@ namespace UnityEngine
                 child.m_Transform.SetParent(parent.m_Transform, false);
                 return;
             }
+            if (target == "layer" || target.EndsWith(".layer", StringComparison.Ordinal))
+            {
+                GameObject go = target == "layer" ? root : FindObject(root, target.Substring(0, target.Length - 6));
+                if (go == null) Debug.LogWarning("Prefab " + prefab + ": no object " + target);
+                else go.layer = LayerMask.NameToLayer(value);
+                return;
+            }
             Slot slot = Find(root, target);
             if (slot == null) { Debug.LogWarning("Prefab " + prefab + ": no field " + target); return; }
             Type type = slot.Type;
@@ -105,6 +114,12 @@ namespace UnityEngine
                 slot.Set(Enum.Parse(type, value));
             else if (type.IsPrimitive)
                 slot.Set(Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+            else if (type == typeof(Vector2) || type == typeof(Vector3))
+            {
+                float[] v = Array.ConvertAll(value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries),
+                    x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+                slot.Set(type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f));
+            }
             else if (type.IsArray || SerializedFields.IsList(type))
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];

@@ -99,6 +99,13 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            Vector2 half = HalfView(m_Orthographic ? local.z : Mathf.Max(local.z, NearClipPlane));
+            return new Vector3((local.x / half.x + 1f) * 0.5f * Screen.width, (local.y / half.y + 1f) * 0.5f * Screen.height, local.z);
+        }
+
         public Ray ScreenPointToRay(Vector3 p)
         {
             if (m_Orthographic)
