@@ -19,12 +19,12 @@ namespace UnityEngine
         float m_StartNormalized;
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
 
-        // The controller: a text asset (Resources path) whose lines "<state> <normalizedTime> <method>" are its clips'
-        // animation events. The method is called on the object's scripts (as SendMessage) once the playing state's
+        // The controller: a text asset (Resources path) whose lines "<state> <normalizedTime> <method> [<int>]" are its
+        // clips' animation events (with the event's int parameter). The method is called on the object's scripts (as SendMessage) once the playing state's
         // time passes that point; "^<method>" goes up to the parents' scripts too (an event-forwarding script's work);
         // "-active" is the clip's curve turning the object off there.
         [SerializeField] string m_Controller = "";
-        List<(int hash, float time, string method)> m_EventList;
+        List<(int hash, float time, string method, object arg)> m_EventList;
         float m_EventsFrom;
         static readonly List<Animator> s_WithEvents = new List<Animator>();
 
@@ -104,7 +104,7 @@ namespace UnityEngine
                     string method = up ? e.method.Substring(1) : e.method;
                     bool received = false;
                     for (Transform t = a.transform; t != null && !received; t = up ? t.parent : null)
-                        received = Messages.Send(t.gameObject, method, null);
+                        received = Messages.Send(t.gameObject, method, e.arg);
                     if (!received)
                         Debug.LogError("'" + a.name + "' AnimationEvent '" + method + "' has no receiver!");
                     if (a.m_StateHash != hash) break;   // the event played another state
@@ -137,12 +137,13 @@ namespace UnityEngine
                 Debug.LogError("Animator on '" + name + "': no controller " + m_Controller);
                 return;
             }
-            m_EventList = new List<(int, float, string)>();
+            m_EventList = new List<(int, float, string, object)>();
             foreach (string e in controller.text.Split('\n'))
             {
                 string[] p = e.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (p.Length == 3 && p[0][0] != '#')
-                    m_EventList.Add((StringToHash(BaseLayer + p[0]), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p[2]));
+                if ((p.Length == 3 || p.Length == 4) && p[0][0] != '#')
+                    m_EventList.Add((StringToHash(BaseLayer + p[0]), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), p[2],
+                        p.Length == 4 ? (object)int.Parse(p[3]) : null));
             }
             s_WithEvents.Add(this);
         }

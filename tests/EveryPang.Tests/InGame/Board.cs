@@ -18,6 +18,8 @@ namespace EveryPang.Tests.InGame
     public sealed class Board
     {
         public WorldMapSession Session { get; private set; }
+        /// <summary>Errors and exceptions the engine logged since the start (a failed wait reports them).</summary>
+        public List<string> Errors { get; } = new List<string>();
         public GameServer.GameServer Server { get { return Session.Server; } }
         public GameManager Game { get { return GameManager.I; } }
         public GameStageManager Stage { get { return GameStageManager.I; } }
@@ -31,9 +33,16 @@ namespace EveryPang.Tests.InGame
             {
                 for (int i = 1; i < stage; i++)
                     x.Clear(1, i);
+                x.User.Heart = 5;
                 if (account != null)
                     account(x);
             });
+            b.m_LogStart = b.Server.Log.Count;
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                    b.Errors.Add(text + " " + (stack ?? "").Split('\n').FirstOrDefault(l => l.Contains("EveryPang.Game")));
+            };
             b.Session.Stage(stage).OnClickBtn();
             b.Session.Settle();
             var ready = WorldMapSession.Sub<suStageReady>();
@@ -42,7 +51,7 @@ namespace EveryPang.Tests.InGame
                 ready.ItemControls.First(c => c.cachedTableData.id == item).OnClickItem();
             UnityEngine.Random.InitState(seed);
             ready.OnClickStartBtn();
-            Assert.True(b.Run(() => GameManager.I != null && GameManager.I.state != GameManager.State.WAIT, 600), "board scene");
+            Assert.True(b.Run(() => GameManager.I != null && GameManager.I.state != GameManager.State.WAIT, 600), "board scene" + b.Why());
             if (open)
                 b.Open();
             return b;
@@ -56,13 +65,41 @@ namespace EveryPang.Tests.InGame
                 if (UI.tutorialDialog.isEnable && UI.tutorialDialog.isEnableSelectable)
                     UI.tutorialDialog.OnOkButtonDown();
                 return TakesTouch;
-            }, 3000), "no touch taken; state " + Game.state);
+            }, 3000), "no touch taken" + Why());
         }
 
         /// <summary>The board waits for a touch (GameManager in USER with its hint shown).</summary>
         public bool TakesTouch
         {
             get { return Game != null && Game.state == GameManager.State.USER && UI.hintObject.isEnable; }
+        }
+
+        /// <summary>Where the board is and what went wrong (for a failed wait).</summary>
+        public string Why()
+        {
+            string where = GameManager.I == null ? "no board" : "state " + Game.state + " step " + typeof(GameManager)
+                .GetField("_step", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game)
+                + " effects block " + BlockEffectBase.totalCount + " special " + BlockSpecialEffectBase.totalCount + " item " + ItemEffectBase.totalCount
+                + " skill " + CharacterSkillEffectBase.totalCount + " mission " + MissionEffectBase.totalCount + " enemy " + EnemyEffectBase.totalCount
+                + " turn bonus " + UITurnBonusEffect.totalCount;
+            return "; " + where + "; errors: " + string.Join(" | ", Errors.Distinct().Take(5));
+        }
+
+        /// <summary>The board's blocks, a row a line (W H T Y L K B: the animals, R rainbow, lower case special, . none).</summary>
+        public string Dump()
+        {
+            var sb = new System.Text.StringBuilder();
+            for (int y = 0; y < StageInfo.yCellCount; y++)
+            {
+                for (int x = 0; x < StageInfo.xCellCount; x++)
+                {
+                    BlockBase block = Cell(x, y).linkBlock;
+                    char ch = block == null ? '.' : "?.WHTYLKBRMPC"[Math.Min((int)block.blockInfo.type, 12)];
+                    sb.Append(block != null && block.blockInfo.special != BlockInfo.Special.NONE ? char.ToLower(ch) : ch);
+                }
+                sb.Append('\n');
+            }
+            return sb.ToString();
         }
 
         public bool Run(Func<bool> until, int frames = 3000)
@@ -106,10 +143,10 @@ namespace EveryPang.Tests.InGame
         /// <summary>A swap dragged, then frames until the board takes the next touch.</summary>
         public void Swap(int ax, int ay, int bx, int by)
         {
-            Assert.True(Run(() => TakesTouch), "board busy");
+            Assert.True(Run(() => TakesTouch), "board busy" + Why());
             Drag(Cell(ax, ay), Cell(bx, by));
             Assert.True(Run(() => TakesTouch || Game.state == GameManager.State.SUCCESS || Game.state == GameManager.State.FAIL
-                || UI.gameContinueDialog.isEnable), "board did not settle; state " + Game.state);
+                || UI.gameContinueDialog.isEnable), "board did not settle" + Why());
         }
 
         /// <summary>The cells matched with the given block type on the board now (none after a settled turn).</summary>
@@ -122,10 +159,12 @@ namespace EveryPang.Tests.InGame
         public int Turn { get { return (int)Game.turn; } }
         public int MissionLeft { get { return (int)Game.missionBoard.missionBoardInfo.remainCount; } }
 
-        /// <summary>The requests of this page the server got, in order.</summary>
+        int m_LogStart;
+
+        /// <summary>The requests of this page the server got from the game since the map opened, in order.</summary>
         public List<Dictionary<string, string>> Sent(string page)
         {
-            return Server.Log.Where(x => x.Page == "cs_" + page).Select(x => x.Fields).ToList();
+            return Server.Log.Skip(m_LogStart).Where(x => x.Page == "cs_" + page).Select(x => x.Fields).ToList();
         }
 
         /// <summary>Frames until the map is back (the board's scene left).</summary>

@@ -19,7 +19,8 @@ namespace EveryPang.Tests.InGame
 
             var start = b.Sent("game_start").Single();
             Assert.Equal("1", start["stage_idx"]);
-            Assert.Equal(b.Session.User.StartKey, UserInfoManager.Instance.StageStartKey);
+            string key = UserInfoManager.Instance.StageStartKey;
+            Assert.Equal(b.Session.User.StartKey, key);
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
             Assert.Equal(1, b.Game.stageId);
 
@@ -48,7 +49,7 @@ namespace EveryPang.Tests.InGame
             var end = b.Sent("game_end").Single();
             Assert.Equal("2", end["clear_flag"]);     // given up (GameManager.StageFail(2))
             Assert.Equal(start["stage_idx"], end["stage_idx"]);
-            Assert.Equal(b.Server.Log.First(x => x.Page == "cs_game_start").Answer.Split("\"start_key\":\"")[1].Split('"')[0], end["start_key"]);
+            Assert.Equal(key, end["start_key"]);
             Assert.Equal("", b.Session.User.StartKey);
             Assert.Equal(1, b.Session.User.Stages[1].Fails);
             Assert.Equal("OutgameUI", SceneManager.GetActiveScene().name);
