@@ -149,6 +149,22 @@ namespace EveryPang.Tests.InGame
                 || UI.gameContinueDialog.isEnable), "board did not settle" + Why());
         }
 
+        /// <summary>The move the hint shows, swapped.</summary>
+        public void SwapHint()
+        {
+            Assert.True(Run(() => TakesTouch), "board busy" + Why());
+            Cell a = Game.hintInfo.benchmarkCell;
+            Cell to;
+            switch (Game.hintInfo.state)
+            {
+                case EveryPang.Game.Define.HintInfo.State.UP: to = a.topCell; break;
+                case EveryPang.Game.Define.HintInfo.State.DOWN: to = a.bottomCell; break;
+                case EveryPang.Game.Define.HintInfo.State.LEFT: to = a.leftCell; break;
+                default: to = a.rightCell; break;
+            }
+            Swap(a.coord.x, a.coord.y, to.coord.x, to.coord.y);
+        }
+
         /// <summary>The cells matched with the given block type on the board now (none after a settled turn).</summary>
         public int Count(Func<Cell, bool> where)
         {
