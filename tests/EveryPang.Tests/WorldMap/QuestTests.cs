@@ -23,8 +23,7 @@ namespace EveryPang.Tests.WorldMap
         {
             var s = WorldMapSession.Start(x =>
             {
-                foreach (int id in new[] { 1, 2, 3 })
-                    x.User.Tutorials[id] = 1;
+                x.NoTutorials();
                 x.Clear(3, 1, 2);                     // stage 3 opens: quest 1001 (collect 30 of block 2) is given
             });
 

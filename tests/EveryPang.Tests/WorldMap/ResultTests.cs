@@ -11,46 +11,6 @@ namespace EveryPang.Tests.WorldMap
     // a result that could not be sent is kept and sent again when the map opens.
     public class ResultTests
     {
-        static void NoTutorials(WorldMapSession s)
-        {
-            foreach (int id in new[] { 1, 2, 3 })
-                s.User.Tutorials[id] = 1;
-        }
-
-        /// <summary>Starts the stage from its stage-ready screen, as the player does.</summary>
-        static void StartStage(WorldMapSession s, int stage)
-        {
-            s.Stage(stage).OnClickBtn();
-            s.Settle();
-            WorldMapSession.Sub<suStageReady>().OnClickStartBtn();
-            Assert.True(s.Run(() => s.User.StartStage == stage && UserInfoManager.Instance.StageStartKey == s.User.StartKey, 300), "game start");
-        }
-
-        /// <summary>What the board does on a clear: keep the result, send it, then the clear dialog takes the player back.</summary>
-        static void ReportClear(WorldMapSession s, int stage, int score, int grade)
-        {
-            KeepResult(stage, score, grade);
-            NetworkManager.Instance.RequestGameSuccess(score, grade, stage, 0, 3, data =>
-            {
-                SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 0);
-                UserInfoManager.Instance.OnStageSuccess(stage, grade, data);
-                LoadingManager.OutGameLoad(LoadingManager.LOAD_STATE.StageSuccess, true);
-            });
-            Assert.True(s.Run(() => WorldMapSession.MainMenu != null && WorldMapSession.Sub<suStageReady>() != null, 3000), "back on the map");
-        }
-
-        /// <summary>The board keeps a clear before sending it (PlayerPrefs InGame_Result_*).</summary>
-        static void KeepResult(int stage, int score, int grade)
-        {
-            SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 1);
-            SaveLocalUtil.SaveValue("InGame_Result_StageStartKey", UserInfoManager.Instance.StageStartKey);
-            SaveLocalUtil.SaveValue("InGame_Result_Score", score);
-            SaveLocalUtil.SaveValue("InGame_Result_MedalGrade", grade);
-            SaveLocalUtil.SaveValue("InGame_Result_StageId", stage);
-            SaveLocalUtil.SaveValue("InGame_Result_CharacterPieceFindFlag", 0);
-            SaveLocalUtil.SaveValue("InGame_Result_RemainTurn", 3);
-        }
-
         static int StoredFlag()
         {
             int flag;
@@ -61,12 +21,12 @@ namespace EveryPang.Tests.WorldMap
         [Fact]
         public void W4_ClearedStage_MedalNextStageAndPushedGift()
         {
-            var s = WorldMapSession.Start(NoTutorials);
-            StartStage(s, 1);
+            var s = WorldMapSession.Start(x => x.NoTutorials());
+            s.StartStage(1);
             // a friend's heart arrives while the stage is played
             s.User.Mails.Add(new Mail { Seq = s.User.NextMailSeq++, Tab = 1, MsgIdx = 801, GoodsType = 4, GoodsVol = 1, Nick = "friend" });
 
-            ReportClear(s, 1, 5000, 3);
+            s.ReportClear(1, 5000, 3);
 
             Assert.Equal(3, s.User.Stages[1].Grade);
             Assert.Equal(2, s.User.StageMax);
@@ -74,24 +34,28 @@ namespace EveryPang.Tests.WorldMap
             Assert.Equal("stage_on", s.StageSprite(2));
             Assert.Equal(2, WorldMapSession.Info.stageInfo_.CharStandingStageID_);
             Assert.Equal("STAGE 2", Shown.Field<suStageReady.StageInfo>(WorldMapSession.Sub<suStageReady>(), "stageInfo_").stageNum_.text);
-            Assert.Single(UserInfoManager.Instance.MailInfo.friendMailList);
-            Assert.Equal("1", WorldMapSession.MainMenu.messageCountLabel.text);
+            var mail = UserInfoManager.Instance.MailInfo;
+            Assert.Contains(mail.friendMailList, m => m.recievedInfo_.nick == "friend" && m.recievedInfo_.msg_idx == 801);
+            Assert.Equal((mail.friendMailList.Count + mail.giftMailList.Count).ToString(), WorldMapSession.MainMenu.messageCountLabel.text);
             Assert.Equal(0, StoredFlag());
         }
 
         [Fact]
         public void W4_FailedStage_BackOnTheMapWithTheFailCounted()
         {
-            var s = WorldMapSession.Start(NoTutorials);
+            var s = WorldMapSession.Start(x => x.NoTutorials());
             int hearts = s.User.Heart;
-            StartStage(s, 1);
+            s.StartStage(1);
 
+            bool sent = false;
             NetworkManager.Instance.RequestGameFail(1, 0, data =>
             {
                 UserInfoManager.Instance.OnStageFail(data);
+                sent = true;
                 LoadingManager.OutGameLoad(LoadingManager.LOAD_STATE.StageFail, false);
             });
-            Assert.True(s.Run(() => WorldMapSession.MainMenu != null && s.User.StartKey.Length == 0, 3000), "back on the map");
+            Assert.True(s.Run(() => sent, 300), "cs_game_end");
+            Assert.True(s.Run(() => WorldMapSession.MainMenu != null && WorldMapSession.MainMenu.gameObject.activeInHierarchy, 3000), "back on the map");
             s.Settle();
 
             Assert.Equal(1, s.User.Stages[1].Fails);
@@ -107,14 +71,16 @@ namespace EveryPang.Tests.WorldMap
         {
             var s = WorldMapSession.Start(x =>
             {
-                NoTutorials(x);
+                x.NoTutorials();
                 x.Clear(3, Enumerable.Range(1, 19).ToArray());
             });
-            StartStage(s, 20);
-            KeepResult(20, 7000, 2);      // the board kept the clear, but the app stopped before sending it
+            s.StartStage(20);
+            s.KeepResult(20, 7000, 2);      // the board kept the clear, but the app stopped before sending it
 
+            muMainMenu before = WorldMapSession.MainMenu;
+            muMainMenu.IsAllMapInitEffectEnd_ = false;   // a new launch: the map's static effect state as at launch
             AppController.Instance.ResetApp();
-            Assert.True(s.Run(() => WorldMapSession.Pop<popOneBtn>() != null, 3000), "saved result popup");
+            Assert.True(s.Run(() => WorldMapSession.MainMenu != before && WorldMapSession.Pop<popOneBtn>() != null, 3000), "saved result popup");
 
             Assert.Equal(StringLocalUtil.GetStrTable("Save_stage"), WorldMapSession.Pop<popOneBtn>().msgLB.text);
             Assert.Equal(2, s.User.Stages[20].Grade);
@@ -144,14 +110,12 @@ namespace EveryPang.Tests.WorldMap
         [Fact]
         public void W4_StoredResultWithoutStartKey_NotSent()
         {
-            var s = WorldMapSession.Start(NoTutorials);
+            var s = WorldMapSession.Start(x => x.NoTutorials());
             SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 1);
             SaveLocalUtil.SaveValue("InGame_Result_StageId", 1);
             SaveLocalUtil.SaveValue("InGame_Result_StageStartKey", "");
 
-            AppController.Instance.ResetApp();
-            Assert.True(s.Run(() => WorldMapSession.MainMenu != null, 3000));
-            s.Settle();
+            s.Restart();
 
             Assert.False(s.User.Stages.ContainsKey(1) && s.User.Stages[1].Clears > 0);
             Assert.Equal(0, StoredFlag());

@@ -18,15 +18,8 @@ namespace EveryPang.Tests.WorldMap
         public void W7_Tutorial_FirstRestoreStepsShownAndCleared()
         {
             var s = WorldMapSession.Start();
-            s.Stage(1).OnClickBtn();
-            s.Settle();
-            WorldMapSession.Sub<suStageReady>().OnClickStartBtn();
-            Assert.True(s.Run(() => s.User.StartStage == 1, 300));
-            NetworkManager.Instance.RequestGameSuccess(3000, 3, 1, 0, 3, data =>
-            {
-                UserInfoManager.Instance.OnStageSuccess(1, 3, data);
-                LoadingManager.OutGameLoad(LoadingManager.LOAD_STATE.StageSuccess, true);
-            });
+            s.StartStage(1);
+            s.ReportClear(1, 3000, 3, false);
 
             // back on the map, after the material flew into the first building: tutorial 1, step 1
             Assert.True(s.Run(() => OutGameUIManager.Instance != null && Step() != null, 3000), "tutorial step 1");

@@ -10,18 +10,12 @@ namespace EveryPang.Tests.WorldMap
     // reward once (cs_village_reward_req) through the restore popup, the chest and the item-get popup.
     public class VillageRestoreTests
     {
-        static void NoTutorials(WorldMapSession s)
-        {
-            foreach (int id in new[] { 1, 2, 3 })
-                s.User.Tutorials[id] = 1;
-        }
-
         [Fact]
         public void W5_VillageRestore_FinishedBuildingGivesItsRewardOnce()
         {
             var s = WorldMapSession.Start(x =>
             {
-                NoTutorials(x);
+                x.NoTutorials();
                 x.Clear(3, 1, 2, 3, 4, 5, 6);       // building 1 of chapter 1: six stages, all with gold medals
             });
 
@@ -78,20 +72,13 @@ namespace EveryPang.Tests.WorldMap
         {
             var s = WorldMapSession.Start(x =>
             {
-                NoTutorials(x);
+                x.NoTutorials();
                 x.Clear(3, 1, 2, 3, 4, 5);
             });
-            s.Stage(6).OnClickBtn();
-            s.Settle();
-            WorldMapSession.Sub<suStageReady>().OnClickStartBtn();
-            Assert.True(s.Run(() => s.User.StartStage == 6, 300));
+            s.StartStage(6);
 
             var opened = new List<string>();
-            NetworkManager.Instance.RequestGameSuccess(6000, 3, 6, 0, 3, data =>
-            {
-                UserInfoManager.Instance.OnStageSuccess(6, 3, data);
-                LoadingManager.OutGameLoad(LoadingManager.LOAD_STATE.StageSuccess, true);
-            });
+            s.ReportClear(6, 6000, 3, false);
             s.Run(() =>
             {
                 var sub = OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurSubUI_;

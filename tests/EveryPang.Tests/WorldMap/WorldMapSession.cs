@@ -30,6 +30,9 @@ namespace EveryPang.Tests.WorldMap
             typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
             typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).SetValue(null, fresh);
             EveryPang.Player.Program.Boot();
+            // TEMP until the in-game part registers the board's scene: an empty "Game" scene to switch to
+            if (!EveryPang.Player.Program.Scenes.ContainsKey("Game"))
+                EngineHost.RegisterScene("Game", () => { });
             if (beforeLogin != null)
                 beforeLogin(s.Server);
             Assert.True(Pump(() => Title != null && Title.gameObject.activeInHierarchy), "title");
@@ -53,8 +56,9 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>The game's own restart (AppController.ResetApp): the same platform login, the map again.</summary>
         public void Restart()
         {
+            muMainMenu before = MainMenu;
             AppController.Instance.ResetApp();
-            Assert.True(Pump(() => MainMenu != null), "world map");
+            Assert.True(Pump(() => MainMenu != null && MainMenu != before), "world map");
             Settle();
             CloseStartPopups();
         }
@@ -78,15 +82,32 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>Frames a millisecond apart (the sign-in SDK answers from its worker threads) until done, at most 30 s.</summary>
         public static bool Pump(Func<bool> done)
         {
+            DebugLog();
             var watch = System.Diagnostics.Stopwatch.StartNew();
             while (!done())
             {
                 if (watch.ElapsedMilliseconds > 30000)
                     return false;
                 EngineHost.Frame();
+                DebugLog();
                 System.Threading.Thread.Sleep(1);
             }
             return true;
+        }
+
+        static void DebugLog() // TEMP
+        {
+            string path = Environment.GetEnvironmentVariable("WM_LOG");
+            if (path == null) return;
+            Debug.logger.filterLogType = LogType.Log;
+            Application.logMessageReceived -= ToFile;
+            Application.logMessageReceived += ToFile;
+        }
+
+        static void ToFile(string c, string st, LogType t)
+        {
+            if (c.Contains("InputBlocker") || c.Contains("cs_check_e")) return;
+            System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("WM_LOG"), t + ": " + c + (t == LogType.Exception ? "\n" + st : "") + "\n");
         }
 
         static muTitle Title { get { return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurMainUI_ as muTitle; } }
@@ -100,12 +121,12 @@ namespace EveryPang.Tests.WorldMap
 
         public static T Sub<T>() where T : uOutGameSubUIBase
         {
-            return OutGameUIManager.Instance.CurSubUI_ as T;
+            return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurSubUI_ as T;
         }
 
         public static T Pop<T>() where T : uOutGamePopUpUIBase
         {
-            return OutGameUIManager.Instance.CurPopUpUI_ as T;
+            return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurPopUpUI_ as T;
         }
 
         /// <summary>Frames until the screens' effects and requests are done (no request queued, no input blocked).</summary>
@@ -117,7 +138,8 @@ namespace EveryPang.Tests.WorldMap
 
         public bool Run(Func<bool> until, int frames = 900)
         {
-            return EngineHost.RunUntil(until, frames);
+            DebugLog();
+            return EngineHost.RunUntil(() => { DebugLog(); return until(); }, frames);
         }
 
         /// <summary>A page of the game server answered for this account (how the account got its progress).</summary>
@@ -134,6 +156,7 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>Plays stages on the server (game start and a cleared game end) as the account did before.</summary>
         public void Clear(int grade, params int[] stages)
         {
+            int hearts = User.Heart;
             foreach (int stage in stages)
             {
                 User.Heart = Math.Max(User.Heart, 1);
@@ -141,6 +164,55 @@ namespace EveryPang.Tests.WorldMap
                 Page("game_end", "stage_idx", stage.ToString(), "start_key", User.StartKey, "clear_flag", "1", "score", (1000 * grade).ToString(),
                     "grade", grade.ToString(), "quest_block_info", "null", "special_char_drop", "0", "remain_turn", "0", "fail_remain_mission", "null");
             }
+            User.Heart = hearts;
+        }
+
+        /// <summary>The out-game tutorials already done (they would stop the map's effects for their steps).</summary>
+        public void NoTutorials()
+        {
+            foreach (var row in Server.Master.Table("mst_tutorial"))
+                User.Tutorials[row.I("tuto_id")] = 1;
+        }
+
+        /// <summary>Starts the stage from its stage-ready screen, as the player does; the board's scene loads.</summary>
+        public void StartStage(int stage)
+        {
+            Stage(stage).OnClickBtn();
+            Settle();
+            Sub<suStageReady>().OnClickStartBtn();
+            Assert.True(Run(() => User.StartStage == stage && UserInfoManager.Instance.StageStartKey == User.StartKey
+                && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 600), "game start");
+        }
+
+        /// <summary>What the board does on a clear: keep the result, send it (cs_game_end), then its clear dialog takes the player back.</summary>
+        public void ReportClear(int stage, int score, int grade, bool waitForNextStage = true)
+        {
+            KeepResult(stage, score, grade);
+            bool sent = false;
+            NetworkManager.Instance.RequestGameSuccess(score, grade, stage, 0, 3, data =>
+            {
+                SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 0);
+                UserInfoManager.Instance.OnStageSuccess(stage, grade, data);
+                sent = true;
+                LoadingManager.OutGameLoad(LoadingManager.LOAD_STATE.StageSuccess, true);
+            });
+            Assert.True(Run(() => sent, 300), "cs_game_end");
+            if (!waitForNextStage)
+                return;
+            Assert.True(Run(() => Sub<suStageReady>() != null && StageManager.Instance.GetCurSelectedStageID() == stage + 1, 3000), "back on the map");
+            Settle();
+        }
+
+        /// <summary>The board keeps a clear before sending it (PlayerPrefs InGame_Result_*).</summary>
+        public void KeepResult(int stage, int score, int grade)
+        {
+            SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 1);
+            SaveLocalUtil.SaveValue("InGame_Result_StageStartKey", UserInfoManager.Instance.StageStartKey);
+            SaveLocalUtil.SaveValue("InGame_Result_Score", score);
+            SaveLocalUtil.SaveValue("InGame_Result_MedalGrade", grade);
+            SaveLocalUtil.SaveValue("InGame_Result_StageId", stage);
+            SaveLocalUtil.SaveValue("InGame_Result_CharacterPieceFindFlag", 0);
+            SaveLocalUtil.SaveValue("InGame_Result_RemainTurn", 3);
         }
 
         public MapStageInfo Stage(int stageId)
@@ -151,7 +223,7 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>The stage button's sprite on the map (stage_on, stage_rank_gold, stage_off...).</summary>
         public string StageSprite(int stageId)
         {
-            return Stage(stageId).GetComponentInChildren<UIButton>(true).normalSprite;
+            return Shown.Field<UIButton>(Stage(stageId), "stageBtn_").normalSprite;
         }
 
         public int Goods(MyData.Data.eGoodsType type)
