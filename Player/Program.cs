@@ -31,7 +31,7 @@ namespace EveryPang.Player
             {
                 // the out-game screens' manager: its UI roots, blind and loading textures, indicator and input
                 // blockers are its serialized fields; the screens come from Resources/PJS/Prefabs/OutgameUI/
-                Root("OutGameUI", "EveryPang.OutGame.OutGameUIManager"),
+                Root("OutGameUI", "UIRoot", "EveryPang.OutGame.OutGameUIManager"),
             },
             // "Game", the board's scene (GameManager and its managers), is the in-game part's to add here:
             // LoadingManager.InGameLoad loads it by name, LoadingManager.OutGameLoad goes back to "OutgameUI".
@@ -97,7 +97,8 @@ namespace EveryPang.Player
         // As Unity does for a script it cannot find: logged, and the object comes up without it.
         static Type ScriptType(string name)
         {
-            Type t = typeof(EveryPang.OutGame.WWWUtil).Assembly.GetType(name);
+            // the game's scripts, or NGUI's (UIRoot: the out-game tutorial finds the screens under UIRoot.list[0])
+            Type t = typeof(EveryPang.OutGame.WWWUtil).Assembly.GetType(name) ?? typeof(UIRoot).Assembly.GetType(name);
             if (t == null)
                 Debug.LogError("The referenced script (" + name + ") on this Behaviour is missing!");
             return t;

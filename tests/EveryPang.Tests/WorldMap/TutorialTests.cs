@@ -31,10 +31,12 @@ namespace EveryPang.Tests.WorldMap
             Assert.Equal(StringLocalUtil.GetStrTable("tuto_1_1"), text.text);
             step.OnClickSkipButton();
 
-            // step 2 points at the first building; pressing it ends the tutorial
+            // step 2 points at the first building (a copy of it on the tutorial's layer); pressing it ends the tutorial
             Assert.True(s.Run(() => Step() != null && Step().name == "TutorialStep_1-2", 300), "tutorial step 2");
             EngineHost.RunFrames(200);
-            Step().OnClickSkipButton();
+            var building = Step().GetComponentInChildren<uRestorableMapBuilding>();
+            Assert.Equal(1, building.TableId_);
+            building.gameObject.SendMessage("OnClick");
             Assert.True(s.Run(() => s.User.Tutorials.ContainsKey(1), 300), "cs_tutorial_clear_req");
             s.Settle();
 
