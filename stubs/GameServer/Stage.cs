@@ -77,7 +77,7 @@ namespace EveryPang.GameServer
                 q.State = 2;
                 u.Quests.Remove(id);
                 u.QuestsDone.Add(id);
-                var changed = new List<Quest> { q };
+                var changed = new List<Quest>();   // the quests the player has now: the rewarded one is gone (the client drops req_quest_idx)
                 Row next = mst == null || mst.I("next_id") <= 0 ? null : Master.Find("MST_QUEST", "id", mst.I("next_id"));
                 if (next != null && !u.QuestsDone.Contains(next.I("id")) && !u.Quests.ContainsKey(next.I("id")))
                     changed.Add(AddQuest(u, r.Now, next));

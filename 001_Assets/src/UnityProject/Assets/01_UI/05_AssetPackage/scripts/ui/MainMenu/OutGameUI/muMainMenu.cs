@@ -187,6 +187,7 @@ namespace EveryPang.OutGame
             InitPlayerMapCharacter();
             InitMapScroll();
             InitPlatformLoginButton();
+            InitQuestIconList();
 
             StartCoroutine(InitStageEffect());
             StartCoroutine(InitCharacterPos());
