@@ -13,7 +13,9 @@ namespace EveryPang.Tests.OutGame.Screens
             muTitle title = ScreensHost.BootToLoginButtons();
 
             Assert.Equal("ver " + StringLocalUtil.ViewVersion + "b1", title._versionLB.text);   // StreamingAssets/version_info.txt "b1|18"
-            Assert.Equal("Notice", StringLocalUtil.GetStrTable("popup_title01"));              // the "string" bundle's table
+            string notice;
+            Assert.True(String_Table.Instance.TryGetString("popup_title01", out notice));      // the "string" bundle's table
+            Assert.Equal("Notice", notice);                                                   // (the device's language: en)
             Assert.DoesNotContain("cs_version", ScreensHost.Pages);                            // nothing before the login
 
             title.OnClickGuestLogin();
