@@ -27,9 +27,11 @@ namespace UnityEngine
             return logType <= filterLogType;
         }
 
+        // The console (the host's view of the log) shows every message; what the game's filter (filterLogType, set
+        // to errors only by the game's release log level) leaves out does not reach Application.logMessageReceived.
         public void Log(LogType logType, object message)
         {
-            if (IsLogTypeAllowed(logType)) Debug.Write(logType, ToText(message), "");
+            Debug.Write(logType, ToText(message), "", IsLogTypeAllowed(logType));
         }
 
         internal static string ToText(object message) => message == null ? "Null" : message.ToString();
@@ -70,7 +72,7 @@ namespace UnityEngine
             if (!condition) s_Logger.Log(LogType.Assert, message);
         }
 
-        internal static void Write(LogType type, string condition, string stackTrace)
+        internal static void Write(LogType type, string condition, string stackTrace, bool raise = true)
         {
             if (EngineHost.LogToConsole)
             {
@@ -81,7 +83,7 @@ namespace UnityEngine
                     if (type == LogType.Exception && stackTrace.Length > 0) Console.Out.WriteLine(stackTrace);
                 }
             }
-            if (t_InCallback) return;
+            if (!raise || t_InCallback) return;
             t_InCallback = true;
             try
             {
