@@ -57,8 +57,9 @@ namespace EveryPang.Tests.OutGame.Screens
         }
 
         /// <summary>A new user through the title, the first opening and the character choice (the left one, 201101);
-        /// then the app restarts (AppController.ResetApp) and the player, signed in already, comes back to the world map.</summary>
-        public static muMainMenu NewUserToWorldMap()
+        /// then the app restarts (AppController.ResetApp) and the player, signed in already, comes back to the world map.
+        /// progress, if given, changes the account on the server before the restart.</summary>
+        public static muMainMenu NewUserToWorldMap(Action<UserState> progress = null)
         {
             BootToLoginButtons().OnClickGuestLogin();
             muCharacterSelect select = RunUntilMainUI<muCharacterSelect>();
@@ -66,10 +67,32 @@ namespace EveryPang.Tests.OutGame.Screens
             select.OnConfirm();
             Assert.True(Until(() => UserInfoManager.Instance.SelectCharIDX > 0), "cs_char_select");
 
+            if (progress != null)
+                progress(Server.Users.Single());
             AppController.Instance.ResetApp();
             muMainMenu map = RunUntilMainUI<muMainMenu>();
             EngineHost.RunFrames(60);
             return map;
+        }
+
+        /// <summary>Closes the popups the map shows on arrival (today's attendance, the goods it gave, ...) as a player
+        /// would, until the map is at rest: no popup, no sub screen, nothing blocking the input.</summary>
+        public static void CloseMapPopups()
+        {
+            int quiet = 0;
+            uOutGamePopUpUIBase pressed = null;
+            Assert.True(Until(() =>
+            {
+                if (UI.CurPopUpUI_ != null)
+                {
+                    if (UI.CurPopUpUI_ != pressed)
+                        (pressed = UI.CurPopUpUI_).OnClickClose();
+                    quiet = 0;
+                }
+                else if (UI.CurSubUI_ == null && !UI.IsInputBlockerEnabled())
+                    quiet++;
+                return quiet > 60;
+            }), "the map at rest");
         }
 
         public static T RunUntilMainUI<T>() where T : uOutGameMainUIBase
