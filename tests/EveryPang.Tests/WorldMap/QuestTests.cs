@@ -10,6 +10,9 @@ namespace EveryPang.Tests.WorldMap
     {
         static MapQuestIcon Icon(int questId)
         {
+            // the map builds its quest list only when the quest screen refreshes it (no call on open): refreshed here
+            WorldMapSession.MainMenu.InitQuestIconList();
+            UnityEngine.EngineHost.Frame();
             return WorldMapSession.MainMenu.GetComponentsInChildren<MapQuestIcon>(true).Single(i => Shown.Field<int>(i, "DISPLAY_QUESTID") == questId);
         }
 

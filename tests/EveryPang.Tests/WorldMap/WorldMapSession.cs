@@ -82,32 +82,15 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>Frames a millisecond apart (the sign-in SDK answers from its worker threads) until done, at most 30 s.</summary>
         public static bool Pump(Func<bool> done)
         {
-            DebugLog();
             var watch = System.Diagnostics.Stopwatch.StartNew();
             while (!done())
             {
                 if (watch.ElapsedMilliseconds > 30000)
                     return false;
                 EngineHost.Frame();
-                DebugLog();
                 System.Threading.Thread.Sleep(1);
             }
             return true;
-        }
-
-        static void DebugLog() // TEMP
-        {
-            string path = Environment.GetEnvironmentVariable("WM_LOG");
-            if (path == null) return;
-            Debug.logger.filterLogType = LogType.Log;
-            Application.logMessageReceived -= ToFile;
-            Application.logMessageReceived += ToFile;
-        }
-
-        static void ToFile(string c, string st, LogType t)
-        {
-            if (c.Contains("InputBlocker") || c.Contains("cs_check_e")) return;
-            System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("WM_LOG"), t + ": " + c + (t == LogType.Exception ? "\n" + st : "") + "\n");
         }
 
         static muTitle Title { get { return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurMainUI_ as muTitle; } }
@@ -138,8 +121,7 @@ namespace EveryPang.Tests.WorldMap
 
         public bool Run(Func<bool> until, int frames = 900)
         {
-            DebugLog();
-            return EngineHost.RunUntil(() => { DebugLog(); return until(); }, frames);
+            return EngineHost.RunUntil(until, frames);
         }
 
         /// <summary>A page of the game server answered for this account (how the account got its progress).</summary>

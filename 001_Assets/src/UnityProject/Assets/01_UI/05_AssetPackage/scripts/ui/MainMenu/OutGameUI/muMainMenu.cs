@@ -187,7 +187,6 @@ namespace EveryPang.OutGame
             InitPlayerMapCharacter();
             InitMapScroll();
             InitPlatformLoginButton();
-            InitQuestIconList();
 
             StartCoroutine(InitStageEffect());
             StartCoroutine(InitCharacterPos());
