@@ -11,60 +11,77 @@ namespace EveryPang.Tests.WorldMap
     public class VillageRestoreTests
     {
         [Fact]
-        public void W5_VillageRestore_FinishedBuildingGivesItsRewardOnce()
+        public void W5_VillageRestore_FinishedBuildingsGiveTheirRewardsOnce()
         {
             var s = WorldMapSession.Start(x =>
             {
                 x.NoTutorials();
-                x.Clear(3, 1, 2, 3, 4, 5, 6);       // building 1 of chapter 1: six stages, all with gold medals
+                x.Clear(3, Enumerable.Range(1, 13).ToArray());   // buildings 1 and 2 of chapter 1: all their stages with gold medals
             });
 
-            WorldMapSession.MainMenu.OnClickBtn_Restore();
-            s.Settle();
-            var popup = WorldMapSession.Sub<suBuildingRestoreInfoPopup>();
-            Assert.NotNull(popup);
-            popup.OnClickLeftButton();                // from the building in progress back to the finished one
-            s.Settle();
+            // building 2 (the latest finished one): a character piece, shown by the puzzle screen
+            var popup = OpenRestorePopup(s, 1);
             Assert.True(Shown.Field<GameObject>(popup, "rewardGetBtn_").activeSelf);
             Assert.False(Shown.Field<GameObject>(popup, "rewardGetBtnBlocker_").activeSelf);
+            var opened = Reward(s, popup);
+            Assert.Contains("suCharacterPuzzle", opened);
+            Assert.Equal(1, s.User.Pieces[203101].Count(c => c == '1'));
+            Assert.Equal(s.User.Pieces[203101], WorldMapSession.Info.characterPuzzleInfo.SearchCharInfoFromIdx(203101).piece);
+            WorldMapSession.Pop<popItemGet>().OnClickConfirm();
+            s.Settle();
 
-            // the reward's description
+            // building 1: its reward's description, then gold from the chest
+            popup = OpenRestorePopup(s, 2);
             popup.OnClickRewardIcon();
             Assert.NotNull(WorldMapSession.Pop<popBuildingRewardDesc>());
             WorldMapSession.Pop<popBuildingRewardDesc>().OnClickClose();
             s.Settle();
-
-            var opened = new List<string>();
-            popup.OnClickRewardGetButton();
-            s.Run(() =>
-            {
-                var sub = OutGameUIManager.Instance.CurSubUI_;
-                if (sub != null && !opened.Contains(sub.GetType().Name)) opened.Add(sub.GetType().Name);
-                return WorldMapSession.Pop<popItemGet>() != null;
-            }, 1500);
-
+            opened = Reward(s, popup);
             Assert.Contains("suChestOpenEffect", opened);
             var got = WorldMapSession.Pop<popItemGet>();
-            Assert.NotNull(got);
             Assert.Equal("+500", got.itemDescLBSmall.text);
             Assert.Equal(500, s.User.Gold);
             Assert.Equal(500, s.Goods(MyData.Data.eGoodsType.Gold));
-            Assert.Contains(1, s.User.VillageRewarded);
+            Assert.Equal(new[] { 1, 2 }, s.User.VillageRewarded.OrderBy(i => i));
             Assert.Equal((int)eVillageRewardState.UseComplete, WorldMapSession.Info.villageRestoreInfo_.GetTotalVillageRestoreInfo(1).reward_flag);
             got.OnClickConfirm();
             s.Settle();
 
             // asked again (a second tap): the server refuses, nothing more is given
-            WorldMapSession.MainMenu.OnClickBtn_Restore();
-            s.Settle();
-            WorldMapSession.Sub<suBuildingRestoreInfoPopup>().OnClickLeftButton();
-            s.Settle();
-            WorldMapSession.Sub<suBuildingRestoreInfoPopup>().OnClickRewardGetButton();
+            OpenRestorePopup(s, 2).OnClickRewardGetButton();
             s.Settle();
             Assert.NotNull(WorldMapSession.Pop<popOneBtn>());          // the server's error
             Assert.Null(WorldMapSession.Pop<popItemGet>());
             Assert.Equal(500, s.User.Gold);
             Assert.Equal(500, s.Goods(MyData.Data.eGoodsType.Gold));
+        }
+
+        /// <summary>The map's restore button (it shows the building in progress), then back through the finished ones.</summary>
+        static suBuildingRestoreInfoPopup OpenRestorePopup(WorldMapSession s, int backs)
+        {
+            WorldMapSession.MainMenu.OnClickBtn_Restore();
+            s.Settle();
+            var popup = WorldMapSession.Sub<suBuildingRestoreInfoPopup>();
+            for (int i = 0; i < backs; i++)
+            {
+                popup.OnClickLeftButton();
+                s.Settle();
+            }
+            return popup;
+        }
+
+        /// <summary>The reward button (cs_village_reward_req), then the screens shown up to the item-get popup.</summary>
+        static List<string> Reward(WorldMapSession s, suBuildingRestoreInfoPopup popup)
+        {
+            var opened = new List<string>();
+            popup.OnClickRewardGetButton();
+            Assert.True(s.Run(() =>
+            {
+                var sub = OutGameUIManager.Instance.CurSubUI_;
+                if (sub != null && !opened.Contains(sub.GetType().Name)) opened.Add(sub.GetType().Name);
+                return WorldMapSession.Pop<popItemGet>() != null;
+            }, 1500), "item-get popup");
+            return opened;
         }
 
         [Fact]
