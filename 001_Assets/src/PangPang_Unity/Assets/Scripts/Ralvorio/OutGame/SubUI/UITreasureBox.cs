@@ -4,25 +4,34 @@ using UnityEngine;
 
 namespace EveryPang.OutGame
 {
-	// 보물상자 : 나타나서 openTime_ 초 동안 열리고, 다 열리면 콜백
+	// 보물상자 연출 : 상자를 켜고 열기 애니메이션을 재생, 애니메이션이 끝나면 콜백
 	public class UITreasureBox : MonoBehaviour
 	{
 		[SerializeField]
-		private float openTime_ = 1.0f;
+		private Animator animator_;
 
-		public void Open(Action _onOpened)
+		[SerializeField]
+		private string openStateName_ = "Open";
+
+		public void Open(Action _onOpenEnd)
 		{
 			gameObject.SetActive(true);
-			StartCoroutine(Co_Open(_onOpened));
+			StartCoroutine(Co_Open(_onOpenEnd));
 		}
 
-		IEnumerator Co_Open(Action _onOpened)
+		IEnumerator Co_Open(Action _onOpenEnd)
 		{
-			yield return new WaitForSeconds(openTime_);
+			animator_.Play(openStateName_, 0, 0f);
+			yield return null;
 
-			if (_onOpened != null)
+			while (animator_.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
 			{
-				_onOpened();
+				yield return null;
+			}
+
+			if (_onOpenEnd != null)
+			{
+				_onOpenEnd();
 			}
 		}
 	}
