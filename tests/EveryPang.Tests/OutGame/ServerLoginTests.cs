@@ -109,6 +109,28 @@ namespace EveryPang.Tests.OutGame
         }
 
         [Fact]
+        public void A1_WrongUkey_IsRefusedByTheServer_AndWWWResponseShowsTheErrorAndQuits()
+        {
+            OutGameHost.ServerLogin();
+            UserState user = Server.Server.Users.Single();
+            user.Ukey++;   // the account logged in elsewhere: this session's ukey is no longer the account's
+
+            bool completed = false;
+            var del = DelegateSet<cs_item_info_c>.ErrorNDataDel(data => completed = true);
+            WWWRequest.Requestitem_info(del);
+            Assert.True(OutGameHost.Pump(() => Server.Server.Log.Last().Page == "cs_item_info" && !WWWManager.Instance.IsRequest));
+
+            Assert.Contains("\"error\":6", Server.Server.Log.Last().Answer);
+            Assert.False(completed);
+            uOutGamePopUpUIBase popup = OutGameUIManager.Instance.CurPopUpUI_;
+            Assert.NotNull(popup);
+            Assert.Equal(StringLocalUtil.ProcotolError(6), ((popOneBtn)popup).msgLB.text);
+
+            ((popOneBtn)popup).OnClickComfirm();
+            Assert.True(OutGameHost.Pump(() => EngineHost.QuitRequested));
+        }
+
+        [Fact]
         public void A1_MasterData_BuiltFromTheSqlText_IsLookedUpByKey()
         {
             OutGameHost.ServerLogin();
