@@ -2,6 +2,8 @@
 // and fills their serialized fields as a saved prefab would have them: a field of a concrete Component or
 // GameObject type gets a blank child object carrying that component, strings "", arrays and lists empty,
 // [Serializable] classes an instance, art assets a blank placeholder. Depth-limited, no type twice on a path.
+// Beyond the class names a prefab text file may lay out what a saved prefab holds (see Layout): list sizes, plain
+// values, which object sits under which, and rows made from another prefab file (e.g. a scroll view's list rows).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -30,21 +32,121 @@ namespace UnityEngine
             return go;
         }
 
-        // A prefab text file: the script class names on its root, one per line ('#' starts a comment line).
+        // A prefab text file: the script class names on its root, one per line ('#' starts a comment line), and layout lines.
         internal static GameObject LoadTemplate(string name, string text)
         {
             var types = new List<Type>();
+            var layout = new List<string>();
             foreach (string raw in text.Split('\n'))
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal)) continue;
+                if (line.IndexOfAny(new[] { '[', '=', '>', '+' }) > 0) { layout.Add(line); continue; }
                 Type t = FindType(line);
                 if (t == null) Debug.LogWarning("The referenced script (" + line + ") on prefab " + name + " is missing!");
                 else types.Add(t);
             }
             GameObject go = Build(name, types);
+            foreach (string line in layout) Layout(go, name, line);
             foreach (Transform t in go.m_Transform.SubtreeSnapshot()) t.m_GameObject.m_IsAsset = true;
             return go;
+        }
+
+        // One layout line: "a.b[N]" N elements for the list field a.b; "a.b = v" a plain value (number, bool, enum name,
+        // text); "a.b > c.d" the object a.b holds moves under the one c.d holds; "a.b + Path/To/Prefab * N" N rows made
+        // from that prefab file under the object a.b holds.
+        static void Layout(GameObject root, string name, string line)
+        {
+            int at = line.IndexOfAny(new[] { '[', '=', '>', '+' });
+            char op = line[at];
+            string rest = line.Substring(at + 1).Trim();
+            if (!Resolve(root, line.Substring(0, at).Trim(), out object owner, out FieldInfo field))
+            {
+                Debug.LogWarning("prefab " + name + ": no field for '" + line + "'");
+                return;
+            }
+            object value = field.GetValue(owner);
+            if (op == '=')
+            {
+                Type ft = field.FieldType;
+                field.SetValue(owner, ft.IsEnum ? Enum.Parse(ft, rest) : ft == typeof(string) ? rest : Convert.ChangeType(rest, ft, System.Globalization.CultureInfo.InvariantCulture));
+            }
+            else if (op == '[')
+            {
+                int n = int.Parse(rest.TrimEnd(']').Trim());
+                Type et = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+                GameObject holder = owner is Component oc ? oc.m_GameObject : root;
+                var list = field.FieldType.IsArray ? null : (System.Collections.IList)value;
+                Array a = field.FieldType.IsArray ? Array.CreateInstance(et, n) : null;
+                for (int i = 0; i < n; i++)
+                {
+                    object item = MakeValue(et, field.Name + "_" + i, holder, 1, new HashSet<Type> { owner.GetType() });
+                    if (a != null) a.SetValue(item, i);
+                    else list.Add(item);
+                }
+                if (a != null) field.SetValue(owner, a);
+            }
+            else if (op == '>')
+            {
+                if (Resolve(root, rest, out object o2, out FieldInfo f2) && Holder(f2.GetValue(o2)) is Transform to && Holder(value) is Transform from)
+                    from.SetParent(to, false);
+            }
+            else
+            {
+                string[] rows = rest.Split('*');
+                int count = rows.Length > 1 ? int.Parse(rows[1].Trim()) : 1;
+                string file = Resources.FindFile(System.IO.Path.Combine(EngineHost.DataPath ?? "", "Resources"), rows[0].Trim(), typeof(GameObject));
+                if (file == null || !(Holder(value) is Transform parent))
+                {
+                    Debug.LogWarning("prefab " + name + ": no rows for '" + line + "'");
+                    return;
+                }
+                string rowName = System.IO.Path.GetFileNameWithoutExtension(file);
+                for (int i = 0; i < count; i++)
+                {
+                    GameObject row = LoadTemplate(rows.Length > 1 ? rowName + "_" + i.ToString("00") : rowName, System.IO.File.ReadAllText(file));
+                    row.m_Transform.SetParent(parent, false);
+                }
+            }
+        }
+
+        // Stands for "element i of a list" where a path ends on one (only its value is read).
+        sealed class ElementRef
+        {
+            internal static readonly FieldInfo Field = typeof(ElementRef).GetField(nameof(Value), BindingFlags.Instance | BindingFlags.NonPublic);
+            object Value;
+            internal ElementRef(System.Collections.IList items, int i) { Value = items[i]; }
+        }
+
+        static Transform Holder(object v) => v is GameObject g ? g.m_Transform : (v as Component)?.m_GameObject.m_Transform;
+
+        // A dotted field path from the root's components (a number picks a list element): the last field and its holder.
+        static bool Resolve(GameObject root, string path, out object owner, out FieldInfo field)
+        {
+            owner = null;
+            field = null;
+            object cur = null;
+            foreach (string part in path.Split('.'))
+            {
+                if (int.TryParse(part, out int index) && cur is System.Collections.IList items && index < items.Count)
+                {
+                    // a.list.2.b: the element's own fields go on; "a.list.2" alone names the element's object
+                    cur = items[index];
+                    owner = new ElementRef(items, index);
+                    field = ElementRef.Field;
+                    continue;
+                }
+                field = null;
+                foreach (object o in cur == null ? (IEnumerable<object>)root.m_Components : new[] { cur })
+                {
+                    field = Array.Find(SerializedFields.Of(o.GetType()), f => f.Name == part);
+                    if (field != null) { owner = o; break; }
+                }
+                if (field == null) return false;
+                cur = field.GetValue(owner);
+                if (cur == null && part != path.Substring(path.LastIndexOf('.') + 1)) return false;
+            }
+            return true;
         }
 
         internal static Type FindType(string name)
