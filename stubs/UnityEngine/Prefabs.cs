@@ -54,7 +54,8 @@ namespace UnityEngine
 
         // One layout line: "a.b[N]" N elements for the list field a.b; "a.b = v" a plain value (number, bool, enum name,
         // text); "a.b > c.d" the object a.b holds moves under the one c.d holds; "a.b + Path/To/Prefab * N" N rows made
-        // from that prefab file under the object a.b holds.
+        // from that prefab file under the object a.b holds (without "* N" one child keeping the file's name);
+        // "a.b + ClassName" that component added to the object a.b holds.
         static void Layout(GameObject root, string name, string line)
         {
             int at = line.IndexOfAny(new[] { '[', '=', '>', '+' });
@@ -90,6 +91,11 @@ namespace UnityEngine
             {
                 if (Resolve(root, rest, out object o2, out FieldInfo f2) && Holder(f2.GetValue(o2)) is Transform to && Holder(value) is Transform from)
                     from.SetParent(to, false);
+            }
+            else if (rest.IndexOf('/') < 0 && FindType(rest) is Type added && Holder(value) is Transform on)
+            {
+                Component c = Engine.AddComponent(on.m_GameObject, added);
+                if (c != null) Fill(c, on.m_GameObject, 2, new HashSet<Type> { added });
             }
             else
             {
