@@ -99,6 +99,7 @@ namespace EveryPang.OutGame
 		, CHECKPUSH
 		, OPENEVENT
 		, CHARACTERPACKAGE
+		, ATTENDANCEEVENTINFO
 		, MAX
 	}
 

@@ -14,6 +14,7 @@ namespace EveryPang.OutGame
             CoolTime,
             Reject,       
             OK,
+            Cancel,
             NoSupport,
             Max
         }
