@@ -55,7 +55,7 @@ namespace UnityEngine
         // One layout line: "a.b[N]" N elements for the list field a.b; "a.b = v" a plain value (number, bool, enum name,
         // text); "a.b > c.d" the object a.b holds moves under the one c.d holds; "a.b + Path/To/Prefab * N" N rows made
         // from that prefab file under the object a.b holds (without "* N" one child keeping the file's name);
-        // "a.b + ClassName" that component added to the object a.b holds.
+        // "a.b + ClassName" that component added to the object a.b holds (an empty a.b: a child carrying it).
         static void Layout(GameObject root, string name, string line)
         {
             int at = line.IndexOfAny(new[] { '[', '=', '>', '+' });
@@ -70,7 +70,16 @@ namespace UnityEngine
             if (op == '=')
             {
                 Type ft = field.FieldType;
-                field.SetValue(owner, ft.IsEnum ? Enum.Parse(ft, rest) : ft == typeof(string) ? rest : Convert.ChangeType(rest, ft, System.Globalization.CultureInfo.InvariantCulture));
+                object v;
+                if (rest.StartsWith("(", StringComparison.Ordinal))
+                {
+                    // a vector: (x, y[, z[, w]])
+                    string[] parts = rest.Trim('(', ')').Split(',');
+                    v = Activator.CreateInstance(ft, Array.ConvertAll(parts, s => (object)float.Parse(s.Trim(), System.Globalization.CultureInfo.InvariantCulture)));
+                }
+                else
+                    v = ft.IsEnum ? Enum.Parse(ft, rest) : ft == typeof(string) ? rest : Convert.ChangeType(rest, ft, System.Globalization.CultureInfo.InvariantCulture);
+                field.SetValue(owner, v);
             }
             else if (op == '[')
             {
@@ -92,10 +101,22 @@ namespace UnityEngine
                 if (Resolve(root, rest, out object o2, out FieldInfo f2) && Holder(f2.GetValue(o2)) is Transform to && Holder(value) is Transform from)
                     from.SetParent(to, false);
             }
-            else if (rest.IndexOf('/') < 0 && FindType(rest) is Type added && Holder(value) is Transform on)
+            else if (rest.IndexOf('/') < 0 && FindType(rest) is Type added)
             {
-                Component c = Engine.AddComponent(on.m_GameObject, added);
-                if (c != null) Fill(c, on.m_GameObject, 2, new HashSet<Type> { added });
+                if (value == null && field.FieldType.IsAssignableFrom(added))
+                {
+                    // an empty field of a base class (e.g. UITweener): a blank child carrying the named subclass
+                    GameObject holder = (owner as Component)?.m_GameObject ?? root;
+                    var child = new GameObject(field.Name, true);
+                    child.m_Transform.SetParent(holder.m_Transform, false);
+                    field.SetValue(owner, value = Engine.AddComponent(child, added));
+                    Fill(value, child, 2, new HashSet<Type> { added });
+                }
+                else if (Holder(value) is Transform on)
+                {
+                    Component c = Engine.AddComponent(on.m_GameObject, added);
+                    if (c != null) Fill(c, on.m_GameObject, 2, new HashSet<Type> { added });
+                }
             }
             else
             {
@@ -116,17 +137,18 @@ namespace UnityEngine
             }
         }
 
-        // Stands for "element i of a list" where a path ends on one (only its value is read).
+        // Stands for a list element or a component reached by a path (only its value is read).
         sealed class ElementRef
         {
             internal static readonly FieldInfo Field = typeof(ElementRef).GetField(nameof(Value), BindingFlags.Instance | BindingFlags.NonPublic);
             object Value;
-            internal ElementRef(System.Collections.IList items, int i) { Value = items[i]; }
+            internal ElementRef(object value) { Value = value; }
         }
 
         static Transform Holder(object v) => v is GameObject g ? g.m_Transform : (v as Component)?.m_GameObject.m_Transform;
 
-        // A dotted field path from the root's components (a number picks a list element): the last field and its holder.
+        // A dotted field path from the root's components (a number picks a list element, a class name a component on
+        // the object reached so far): the last field and its holder.
         static bool Resolve(GameObject root, string path, out object owner, out FieldInfo field)
         {
             owner = null;
@@ -138,7 +160,7 @@ namespace UnityEngine
                 {
                     // a.list.2.b: the element's own fields go on; "a.list.2" alone names the element's object
                     cur = items[index];
-                    owner = new ElementRef(items, index);
+                    owner = new ElementRef(cur);
                     field = ElementRef.Field;
                     continue;
                 }
@@ -147,6 +169,13 @@ namespace UnityEngine
                 {
                     field = Array.Find(SerializedFields.Of(o.GetType()), f => f.Name == part);
                     if (field != null) { owner = o; break; }
+                }
+                if (field == null && Holder(cur) is Transform on && FindType(part) is Type ct && on.m_GameObject.GetComponent(ct) is Component c)
+                {
+                    cur = c;
+                    owner = new ElementRef(c);
+                    field = ElementRef.Field;
+                    continue;
                 }
                 if (field == null) return false;
                 cur = field.GetValue(owner);

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using EveryPang.GameServer;
+using EveryPang.ObnenixPlatform;
+using EveryPang.OutGame;
+using EveryPang.Tests.Sdk;
+using Midavex.SDK;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+namespace EveryPang.Tests.Social
+{
+    /// <summary>The tests that boot the game share the engine and the game's statics: one collection, one at a time.</summary>
+    [CollectionDefinition(SocialHost.Collection, DisableParallelization = true)]
+    public class SocialCollection
+    {
+    }
+
+    /// <summary>Starts the app as the Player does and signs in through the title, up to the world map.</summary>
+    internal static class SocialHost
+    {
+        public const string Collection = "Social";
+
+        public static GameServer.GameServer Server { get { return EveryPang.Player.Program.Server; } }
+
+        public static OutGameUIManager UI { get { return OutGameUIManager.Instance; } }
+
+        /// <summary>A new start of the app on a device: the process's statics as at launch, then the Player's boot.</summary>
+        public static void StartApp(string device, bool newWorld)
+        {
+            SdkHost.StartApp(device, newWorld);
+            // PlatformManager is a plain singleton made once per process: a new launch has a new one
+            var instance = typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public);
+            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
+            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
+            instance.SetValue(null, fresh);
+            if (!EveryPang.Player.Program.Scenes.ContainsKey("OutgameUI")) // TEMP until screens registers it
+                EveryPang.Player.Program.Scenes["OutgameUI"] = new[] { new KeyValuePair<string, string[]>("OutGameUI", new[] { "EveryPang.OutGame.OutGameUIManager" }) };
+            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
+            {
+                Application.logMessageReceived -= LogToFile;
+                Application.logMessageReceived += LogToFile;
+            }
+            EveryPang.Player.Program.Boot();
+        }
+
+        static void LogToFile(string c, string s, LogType t)
+        {
+            System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("SOCIAL_LOG"), t + ": " + c + (t == LogType.Exception || t == LogType.Error ? "\n" + s : "") + "\n");
+        }
+
+        /// <summary>Frames, a millisecond apart so the SDK's worker threads get their turn, until done.</summary>
+        public static bool Pump(Func<bool> done, int milliseconds = 30000)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.ElapsedMilliseconds > milliseconds)
+                    return false;
+                EngineHost.Frame();
+                Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                EngineHost.Frame();
+                Thread.Sleep(1);
+            }
+        }
+
+        /// <summary>An Obnenix account signed in on another phone of the same sign-in world (before this phone's app starts).</summary>
+        public static KGLocalPlayer OtherPhone(string device, bool playing, bool newWorld = false)
+        {
+            KGLocalPlayer p = SdkHost.LogIn(device, KGIdpCode.Obnenix, newWorld);
+            if (!playing)
+                Assert.True(SdkHost.Call(cb => KGSessionForCustomUI.Unregister(cb)).isSuccess);
+            return p;
+        }
+
+        /// <summary>That phone's game account: its first login and first character, as its own app makes them.</summary>
+        public static UserState PlaysOnServer(KGLocalPlayer p, int charMidx = 202101)
+        {
+            var login = JsonNode.Parse(Server.Answer("cs_obnenix_login", new Dictionary<string, string>
+            {
+                ["uid"] = "-1", ["create"] = "1", ["playerid"] = p.playerId, ["idpid"] = p.idpProfile.idpUserId,
+                ["idpcode"] = p.idpProfile.idpCode.ToLower(), ["fb_name"] = ((KGObnenixProfile)p.idpProfile).nickname,
+            }));
+            Assert.Equal(0, (int)login["error"]);
+            Assert.Contains("\"error\":0", Server.Answer("cs_char_select", new Dictionary<string, string>
+            {
+                ["uid"] = login["uid"].ToString(), ["ukey"] = login["ukey"].ToString(), ["char_midx"] = charMidx.ToString(),
+            }));
+            return Server.User((int)login["uid"]);
+        }
+
+        /// <summary>A serialized (or private) field of a screen, as the prefab wired it.</summary>
+        public static T Field<T>(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null)
+                    return (T)f.GetValue(target);
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
+        /// <summary>The requests the game sent to the server so far, by page name (cs_...).</summary>
+        public static int Sent(string page)
+        {
+            int n = 0;
+            foreach (var e in Server.Log)
+                if (e.Page == page)
+                    n++;
+            return n;
+        }
+
+        /// <summary>The server login sequence has run to its end.</summary>
+        public static bool LoggedIn
+        {
+            get { return NetworkManager.CurrentSequence != null && NetworkManager.CurrentSequence.type == SequenceType.END && NetworkManager.CurrentSequence.IsEnd; }
+        }
+
+        /// <summary>
+        /// The title's sign-in: the platform start a returning player gets, else the title's login button
+        /// (Obnenix or guest); then the server login sequence up to the first main screen.
+        /// </summary>
+        public static uOutGameMainUIBase SignIn(PlatformManager.eLoginType type)
+        {
+            Assert.True(Pump(() => UI != null && UI.CurMainUI_ is muTitle), "no title");
+            bool started = false;
+            PlatformManager.Instance.StartPlatform(r => started = true);
+            Assert.True(Pump(() => started));
+            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
+                UnityEngine.Debug.logger.filterLogType = LogType.Log;
+            if (!PlatformManager.Instance.IsIDPLogin)
+            {
+                var title = (muTitle)UI.CurMainUI_;
+                if (type == PlatformManager.eLoginType.Obnenix)
+                    title.OnClickObnenixLogin();
+                else
+                    title.OnClickGuestLogin();
+            }
+            Assert.True(Pump(() => LoggedIn && (UI.CurMainUI_ is muMainMenu || UI.CurMainUI_ is muFirstOpening)), "login stopped at " + NetworkManager.CurrentSequence?.type);
+            return UI.CurMainUI_;
+        }
+
+        /// <summary>
+        /// A player on the world map: a new account on a fresh device signs in, picks its first character and has
+        /// played the tutorials (done on the server as the first opening's stage would), then the app starts again.
+        /// </summary>
+        public static UserState OnMap(string device, PlatformManager.eLoginType type, bool newWorld = true, Action arrange = null)
+        {
+            StartApp(device, newWorld);
+            if (arrange != null)
+                arrange();
+            if (SignIn(type) is muFirstOpening)
+            {
+                UserState u = Server.User(UserInfoManager.Instance.uid);
+                string answer = Server.Answer("cs_char_select", new Dictionary<string, string>
+                {
+                    ["uid"] = u.Uid.ToString(), ["ukey"] = u.Ukey.ToString(), ["char_midx"] = "201101",
+                });
+                Assert.Contains("\"error\":0", answer);
+                foreach (var row in Server.Master.Table("mst_tutorial"))
+                    u.Tutorials[row.I("tuto_id")] = 1;
+                // the game's own restart (AppController.ResetApp): the title signs in again with the same platform login
+                AppController.Instance.ResetApp();
+                Frames(1);
+                Assert.True(Pump(() => UI != null && LoggedIn && (UI.CurMainUI_ is muFirstOpening || UI.CurMainUI_ is muMainMenu)));
+                if (!(UI.CurMainUI_ is muMainMenu) && UserInfoManager.Instance.SelectCharIDX != 0) // TEMP: the title opens its next screen before the login ends
+                    UI.OpenMainUI(eOutGameMainUIType.MU_MainMenu);
+                Assert.True(Pump(() => UI != null && LoggedIn && UI.CurMainUI_ is muMainMenu), "no map after restart: " + UI?.CurMainUI_);
+            }
+            return Server.User(UserInfoManager.Instance.uid);
+        }
+    }
+}
