@@ -76,6 +76,26 @@ namespace EveryPang.Tests.Social
             }
         }
 
+        /// <summary>
+        /// After AppController.ResetApp (the game's restart): the new managers, the title's sign-in with the platform
+        /// login kept, up to the first main screen.
+        /// </summary>
+        public static uOutGameMainUIBase Restarted(UserInfoManager before)
+        {
+            Assert.True(Pump(() => UserInfoManager.Instance != null && !ReferenceEquals(UserInfoManager.Instance, before)), "no restart");
+            return FirstScreen();
+        }
+
+        /// <summary>The login sequence's end and the first main screen the title opens.</summary>
+        public static uOutGameMainUIBase FirstScreen()
+        {
+            Assert.True(Pump(() => UI != null && LoggedIn && (UI.CurMainUI_ is muFirstOpening || UI.CurMainUI_ is muMainMenu)), "login stopped at " + NetworkManager.CurrentSequence?.type);
+            if (!(UI.CurMainUI_ is muMainMenu) && UserInfoManager.Instance.SelectCharIDX != 0) // TEMP: the title opens its next screen before the login ends
+                UI.OpenMainUI(eOutGameMainUIType.MU_MainMenu);
+            Assert.True(Pump(() => UI.CurMainUI_ is muMainMenu || UserInfoManager.Instance.SelectCharIDX == 0));
+            return UI.CurMainUI_;
+        }
+
         /// <summary>An Obnenix account signed in on another phone of the same sign-in world (before this phone's app starts).</summary>
         public static KGLocalPlayer OtherPhone(string device, bool playing, bool newWorld = false)
         {
@@ -173,12 +193,9 @@ namespace EveryPang.Tests.Social
                 foreach (var row in Server.Master.Table("mst_tutorial"))
                     u.Tutorials[row.I("tuto_id")] = 1;
                 // the game's own restart (AppController.ResetApp): the title signs in again with the same platform login
+                var before = UserInfoManager.Instance;
                 AppController.Instance.ResetApp();
-                Frames(1);
-                Assert.True(Pump(() => UI != null && LoggedIn && (UI.CurMainUI_ is muFirstOpening || UI.CurMainUI_ is muMainMenu)));
-                if (!(UI.CurMainUI_ is muMainMenu) && UserInfoManager.Instance.SelectCharIDX != 0) // TEMP: the title opens its next screen before the login ends
-                    UI.OpenMainUI(eOutGameMainUIType.MU_MainMenu);
-                Assert.True(Pump(() => UI != null && LoggedIn && UI.CurMainUI_ is muMainMenu), "no map after restart: " + UI?.CurMainUI_);
+                Assert.IsType<muMainMenu>(Restarted(before));
             }
             return Server.User(UserInfoManager.Instance.uid);
         }
