@@ -27,6 +27,14 @@ namespace EveryPang.Player
                     "EveryPang.OutGame.SoundManager", "EveryPang.OutGame.StageManager", "EveryPang.OutGame.MapStageTable",
                     "EveryPang.OutGame.OutGameTutorialManager", "EveryPang.OutGame.NativeWrapper"),
             },
+            ["OutgameUI"] = new[]
+            {
+                // the out-game screens' manager: its UI roots, blind and loading textures, indicator and input
+                // blockers are its serialized fields; the screens come from Resources/PJS/Prefabs/OutgameUI/
+                Root("OutGameUI", "EveryPang.OutGame.OutGameUIManager"),
+            },
+            // "Game", the board's scene (GameManager and its managers), is the in-game part's to add here:
+            // LoadingManager.InGameLoad loads it by name, LoadingManager.OutGameLoad goes back to "OutgameUI".
         };
 
         static readonly object s_MasterDataLock = new object();

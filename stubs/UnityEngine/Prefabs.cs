@@ -2,10 +2,11 @@
 // and fills their serialized fields as a saved prefab would have them: a field of a concrete Component or
 // GameObject type gets a blank child object carrying that component, strings "", arrays and lists empty,
 // [Serializable] classes an instance, art assets a blank placeholder. Depth-limited, no type twice on a path.
-// Beyond the class names a prefab text file may lay out what a saved prefab holds (see Layout): list sizes, plain
-// values, which object sits under which, and rows made from another prefab file (e.g. a scroll view's list rows).
+// A prefab text file may add what a saved view holds beyond that (element counts, prefab references, scripts, children).
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -32,156 +33,205 @@ namespace UnityEngine
             return go;
         }
 
-        // A prefab text file: the script class names on its root, one per line ('#' starts a comment line), and layout lines.
+        // A prefab text file: the script class names on its root, one per line ('#' starts a comment line);
+        // then, where a view holds more than blank fields, lines "<target> = <value>" (see Set).
         internal static GameObject LoadTemplate(string name, string text)
         {
             var types = new List<Type>();
-            var layout = new List<string>();
+            var sets = new List<string>();
             foreach (string raw in text.Split('\n'))
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal)) continue;
-                if (line.IndexOfAny(new[] { '[', '=', '>', '+' }) > 0) { layout.Add(line); continue; }
+                if (line.Contains('=')) { sets.Add(line); continue; }
                 Type t = FindType(line);
                 if (t == null) Debug.LogWarning("The referenced script (" + line + ") on prefab " + name + " is missing!");
                 else types.Add(t);
             }
             GameObject go = Build(name, types);
-            foreach (string line in layout) Layout(go, name, line);
+            foreach (string line in sets) Set(go, name, line);
             foreach (Transform t in go.m_Transform.SubtreeSnapshot()) t.m_GameObject.m_IsAsset = true;
             return go;
         }
 
-        // One layout line: "a.b[N]" N elements for the list field a.b; "a.b = v" a plain value (number, bool, enum name,
-        // text); "a.b > c.d" the object a.b holds moves under the one c.d holds; "a.b + Path/To/Prefab * N" N rows made
-        // from that prefab file under the object a.b holds (without "* N" one child keeping the file's name);
-        // "a.b + ClassName" that component added to the object a.b holds (an empty a.b: a child carrying it).
-        static void Layout(GameObject root, string name, string line)
+        // "<field path> = <text>": a string, number, bool or enum field gets that value ("quotes" optional for text).
+        // "<field path> = <N>": an array or list field gets N elements, each filled as a field of that type.
+        // "<field path> = @<Resources path>": a GameObject/Component field refers to that prefab (e.g. a list-item prefab).
+        // "<field path> = &<object path>": a GameObject/Component field refers to that object of this prefab.
+        // "<field path> = <Class> ...": the field's object (a blank child when none) carries these scripts too; a '!'
+        // before them makes it start inactive ("= !" alone: just inactive).
+        // "<field path> = <Class> ..., <Class> ...": an array or list field of these elements (each as above).
+        // "<object path>/<name> = [@<Resources path> | <Class> ...]": a child <name> of that object: blank, a copy of
+        // that prefab, or carrying these scripts; "= &<object path>": that object of this prefab, moved there.
+        // A field path is field names from the root's scripts joined by '.', "name[i]" for an element; an object path
+        // is a field path (empty: the root) and then child names, each after a '/'.
+        static void Set(GameObject root, string prefab, string line)
         {
-            int at = line.IndexOfAny(new[] { '[', '=', '>', '+' });
-            char op = line[at];
-            string rest = line.Substring(at + 1).Trim();
-            if (!Resolve(root, line.Substring(0, at).Trim(), out object owner, out FieldInfo field))
+            int eq = line.IndexOf('=');
+            string target = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+            int slash = target.LastIndexOf('/');
+            if (slash >= 0)
             {
-                Debug.LogWarning("prefab " + name + ": no field for '" + line + "'");
-                return;
-            }
-            object value = field.GetValue(owner);
-            if (op == '=')
-            {
-                Type ft = field.FieldType;
-                object v;
-                if (rest.StartsWith("(", StringComparison.Ordinal))
+                GameObject parent = FindObject(root, target.Substring(0, slash));
+                if (parent == null) { Debug.LogWarning("Prefab " + prefab + ": no object " + target.Substring(0, slash)); return; }
+                GameObject child;
+                if (value.StartsWith("&", StringComparison.Ordinal))
                 {
-                    // a vector: (x, y[, z[, w]])
-                    string[] parts = rest.Trim('(', ')').Split(',');
-                    v = Activator.CreateInstance(ft, Array.ConvertAll(parts, s => (object)float.Parse(s.Trim(), System.Globalization.CultureInfo.InvariantCulture)));
+                    child = FindObject(root, value.Substring(1));
+                    if (child == null) { Debug.LogWarning("Prefab " + prefab + ": no object " + value); return; }
+                    child.name = target.Substring(slash + 1);
+                }
+                else if (value.StartsWith("@", StringComparison.Ordinal))
+                {
+                    var src = Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject;
+                    if (src == null) { Debug.LogWarning("Prefab " + prefab + ": no prefab " + value); return; }
+                    child = Cloner.Copy(src);
+                    child.name = target.Substring(slash + 1);
                 }
                 else
-                    v = ft.IsEnum ? Enum.Parse(ft, rest) : ft == typeof(string) ? rest : Convert.ChangeType(rest, ft, System.Globalization.CultureInfo.InvariantCulture);
-                field.SetValue(owner, v);
-            }
-            else if (op == '[')
-            {
-                int n = int.Parse(rest.TrimEnd(']').Trim());
-                Type et = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
-                GameObject holder = owner is Component oc ? oc.m_GameObject : root;
-                var list = field.FieldType.IsArray ? null : (System.Collections.IList)value;
-                Array a = field.FieldType.IsArray ? Array.CreateInstance(et, n) : null;
-                for (int i = 0; i < n; i++)
                 {
-                    object item = MakeValue(et, field.Name + "_" + i, holder, 1, new HashSet<Type> { owner.GetType() });
-                    if (a != null) a.SetValue(item, i);
-                    else list.Add(item);
+                    child = new GameObject(target.Substring(slash + 1), true);
+                    AddScripts(child, value);
                 }
-                if (a != null) field.SetValue(owner, a);
+                child.m_Transform.SetParent(parent.m_Transform, false);
+                return;
             }
-            else if (op == '>')
+            Slot slot = Find(root, target);
+            if (slot == null) { Debug.LogWarning("Prefab " + prefab + ": no field " + target); return; }
+            Type type = slot.Type;
+            if (type == typeof(string))
+                slot.Set(value.Trim('"'));
+            else if (type.IsEnum)
+                slot.Set(Enum.Parse(type, value));
+            else if (type.IsPrimitive)
+                slot.Set(Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+            else if (type.IsArray || SerializedFields.IsList(type))
             {
-                if (Resolve(root, rest, out object o2, out FieldInfo f2) && Holder(f2.GetValue(o2)) is Transform to && Holder(value) is Transform from)
-                    from.SetParent(to, false);
+                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                string[] specs = int.TryParse(value, out int count) ? new string[count] : value.Split(',');
+                IList list = type.IsArray ? Array.CreateInstance(element, specs.Length) : (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < specs.Length; i++)
+                {
+                    string name = slot.Name + "[" + i + "]";
+                    object v = specs[i] == null ? MakeValue(element, name, slot.Owner, 1, new HashSet<Type>())
+                        : MakeObject(null, element, name, slot.Owner, specs[i].Trim());
+                    if (type.IsArray) list[i] = v; else list.Add(v);
+                }
+                slot.Set(list);
             }
-            else if (rest.IndexOf('/') < 0 && FindType(rest) is Type added)
+            else if (value.StartsWith("@", StringComparison.Ordinal) || value.StartsWith("&", StringComparison.Ordinal))
             {
-                if (value == null && field.FieldType.IsAssignableFrom(added))
-                {
-                    // an empty field of a base class (e.g. UITweener): a blank child carrying the named subclass
-                    GameObject holder = (owner as Component)?.m_GameObject ?? root;
-                    var child = new GameObject(field.Name, true);
-                    child.m_Transform.SetParent(holder.m_Transform, false);
-                    field.SetValue(owner, value = Engine.AddComponent(child, added));
-                    Fill(value, child, 2, new HashSet<Type> { added });
-                }
-                else if (Holder(value) is Transform on)
-                {
-                    Component c = Engine.AddComponent(on.m_GameObject, added);
-                    if (c != null) Fill(c, on.m_GameObject, 2, new HashSet<Type> { added });
-                }
+                GameObject go = value[0] == '@' ? Resources.Load(value.Substring(1), typeof(GameObject)) as GameObject : FindObject(root, value.Substring(1));
+                if (go == null) Debug.LogWarning("Prefab " + prefab + ": no object " + value);
+                else slot.Set(type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : go.GetComponent(type));
             }
             else
+                slot.Set(MakeObject(ObjectOf(slot.Get()), type, slot.Name, slot.Owner, value));
+        }
+
+        // The object of a GameObject/Component field (a blank child of owner when go is null) with these scripts added,
+        // inactive when they start with '!'; the field's value is the first added script of its type.
+        static object MakeObject(GameObject go, Type type, string name, GameObject owner, string scripts)
+        {
+            bool inactive = scripts.StartsWith("!", StringComparison.Ordinal);
+            if (inactive) scripts = scripts.Substring(1).Trim();
+            if (go == null)
             {
-                string[] rows = rest.Split('*');
-                int count = rows.Length > 1 ? int.Parse(rows[1].Trim()) : 1;
-                string file = Resources.FindFile(System.IO.Path.Combine(EngineHost.DataPath ?? "", "Resources"), rows[0].Trim(), typeof(GameObject));
-                if (file == null || !(Holder(value) is Transform parent))
-                {
-                    Debug.LogWarning("prefab " + name + ": no rows for '" + line + "'");
-                    return;
-                }
-                string rowName = System.IO.Path.GetFileNameWithoutExtension(file);
-                for (int i = 0; i < count; i++)
-                {
-                    GameObject row = LoadTemplate(rows.Length > 1 ? rowName + "_" + i.ToString("00") : rowName, System.IO.File.ReadAllText(file));
-                    row.m_Transform.SetParent(parent, false);
-                }
+                go = new GameObject(name, true);
+                go.m_Transform.SetParent(owner.m_Transform, false);
+            }
+            if (inactive) go.m_ActiveSelf = false;
+            Component added = AddScripts(go, scripts).Find(c => type.IsInstanceOfType(c));
+            return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.m_Transform : added ?? go.GetComponent(type);
+        }
+
+        static GameObject FindObject(GameObject root, string path)
+        {
+            string[] parts = path.Split('/');
+            GameObject go = root;
+            if (parts[0].Trim().Length > 0)
+            {
+                Slot slot = Find(root, parts[0].Trim());
+                go = slot == null ? null : ObjectOf(slot.Get());
+            }
+            for (int i = 1; i < parts.Length && go != null; i++)
+            {
+                Transform child = go.m_Transform.m_Children.Find(t => t.m_GameObject.name == parts[i].Trim());
+                go = child == null ? null : child.m_GameObject;
+            }
+            return go;
+        }
+
+        static GameObject ObjectOf(object v) => v as GameObject ?? (v as Component)?.m_GameObject;
+
+        static List<Component> AddScripts(GameObject go, string classes)
+        {
+            var added = new List<Component>();
+            foreach (string name in classes.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                Type t = FindType(name);
+                if (t == null) { Debug.LogWarning("The referenced script (" + name + ") is missing!"); continue; }
+                if (go.GetComponent(t) != null) continue;
+                Component c = Engine.AddComponent(go, t);
+                if (c == null) continue;
+                Fill(c, go, 1, new HashSet<Type> { t });
+                added.Add(c);
+            }
+            return added;
+        }
+
+        // A field (or an element of an array/list field) reached by a field path.
+        sealed class Slot
+        {
+            internal object Holder;
+            internal FieldInfo Field;
+            internal int Index = -1;
+            internal GameObject Owner;
+            internal string Name;
+            internal Type Type => Index < 0 ? Field.FieldType : Field.FieldType.IsArray ? Field.FieldType.GetElementType() : Field.FieldType.GetGenericArguments()[0];
+            internal object Get() => Index < 0 ? Field.GetValue(Holder) : ((IList)Field.GetValue(Holder))[Index];
+            internal void Set(object v)
+            {
+                if (Index < 0) Field.SetValue(Holder, v);
+                else ((IList)Field.GetValue(Holder))[Index] = v;
             }
         }
 
-        // Stands for a list element or a component reached by a path (only its value is read).
-        sealed class ElementRef
+        static Slot Find(GameObject root, string path)
         {
-            internal static readonly FieldInfo Field = typeof(ElementRef).GetField(nameof(Value), BindingFlags.Instance | BindingFlags.NonPublic);
-            object Value;
-            internal ElementRef(object value) { Value = value; }
-        }
-
-        static Transform Holder(object v) => v is GameObject g ? g.m_Transform : (v as Component)?.m_GameObject.m_Transform;
-
-        // A dotted field path from the root's components (a number picks a list element, a class name a component on
-        // the object reached so far): the last field and its holder.
-        static bool Resolve(GameObject root, string path, out object owner, out FieldInfo field)
-        {
-            owner = null;
-            field = null;
-            object cur = null;
-            foreach (string part in path.Split('.'))
+            Slot slot = null;
+            object current = root;
+            GameObject owner = root;
+            foreach (string segment in path.Split('.'))
             {
-                if (int.TryParse(part, out int index) && cur is System.Collections.IList items && index < items.Count)
+                string name = segment.Trim();
+                int index = -1, bracket = name.IndexOf('[');
+                if (bracket >= 0)
                 {
-                    // a.list.2.b: the element's own fields go on; "a.list.2" alone names the element's object
-                    cur = items[index];
-                    owner = new ElementRef(cur);
-                    field = ElementRef.Field;
-                    continue;
+                    index = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
+                    name = name.Substring(0, bracket);
                 }
-                field = null;
-                foreach (object o in cur == null ? (IEnumerable<object>)root.m_Components : new[] { cur })
+                // on an object, its scripts; on a script, its own fields first, then the other scripts on its object
+                IEnumerable<object> holders = current is GameObject g ? g.m_Components.ConvertAll(c => (object)c)
+                    : current is Component cc ? new List<object> { current }.Concat(cc.m_GameObject.m_Components) : new List<object> { current };
+                slot = null;
+                foreach (object h in holders)
                 {
-                    field = Array.Find(SerializedFields.Of(o.GetType()), f => f.Name == part);
-                    if (field != null) { owner = o; break; }
+                    if (h == null || h is Transform) continue;
+                    FieldInfo f = Array.Find(SerializedFields.Of(h.GetType()), x => x.Name == name);
+                    if (f != null) { slot = new Slot { Holder = h, Field = f, Owner = owner, Name = name }; break; }
                 }
-                if (field == null && Holder(cur) is Transform on && FindType(part) is Type ct && on.m_GameObject.GetComponent(ct) is Component c)
+                if (slot == null) return null;
+                if (index >= 0)
                 {
-                    cur = c;
-                    owner = new ElementRef(c);
-                    field = ElementRef.Field;
-                    continue;
+                    if (!(slot.Field.GetValue(slot.Holder) is IList list) || index >= list.Count) return null;
+                    slot.Index = index;
                 }
-                if (field == null) return false;
-                cur = field.GetValue(owner);
-                if (cur == null && part != path.Substring(path.LastIndexOf('.') + 1)) return false;
+                current = slot.Get();
+                if (current == null) return slot;
+                owner = ObjectOf(current) ?? owner;
             }
-            return true;
+            return slot;
         }
 
         internal static Type FindType(string name)
