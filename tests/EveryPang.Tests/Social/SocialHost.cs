@@ -38,8 +38,6 @@ namespace EveryPang.Tests.Social
             var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
             typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
             instance.SetValue(null, fresh);
-            if (!EveryPang.Player.Program.Scenes.ContainsKey("OutgameUI")) // TEMP until screens registers it
-                EveryPang.Player.Program.Scenes["OutgameUI"] = new[] { new KeyValuePair<string, string[]>("OutGameUI", new[] { "EveryPang.OutGame.OutGameUIManager" }) };
             if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
             {
                 Application.logMessageReceived -= LogToFile;
@@ -61,6 +59,8 @@ namespace EveryPang.Tests.Social
             {
                 if (watch.ElapsedMilliseconds > milliseconds)
                     return false;
+                if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
+                    UnityEngine.Debug.logger.filterLogType = LogType.Log;
                 EngineHost.Frame();
                 Thread.Sleep(1);
             }
@@ -90,8 +90,6 @@ namespace EveryPang.Tests.Social
         public static uOutGameMainUIBase FirstScreen()
         {
             Assert.True(Pump(() => UI != null && LoggedIn && (UI.CurMainUI_ is muFirstOpening || UI.CurMainUI_ is muMainMenu)), "login stopped at " + NetworkManager.CurrentSequence?.type);
-            if (!(UI.CurMainUI_ is muMainMenu) && UserInfoManager.Instance.SelectCharIDX != 0) // TEMP: the title opens its next screen before the login ends
-                UI.OpenMainUI(eOutGameMainUIType.MU_MainMenu);
             Assert.True(Pump(() => UI.CurMainUI_ is muMainMenu || UserInfoManager.Instance.SelectCharIDX == 0));
             return UI.CurMainUI_;
         }
@@ -155,10 +153,10 @@ namespace EveryPang.Tests.Social
         /// </summary>
         public static uOutGameMainUIBase SignIn(PlatformManager.eLoginType type)
         {
-            Assert.True(Pump(() => UI != null && UI.CurMainUI_ is muTitle), "no title");
-            bool started = false;
-            PlatformManager.Instance.StartPlatform(r => started = true);
-            Assert.True(Pump(() => started));
+            // AppController.Start starts the platform (a returning player's auto-login), the title then shows its buttons
+            Assert.True(Pump(() => UI != null && UI.CurMainUI_ is muTitle && PlatformManager.Instance.IsStart), "no title");
+            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
+                UnityEngine.Debug.logger.filterLogType = LogType.Log;
             if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
                 UnityEngine.Debug.logger.filterLogType = LogType.Log;
             if (!PlatformManager.Instance.IsIDPLogin)
@@ -177,7 +175,7 @@ namespace EveryPang.Tests.Social
         /// A player on the world map: a new account on a fresh device signs in, picks its first character and has
         /// played the tutorials (done on the server as the first opening's stage would), then the app starts again.
         /// </summary>
-        public static UserState OnMap(string device, PlatformManager.eLoginType type, bool newWorld = true, Action arrange = null)
+        public static UserState OnMap(string device, PlatformManager.eLoginType type, bool newWorld = true, Action arrange = null, bool settle = true)
         {
             StartApp(device, newWorld);
             if (arrange != null)
@@ -197,7 +195,27 @@ namespace EveryPang.Tests.Social
                 AppController.Instance.ResetApp();
                 Assert.IsType<muMainMenu>(Restarted(before));
             }
+            if (settle)
+                Settle();
             return Server.User(UserInfoManager.Instance.uid);
+        }
+
+        /// <summary>
+        /// The map's opening chain (notices, today's attendance reward and its item popup...) runs to its end, the
+        /// player closing each popup it shows.
+        /// </summary>
+        public static void Settle()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Pump(() => !WWWManager.Instance.IsRequest && !UI.IsInputBlockerEnabled(), 10000);
+                Frames(30);
+                uOutGamePopUpUIBase pop = UI.CurPopUpUI_;
+                if (pop == null)
+                    return;
+                pop.OnClickClose();
+                Pump(() => UI.CurPopUpUI_ != pop, 10000);
+            }
         }
     }
 }
