@@ -29,6 +29,7 @@ namespace EveryPang.Tests.WorldMap
             var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
             typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
             typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).SetValue(null, fresh);
+            Facebook.Unity.FB.LogOut();
             EveryPang.Player.Program.Boot();
             // TEMP until the in-game part registers the board's scene: an empty "Game" scene to switch to
             if (!EveryPang.Player.Program.Scenes.ContainsKey("Game"))
