@@ -10,6 +10,7 @@ using EveryPang.OutGame;
 using EveryPang.ObnenixPlatform;
 
 using UnityEngine.SocialPlatforms;
+using KGResultCode = Midavex.SDK.KGResultCode;
 
 public class ObnenixTester : MonoBehaviour {
 	
