@@ -39,6 +39,8 @@ namespace UnityEngine
             m_OneShotEnds.Clear();
         }
 
+        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayOneShot(clip);
+
         public void PlayOneShot(AudioClip clip)
         {
             if (clip != null) m_OneShotEnds.Add(Time.time + clip.length);
