@@ -60,10 +60,16 @@ namespace EveryPang.OutGame
             {
                 SequenceWrapper.UpdateSequenceWrapper();
             }
+
+            if (startCheckEventInfoRequest_)
+            {
+                CheckAndRequestDailyPacket();
+            }
         }
 
         public void OnLoginEnd()
         {
+            StartCheckEventInfoRequest();
         }
 
         public void StartCheckEventInfoRequest() { startCheckEventInfoRequest_ = true; }
@@ -150,6 +156,7 @@ namespace EveryPang.OutGame
                 SequenceType.MAILINFO,
                 SequenceType.CHECKPUSH,
                 SequenceType.OPENEVENT,
+                SequenceType.LOGINREWARDINFO,
                 SequenceType.ETCINFO,
                 SequenceType.TUTORIAL,
                 SequenceType.IMAGENOTICE,

@@ -574,7 +574,16 @@ namespace EveryPang.OutGame
                     }
                     else // 한번만 지나가게
                     {
-                        if (UserInfoManager.Instance.UserInfo.monthlyInfo.IsMonthlyTimeout() == true)
+                        if (UserInfoManager.Instance.UserInfo.loginRewardInfo_.IsAlreadyDisplayed() == false)
+                        {
+                            // 오늘의 로그인 보상 (cs_daily_attendance, 로그인 시퀀스 LOGINREWARDINFO)
+                            OutGameUIManager.Instance.OpenPopUpUI(eOutGamePopUpUIType.POP_LoginReward, null).onClosed_ = () =>
+                            {
+                                UserInfoManager.Instance.UserInfo.loginRewardInfo_.SetAlreadyDisplayed();
+                                CheckPopupAndDisplay(_onEnd);
+                            };
+                        }
+                        else if (UserInfoManager.Instance.UserInfo.monthlyInfo.IsMonthlyTimeout() == true)
                         {
                             UserInfoManager.Instance.UserInfo.monthlyInfo.cachedMonthlyData.guide_flag = 0;
                             string title = StringLocalUtil.GetStrTable("popup_title01");
