@@ -16,9 +16,9 @@ namespace EveryPang.Tests.OutGame
         static readonly SequenceType[] Steps =
         {
             SequenceType.SERVERSTATE, SequenceType.DATAPATCHCHECK, SequenceType.DATALOAD, SequenceType.JOINCHECK,
-            SequenceType.SETTING, SequenceType.PLATFORMFRIEND, SequenceType.GAMEFRIEND, SequenceType.CHARACTERINFO,
+            SequenceType.SETTING, SequenceType.PLATFORMFRIEND, SequenceType.INVITEFRIEND, SequenceType.GAMEFRIEND, SequenceType.CHARACTERINFO,
             SequenceType.CHARACTERPIECE, SequenceType.QUESTINFO, SequenceType.ITEMINFO, SequenceType.STAGEINFO,
-            SequenceType.MAILINFO, SequenceType.CHECKPUSH, SequenceType.OPENEVENT, SequenceType.ETCINFO, SequenceType.TUTORIAL,
+            SequenceType.MAILINFO, SequenceType.CHECKPUSH, SequenceType.OPENEVENT, SequenceType.LOGINREWARDINFO, SequenceType.ETCINFO, SequenceType.TUTORIAL,
             SequenceType.IMAGENOTICE, SequenceType.MONTHLYINFO, SequenceType.CHARACTERPACKAGE, SequenceType.GAMEDATALOAD,
             SequenceType.END,
         };

@@ -30,6 +30,7 @@ namespace EveryPang.Tests.Social
         {
             UserState u = OnMap("link-1", PlatformManager.eLoginType.Guest);
             Assert.Equal("guest", u.IdpCode);
+            Assert.False(PlatformManager.Instance.IsSocialAccountType());
             string playerId = PlatformManager.Instance.PlayerID;
             Facebook.Unity.FB.StandInUserId = "fb-link-1"; // the Facebook login the linked account brings
 

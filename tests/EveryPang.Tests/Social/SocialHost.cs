@@ -33,6 +33,11 @@ namespace EveryPang.Tests.Social
         public static void StartApp(string device, bool newWorld)
         {
             SdkHost.StartApp(device, newWorld);
+            // the Facebook SDK of a new launch: nobody logged in, no stand-in answers left from another test
+            Facebook.Unity.FB.LogOut();
+            Facebook.Unity.FB.StandInUserId = null;
+            Facebook.Unity.FB.StandInRequestTo = null;
+            Facebook.Unity.FB.StandInGraph.Clear();
             // PlatformManager is a plain singleton made once per process: a new launch has a new one
             var instance = typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public);
             var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
@@ -164,6 +169,8 @@ namespace EveryPang.Tests.Social
                 var title = (muTitle)UI.CurMainUI_;
                 if (type == PlatformManager.eLoginType.Obnenix)
                     title.OnClickObnenixLogin();
+                else if (type == PlatformManager.eLoginType.Facebook)
+                    title.OnClickFacebookLogin();
                 else
                     title.OnClickGuestLogin();
             }

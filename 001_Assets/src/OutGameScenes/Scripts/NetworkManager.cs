@@ -147,6 +147,7 @@ namespace EveryPang.OutGame
                 SequenceType.JOINCHECK,
                 SequenceType.SETTING,
                 SequenceType.PLATFORMFRIEND,
+                SequenceType.INVITEFRIEND,
                 SequenceType.GAMEFRIEND,
                 SequenceType.CHARACTERINFO,
                 SequenceType.CHARACTERPIECE,
