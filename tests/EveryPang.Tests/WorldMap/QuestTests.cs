@@ -10,6 +10,9 @@ namespace EveryPang.Tests.WorldMap
     {
         static MapQuestIcon Icon(int questId)
         {
+            // the map builds its quest list only when the quest screen refreshes it (no call on open): refreshed here
+            WorldMapSession.MainMenu.InitQuestIconList();
+            UnityEngine.EngineHost.Frame();
             return WorldMapSession.MainMenu.GetComponentsInChildren<MapQuestIcon>(true).Single(i => Shown.Field<int>(i, "DISPLAY_QUESTID") == questId);
         }
 
@@ -23,8 +26,7 @@ namespace EveryPang.Tests.WorldMap
         {
             var s = WorldMapSession.Start(x =>
             {
-                foreach (int id in new[] { 1, 2, 3 })
-                    x.User.Tutorials[id] = 1;
+                x.NoTutorials();
                 x.Clear(3, 1, 2);                     // stage 3 opens: quest 1001 (collect 30 of block 2) is given
             });
 
@@ -46,9 +48,7 @@ namespace EveryPang.Tests.WorldMap
             s.Page("game_start", "stage_idx", "1", "item_info", "null");
             s.Page("game_end", "stage_idx", "1", "start_key", s.User.StartKey, "clear_flag", "1", "score", "100", "grade", "1",
                 "quest_block_info", "[{\"block_midx\":2,\"vol\":30}]", "special_char_drop", "0", "remain_turn", "0", "fail_remain_mission", "null");
-            AppController.Instance.ResetApp();
-            Assert.True(s.Run(() => WorldMapSession.MainMenu != null, 3000));
-            s.Settle();
+            s.Restart();
 
             Icon(1001).OnClick();
             s.Settle();

@@ -29,16 +29,20 @@ namespace EveryPang.Tests.WorldMap
             var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
             typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
             typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).SetValue(null, fresh);
+            Facebook.Unity.FB.LogOut();
             EveryPang.Player.Program.Boot();
+            // TEMP until the in-game part registers the board's scene: an empty "Game" scene to switch to
+            if (!EveryPang.Player.Program.Scenes.ContainsKey("Game"))
+                EngineHost.RegisterScene("Game", () => { });
             if (beforeLogin != null)
                 beforeLogin(s.Server);
-            Assert.True(EngineHost.RunUntil(() => Title != null && Title.gameObject.activeInHierarchy, 600), "title");
+            Assert.True(Pump(() => Title != null && Title.gameObject.activeInHierarchy), "title");
             EngineHost.RunFrames(150);
             if (!PlatformManager.Instance.IsIDPLogin && login == PlatformManager.eLoginType.Obnenix)
                 Title.OnClickObnenixLogin();
             else if (!PlatformManager.Instance.IsIDPLogin)
                 Title.OnClickGuestLogin();
-            Assert.True(EngineHost.RunUntil(() => UserInfoManager.Instance.uid > 0 && LoggedIn, 3000), "first login");
+            Assert.True(Pump(() => UserInfoManager.Instance.uid > 0 && LoggedIn), "first login");
             EngineHost.RunFrames(100);
 
             s.User = s.Server.Users.Single(u => u.Uid == UserInfoManager.Instance.uid);
@@ -46,16 +50,48 @@ namespace EveryPang.Tests.WorldMap
             if (seed != null)
                 seed(s);
 
-            AppController.Instance.ResetApp();
-            Assert.True(EngineHost.RunUntil(() => MainMenu != null, 3000), "world map");
-            s.Settle();
+            s.Restart();
             return s;
+        }
+
+        /// <summary>The game's own restart (AppController.ResetApp): the same platform login, the map again.</summary>
+        public void Restart()
+        {
+            muMainMenu before = MainMenu;
+            AppController.Instance.ResetApp();
+            Assert.True(Pump(() => MainMenu != null && MainMenu != before), "world map");
+            Settle();
+            CloseStartPopups();
+        }
+
+        /// <summary>The popups the map shows when it opens (notices, the attendance event and its reward), closed as a player does.</summary>
+        public void CloseStartPopups()
+        {
+            for (int i = 0; i < 10 && OutGameUIManager.Instance.CurPopUpUI_ != null; i++)
+            {
+                OutGameUIManager.Instance.CurPopUpUI_.OnClickClose();
+                Settle();
+            }
         }
 
         /// <summary>The server-login sequence ran to its end.</summary>
         public static bool LoggedIn
         {
             get { return NetworkManager.SequenceWrapper != null && NetworkManager.SequenceWrapper.IsEnd && NetworkManager.CurrentSequence != null; }
+        }
+
+        /// <summary>Frames a millisecond apart (the sign-in SDK answers from its worker threads) until done, at most 30 s.</summary>
+        public static bool Pump(Func<bool> done)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.ElapsedMilliseconds > 30000)
+                    return false;
+                EngineHost.Frame();
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
         }
 
         static muTitle Title { get { return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurMainUI_ as muTitle; } }
@@ -69,12 +105,12 @@ namespace EveryPang.Tests.WorldMap
 
         public static T Sub<T>() where T : uOutGameSubUIBase
         {
-            return OutGameUIManager.Instance.CurSubUI_ as T;
+            return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurSubUI_ as T;
         }
 
         public static T Pop<T>() where T : uOutGamePopUpUIBase
         {
-            return OutGameUIManager.Instance.CurPopUpUI_ as T;
+            return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurPopUpUI_ as T;
         }
 
         /// <summary>Frames until the screens' effects and requests are done (no request queued, no input blocked).</summary>
@@ -103,6 +139,7 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>Plays stages on the server (game start and a cleared game end) as the account did before.</summary>
         public void Clear(int grade, params int[] stages)
         {
+            int hearts = User.Heart;
             foreach (int stage in stages)
             {
                 User.Heart = Math.Max(User.Heart, 1);
@@ -110,6 +147,55 @@ namespace EveryPang.Tests.WorldMap
                 Page("game_end", "stage_idx", stage.ToString(), "start_key", User.StartKey, "clear_flag", "1", "score", (1000 * grade).ToString(),
                     "grade", grade.ToString(), "quest_block_info", "null", "special_char_drop", "0", "remain_turn", "0", "fail_remain_mission", "null");
             }
+            User.Heart = hearts;
+        }
+
+        /// <summary>The out-game tutorials already done (they would stop the map's effects for their steps).</summary>
+        public void NoTutorials()
+        {
+            foreach (var row in Server.Master.Table("mst_tutorial"))
+                User.Tutorials[row.I("tuto_id")] = 1;
+        }
+
+        /// <summary>Starts the stage from its stage-ready screen, as the player does; the board's scene loads.</summary>
+        public void StartStage(int stage)
+        {
+            Stage(stage).OnClickBtn();
+            Settle();
+            Sub<suStageReady>().OnClickStartBtn();
+            Assert.True(Run(() => User.StartStage == stage && UserInfoManager.Instance.StageStartKey == User.StartKey
+                && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 600), "game start");
+        }
+
+        /// <summary>What the board does on a clear: keep the result, send it (cs_game_end), then its clear dialog takes the player back.</summary>
+        public void ReportClear(int stage, int score, int grade, bool waitForNextStage = true)
+        {
+            KeepResult(stage, score, grade);
+            bool sent = false;
+            NetworkManager.Instance.RequestGameSuccess(score, grade, stage, 0, 3, data =>
+            {
+                SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 0);
+                UserInfoManager.Instance.OnStageSuccess(stage, grade, data);
+                sent = true;
+                LoadingManager.OutGameLoad(LoadingManager.LOAD_STATE.StageSuccess, true);
+            });
+            Assert.True(Run(() => sent, 300), "cs_game_end");
+            if (!waitForNextStage)
+                return;
+            Assert.True(Run(() => Sub<suStageReady>() != null && StageManager.Instance.GetCurSelectedStageID() == stage + 1, 3000), "back on the map");
+            Settle();
+        }
+
+        /// <summary>The board keeps a clear before sending it (PlayerPrefs InGame_Result_*).</summary>
+        public void KeepResult(int stage, int score, int grade)
+        {
+            SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 1);
+            SaveLocalUtil.SaveValue("InGame_Result_StageStartKey", UserInfoManager.Instance.StageStartKey);
+            SaveLocalUtil.SaveValue("InGame_Result_Score", score);
+            SaveLocalUtil.SaveValue("InGame_Result_MedalGrade", grade);
+            SaveLocalUtil.SaveValue("InGame_Result_StageId", stage);
+            SaveLocalUtil.SaveValue("InGame_Result_CharacterPieceFindFlag", 0);
+            SaveLocalUtil.SaveValue("InGame_Result_RemainTurn", 3);
         }
 
         public MapStageInfo Stage(int stageId)
@@ -120,7 +206,7 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>The stage button's sprite on the map (stage_on, stage_rank_gold, stage_off...).</summary>
         public string StageSprite(int stageId)
         {
-            return Stage(stageId).GetComponentInChildren<UIButton>(true).normalSprite;
+            return Shown.Field<UIButton>(Stage(stageId), "stageBtn_").normalSprite;
         }
 
         public int Goods(MyData.Data.eGoodsType type)
