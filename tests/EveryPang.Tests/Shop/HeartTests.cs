@@ -52,6 +52,9 @@ namespace EveryPang.Tests.Shop
             int charge = DataManager.GetMST_CONFIG(1).heart_charge_time;
             Assert.Equal(3, Have.GetGoodsCount(eGoodsType.Heart));
             Assert.Equal(charge, Have.RecievedHeartRechargeRemainSecond_);
+            var popup = Popup<suHeartCharge>(eOutGamePopUpUIType.POP_HeartCharge);
+            UILabel timer = popup.GetComponentInChildren<uHeartRechargeTimer>().GetComponentInChildren<UILabel>();
+            Assert.Matches("^[23][0-9]:[0-5][0-9]$", timer.text); // the next heart in about 30 minutes
 
             // one charge time later (stand-in time) one heart came back, and the next one is on its way
             float frameTime = EngineHost.FrameTime;
@@ -66,6 +69,7 @@ namespace EveryPang.Tests.Shop
             }
             Assert.Equal(4, Have.GetGoodsCount(eGoodsType.Heart));
             Assert.True(Have.RecievedHeartRechargeRemainSecond_ > 0);
+            Assert.Matches("^[0-9][0-9]:[0-5][0-9]$", timer.text);
         }
 
         [Fact]

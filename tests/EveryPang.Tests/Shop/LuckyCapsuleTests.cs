@@ -61,6 +61,9 @@ namespace EveryPang.Tests.Shop
             Assert.True(User.FreeCapsuleAt > DateTime.UtcNow.AddHours(hours - 1));
             Assert.False(Have.IsPossibleToUseFreeLuckyCapsule());
             Assert.InRange(Have.GetRemainSecond(), hours * 3600 - 60, hours * 3600);
+            EngineHost.RunFrames(10);
+            string left = (hours - 1).ToString("00") + ":59:";
+            Assert.Contains(capsule.GetComponentsInChildren<UILabel>(), l => l.text.StartsWith(left) && l.text.Length == 8);
             from = Server.Log.Count;
             capsule.OnClickBuyButton_Free();
             EngineHost.RunFrames(30);
