@@ -43,18 +43,9 @@ namespace EveryPang.Tests.Social
             var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
             typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
             instance.SetValue(null, fresh);
-            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-            {
-                Application.logMessageReceived -= LogToFile;
-                Application.logMessageReceived += LogToFile;
-            }
             EveryPang.Player.Program.Boot();
         }
 
-        static void LogToFile(string c, string s, LogType t)
-        {
-            System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("SOCIAL_LOG"), t + ": " + c + (t == LogType.Exception || t == LogType.Error ? "\n" + s : "") + "\n");
-        }
 
         /// <summary>Frames, a millisecond apart so the SDK's worker threads get their turn, until done.</summary>
         public static bool Pump(Func<bool> done, int milliseconds = 30000)
@@ -64,8 +55,6 @@ namespace EveryPang.Tests.Social
             {
                 if (watch.ElapsedMilliseconds > milliseconds)
                     return false;
-                if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-                    UnityEngine.Debug.logger.filterLogType = LogType.Log;
                 EngineHost.Frame();
                 Thread.Sleep(1);
             }
@@ -160,10 +149,6 @@ namespace EveryPang.Tests.Social
         {
             // AppController.Start starts the platform (a returning player's auto-login), the title then shows its buttons
             Assert.True(Pump(() => UI != null && UI.CurMainUI_ is muTitle && PlatformManager.Instance.IsStart), "no title");
-            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-                UnityEngine.Debug.logger.filterLogType = LogType.Log;
-            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-                UnityEngine.Debug.logger.filterLogType = LogType.Log;
             if (!PlatformManager.Instance.IsIDPLogin)
             {
                 var title = (muTitle)UI.CurMainUI_;
