@@ -72,6 +72,36 @@ namespace EveryPang.Tests.Social
         }
 
         [Fact]
+        public void Friends_FacebookHearts_SendToTheFriendsWhoPlay_ThenWaitForTheCoolTime()
+        {
+            UserState friend = null;
+            UserState me = OnMap("fb-phone", PlatformManager.eLoginType.Facebook, arrange: () =>
+            {
+                Facebook.Unity.FB.StandInUserId = "fb-me";
+                Facebook.Unity.FB.StandInGraph["/me/friends"] =
+                    "{\"data\":[{\"id\":\"fb-friend-2\",\"name\":\"Friend Two\",\"picture\":{\"data\":{\"url\":\"\",\"is_silhouette\":\"true\"}}}]}";
+                friend = PlaysOnServer("fb-friend-player", "fb-friend-2", "facebook", "Friend Two");
+                friend.FbId = "fb-friend-2";
+            });
+            // the login's friend steps: the Facebook friends (graph /me/friends) who play here
+            Assert.Contains(friend.Uid, me.Friends);
+
+            var pop = Assert.IsType<suFriend>(UI.OpenPopUpUI(eOutGamePopUpUIType.POP_Friend,
+                new FriendUIOpenOption { startTabType_ = suFriend.TabIndex.HeartSend, secondTabType_ = suFriend.TabIndex.HeartSend }));
+            Assert.Equal(friend.Uid, Assert.Single(pop.friendControl.TotalFriendList).f_uidx);
+            Assert.True(pop.friendControl.IsSelectAll);
+
+            pop.OnClickHeartSendButton();
+            Assert.True(Pump(() => Sent("cs_friend_heart") == 1 && pop.friendControl.TotalFriendList.Count == 0));
+            Mail heart = Assert.Single(friend.Mails, m => m.MsgIdx == 801);
+            Assert.Equal(me.Uid, heart.FromUid);
+            // inside the cool time the friend is no longer offered; sending again sends nothing
+            pop.OnClickHeartSendButton();
+            Frames(10);
+            Assert.Equal(1, Sent("cs_friend_heart"));
+        }
+
+        [Fact]
         public void Friends_FacebookInvite_ThenItsReward_OnceOnly()
         {
             UserState me = OnMap("fb-phone", PlatformManager.eLoginType.Facebook, arrange: () =>

@@ -100,10 +100,14 @@ namespace EveryPang.Tests.Social
         /// <summary>That phone's game account: its first login and first character, as its own app makes them.</summary>
         public static UserState PlaysOnServer(KGLocalPlayer p, int charMidx = 202101)
         {
+            return PlaysOnServer(p.playerId, p.idpProfile.idpUserId, p.idpProfile.idpCode.ToLower(), ((KGObnenixProfile)p.idpProfile).nickname, charMidx);
+        }
+
+        public static UserState PlaysOnServer(string playerId, string idpId, string idpCode, string name, int charMidx = 202101)
+        {
             var login = JsonNode.Parse(Server.Answer("cs_obnenix_login", new Dictionary<string, string>
             {
-                ["uid"] = "-1", ["create"] = "1", ["playerid"] = p.playerId, ["idpid"] = p.idpProfile.idpUserId,
-                ["idpcode"] = p.idpProfile.idpCode.ToLower(), ["fb_name"] = ((KGObnenixProfile)p.idpProfile).nickname,
+                ["uid"] = "-1", ["create"] = "1", ["playerid"] = playerId, ["idpid"] = idpId, ["idpcode"] = idpCode, ["fb_name"] = name,
             }));
             Assert.Equal(0, (int)login["error"]);
             Assert.Contains("\"error\":0", Server.Answer("cs_char_select", new Dictionary<string, string>
