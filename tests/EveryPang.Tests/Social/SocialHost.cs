@@ -43,18 +43,9 @@ namespace EveryPang.Tests.Social
             var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
             typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
             instance.SetValue(null, fresh);
-            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-            {
-                Application.logMessageReceived -= LogToFile;
-                Application.logMessageReceived += LogToFile;
-            }
             EveryPang.Player.Program.Boot();
         }
 
-        static void LogToFile(string c, string s, LogType t)
-        {
-            System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("SOCIAL_LOG"), t + ": " + c + (t == LogType.Exception || t == LogType.Error ? "\n" + s : "") + "\n");
-        }
 
         /// <summary>Frames, a millisecond apart so the SDK's worker threads get their turn, until done.</summary>
         public static bool Pump(Func<bool> done, int milliseconds = 30000)
@@ -64,8 +55,6 @@ namespace EveryPang.Tests.Social
             {
                 if (watch.ElapsedMilliseconds > milliseconds)
                     return false;
-                if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-                    UnityEngine.Debug.logger.filterLogType = LogType.Log;
                 EngineHost.Frame();
                 Thread.Sleep(1);
             }
@@ -111,10 +100,14 @@ namespace EveryPang.Tests.Social
         /// <summary>That phone's game account: its first login and first character, as its own app makes them.</summary>
         public static UserState PlaysOnServer(KGLocalPlayer p, int charMidx = 202101)
         {
+            return PlaysOnServer(p.playerId, p.idpProfile.idpUserId, p.idpProfile.idpCode.ToLower(), ((KGObnenixProfile)p.idpProfile).nickname, charMidx);
+        }
+
+        public static UserState PlaysOnServer(string playerId, string idpId, string idpCode, string name, int charMidx = 202101)
+        {
             var login = JsonNode.Parse(Server.Answer("cs_obnenix_login", new Dictionary<string, string>
             {
-                ["uid"] = "-1", ["create"] = "1", ["playerid"] = p.playerId, ["idpid"] = p.idpProfile.idpUserId,
-                ["idpcode"] = p.idpProfile.idpCode.ToLower(), ["fb_name"] = ((KGObnenixProfile)p.idpProfile).nickname,
+                ["uid"] = "-1", ["create"] = "1", ["playerid"] = playerId, ["idpid"] = idpId, ["idpcode"] = idpCode, ["fb_name"] = name,
             }));
             Assert.Equal(0, (int)login["error"]);
             Assert.Contains("\"error\":0", Server.Answer("cs_char_select", new Dictionary<string, string>
@@ -160,10 +153,6 @@ namespace EveryPang.Tests.Social
         {
             // AppController.Start starts the platform (a returning player's auto-login), the title then shows its buttons
             Assert.True(Pump(() => UI != null && UI.CurMainUI_ is muTitle && PlatformManager.Instance.IsStart), "no title");
-            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-                UnityEngine.Debug.logger.filterLogType = LogType.Log;
-            if (Environment.GetEnvironmentVariable("SOCIAL_LOG") != null) // TEMP debugging
-                UnityEngine.Debug.logger.filterLogType = LogType.Log;
             if (!PlatformManager.Instance.IsIDPLogin)
             {
                 var title = (muTitle)UI.CurMainUI_;
