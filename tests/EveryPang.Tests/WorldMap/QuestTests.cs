@@ -10,6 +10,9 @@ namespace EveryPang.Tests.WorldMap
     {
         static MapQuestIcon Icon(int questId)
         {
+            // the map builds its quest list only when the quest screen refreshes it (no call on open): refreshed here
+            WorldMapSession.MainMenu.InitQuestIconList();
+            UnityEngine.EngineHost.Frame();
             return WorldMapSession.MainMenu.GetComponentsInChildren<MapQuestIcon>(true).Single(i => Shown.Field<int>(i, "DISPLAY_QUESTID") == questId);
         }
 
@@ -23,8 +26,7 @@ namespace EveryPang.Tests.WorldMap
         {
             var s = WorldMapSession.Start(x =>
             {
-                foreach (int id in new[] { 1, 2, 3 })
-                    x.User.Tutorials[id] = 1;
+                x.NoTutorials();
                 x.Clear(3, 1, 2);                     // stage 3 opens: quest 1001 (collect 30 of block 2) is given
             });
 
