@@ -21,7 +21,7 @@ namespace EveryPang.GameServer
                 var g = new Gain();
                 int type = shop.I("item_type"), price = shop.I("item_price"), vol = shop.I("item_vol");
                 Row item = type == GoodsType.Item ? Master.Find("MST_ITEM", "id", price) : null;
-                if (item != null && item.I("item_kind") == 2)
+                if (item != null && item.I("item_kind") == 2 && item.I("random_id") > 0)
                 {
                     Row pick = PickWeighted(Master.Where("MST_ITEM_RANDOM", "random_id", item.I("random_id")), "item_rate");
                     Require(pick != null, Err.MstInfo);
