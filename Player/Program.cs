@@ -31,7 +31,7 @@ namespace EveryPang.Player
             {
                 // the out-game screens' manager: its UI roots, blind and loading textures, indicator and input
                 // blockers are its serialized fields; the screens come from Resources/PJS/Prefabs/OutgameUI/
-                Root("OutGameUI", "EveryPang.OutGame.OutGameUIManager"),
+                Root("OutGameUI", "UIRoot", "EveryPang.OutGame.OutGameUIManager"),
             },
             ["Game"] = new[]
             {

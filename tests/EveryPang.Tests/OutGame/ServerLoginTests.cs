@@ -16,9 +16,9 @@ namespace EveryPang.Tests.OutGame
         static readonly SequenceType[] Steps =
         {
             SequenceType.SERVERSTATE, SequenceType.DATAPATCHCHECK, SequenceType.DATALOAD, SequenceType.JOINCHECK,
-            SequenceType.SETTING, SequenceType.PLATFORMFRIEND, SequenceType.GAMEFRIEND, SequenceType.CHARACTERINFO,
+            SequenceType.SETTING, SequenceType.PLATFORMFRIEND, SequenceType.INVITEFRIEND, SequenceType.GAMEFRIEND, SequenceType.CHARACTERINFO,
             SequenceType.CHARACTERPIECE, SequenceType.QUESTINFO, SequenceType.ITEMINFO, SequenceType.STAGEINFO,
-            SequenceType.MAILINFO, SequenceType.CHECKPUSH, SequenceType.OPENEVENT, SequenceType.ETCINFO, SequenceType.TUTORIAL,
+            SequenceType.MAILINFO, SequenceType.CHECKPUSH, SequenceType.OPENEVENT, SequenceType.LOGINREWARDINFO, SequenceType.ETCINFO, SequenceType.TUTORIAL,
             SequenceType.IMAGENOTICE, SequenceType.MONTHLYINFO, SequenceType.CHARACTERPACKAGE, SequenceType.GAMEDATALOAD,
             SequenceType.END,
         };
@@ -106,6 +106,28 @@ namespace EveryPang.Tests.OutGame
             Assert.Contains(Server.Server.Log, x => x.Page == "cs_push_gift");                       // CHECKPUSH
             Assert.Contains(Server.Server.Log, x => x.Page == "cs_etc_info");                        // ETCINFO
             Assert.Contains(Server.Server.Log, x => x.Page == "cs_package_character_info");          // CHARACTERPACKAGE
+        }
+
+        [Fact]
+        public void A1_WrongUkey_IsRefusedByTheServer_AndWWWResponseShowsTheErrorAndQuits()
+        {
+            OutGameHost.ServerLogin();
+            UserState user = Server.Server.Users.Single();
+            user.Ukey++;   // the account logged in elsewhere: this session's ukey is no longer the account's
+
+            bool completed = false;
+            var del = DelegateSet<cs_item_info_c>.ErrorNDataDel(data => completed = true);
+            WWWRequest.Requestitem_info(del);
+            Assert.True(OutGameHost.Pump(() => Server.Server.Log.Last().Page == "cs_item_info" && !WWWManager.Instance.IsRequest));
+
+            Assert.Contains("\"error\":6", Server.Server.Log.Last().Answer);
+            Assert.False(completed);
+            uOutGamePopUpUIBase popup = OutGameUIManager.Instance.CurPopUpUI_;
+            Assert.NotNull(popup);
+            Assert.Equal(StringLocalUtil.ProcotolError(6), ((popOneBtn)popup).msgLB.text);
+
+            ((popOneBtn)popup).OnClickComfirm();
+            Assert.True(OutGameHost.Pump(() => EngineHost.QuitRequested));
         }
 
         [Fact]

@@ -60,10 +60,16 @@ namespace EveryPang.OutGame
             {
                 SequenceWrapper.UpdateSequenceWrapper();
             }
+
+            if (startCheckEventInfoRequest_)
+            {
+                CheckAndRequestDailyPacket();
+            }
         }
 
         public void OnLoginEnd()
         {
+            StartCheckEventInfoRequest();
         }
 
         public void StartCheckEventInfoRequest() { startCheckEventInfoRequest_ = true; }
@@ -141,6 +147,7 @@ namespace EveryPang.OutGame
                 SequenceType.JOINCHECK,
                 SequenceType.SETTING,
                 SequenceType.PLATFORMFRIEND,
+                SequenceType.INVITEFRIEND,
                 SequenceType.GAMEFRIEND,
                 SequenceType.CHARACTERINFO,
                 SequenceType.CHARACTERPIECE,
@@ -150,6 +157,7 @@ namespace EveryPang.OutGame
                 SequenceType.MAILINFO,
                 SequenceType.CHECKPUSH,
                 SequenceType.OPENEVENT,
+                SequenceType.LOGINREWARDINFO,
                 SequenceType.ETCINFO,
                 SequenceType.TUTORIAL,
                 SequenceType.IMAGENOTICE,
