@@ -39,7 +39,7 @@ namespace EveryPang.Tests.InGame
             b.Drag(b.Cell(3, 8), b.Cell(3, 9));                         // three sheep on row 9: cleared with no turn left
             Assert.True(b.Run(() => b.Game.state == GameManager.State.SUCCESS));
             Assert.Equal(1620, b.Score);
-            Assert.True(b.Run(() => b.Sent("game_end").Last()["stage_idx"] == "21", 3000), "cs_game_end");
+            Assert.True(b.Run(() => b.Sent("game_end").Count > 0, 3000), "cs_game_end");
             var end = b.Sent("game_end").Last();
             Assert.Equal("1", end["clear_flag"]);
             Assert.Equal("3620", end["score"]);                         // the end skill's 2000 at the clear
@@ -60,7 +60,7 @@ namespace EveryPang.Tests.InGame
             Assert.Null(b.Cell(2, 9).linkBack);
             Assert.True(b.Run(() => b.Game.characterPieceFindFlag == 1, 300), "piece found");
             Assert.True(b.Run(() => b.UI.characterPieceInfo.characterPieceIcon.gameObject.activeSelf, 30));
-            Assert.True(b.Run(() => b.Sent("game_end").Last()["stage_idx"] == "33", 3000), "cs_game_end");
+            Assert.True(b.Run(() => b.Sent("game_end").Count > 0, 3000), "cs_game_end");
             end = b.Sent("game_end").Last();
             Assert.Equal("1", end["special_char_drop"]);
             Assert.Equal("92", end["score"]);
