@@ -55,7 +55,7 @@ namespace UnityEngine
         }
 
         // "<field path> = <text>": a string, number, bool or enum field gets that value ("quotes" optional for text);
-        // a Vector2/Vector3 field "<x> <y> [<z>]".
+        // a Vector2/Vector3 field "<x> <y> [<z>]"; an art field (Sprite, Texture...) the named asset (a blank placeholder).
         // "<object path>.layer = <layer name>": that object's layer (the root's: "layer = <name>").
         // "<field path> = <N>": an array or list field gets N elements, each filled as a field of that type.
         // "<field path> = @<Resources path>": a GameObject/Component field refers to that prefab (e.g. a list-item prefab).
@@ -114,6 +114,8 @@ namespace UnityEngine
                 slot.Set(Enum.Parse(type, value));
             else if (type.IsPrimitive)
                 slot.Set(Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+            else if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+                slot.Set(Assets.Placeholder(type, value.Trim('"')));
             else if (type == typeof(Vector2) || type == typeof(Vector3))
             {
                 float[] v = Array.ConvertAll(value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries),
