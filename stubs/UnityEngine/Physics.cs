@@ -1,6 +1,6 @@
 // Headless Unity engine stand-in: colliders and raycasts. There is no 3D physics world, so a 3D raycast finds
-// nothing; a 2D ray from a point (the touch tests cast zero-length rays) finds the enabled 2D box colliders there
-// on the masked layers.
+// nothing; a 2D ray finds the enabled 2D box colliders on the masked layers that it crosses (nearest first), a ray
+// with no direction those at its origin (a touch).
 namespace UnityEngine
 {
     public class Collider : Component
@@ -21,7 +21,8 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        internal virtual bool OverlapPoint(Vector2 point) => false;
+        // The distance along the ray (direction normalised, or none: the origin only) where it enters; -1: missed.
+        internal virtual float Cast(Vector2 origin, Vector2 direction, float distance) => -1f;
     }
 
     public class BoxCollider2D : Collider2D
@@ -32,12 +33,27 @@ namespace UnityEngine
         public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
         public Vector2 size { get { return m_Size; } set { m_Size = value; } }
 
-        internal override bool OverlapPoint(Vector2 point)
+        internal override float Cast(Vector2 origin, Vector2 direction, float distance)
         {
             Vector3 center = transform.TransformPoint(new Vector3(m_Offset.x, m_Offset.y, 0f));
             Vector3 scale = transform.lossyScale;
-            return Mathf.Abs(point.x - center.x) <= Mathf.Abs(m_Size.x * scale.x) * 0.5f
-                && Mathf.Abs(point.y - center.y) <= Mathf.Abs(m_Size.y * scale.y) * 0.5f;
+            float hx = Mathf.Abs(m_Size.x * scale.x) * 0.5f, hy = Mathf.Abs(m_Size.y * scale.y) * 0.5f;
+            float enter = 0f, exit = distance;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                float o = axis == 0 ? origin.x - center.x : origin.y - center.y;
+                float d = axis == 0 ? direction.x : direction.y;
+                float h = axis == 0 ? hx : hy;
+                if (Mathf.Abs(d) < 1e-6f)
+                {
+                    if (Mathf.Abs(o) > h) return -1f;
+                    continue;
+                }
+                float t1 = (-h - o) / d, t2 = (h - o) / d;
+                enter = Mathf.Max(enter, Mathf.Min(t1, t2));
+                exit = Mathf.Min(exit, Mathf.Max(t1, t2));
+            }
+            return enter <= exit ? enter : -1f;
         }
     }
 
@@ -77,14 +93,17 @@ namespace UnityEngine
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            var hits = new System.Collections.Generic.List<RaycastHit2D>();
+            var hits = new System.Collections.Generic.List<(float at, RaycastHit2D hit)>();
+            Vector2 dir = direction.sqrMagnitude > 0f ? direction.normalized : Vector2.zero;
             foreach (Object o in Engine.FindLive(typeof(Collider2D), false))
             {
                 var c = (Collider2D)o;
-                if (c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapPoint(origin))
-                    hits.Add(new RaycastHit2D { m_Collider = c });
+                if (!c.isActiveAndEnabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                float at = c.Cast(origin, dir, distance);
+                if (at >= 0f) hits.Add((at, new RaycastHit2D { m_Collider = c }));
             }
-            return hits.ToArray();
+            hits.Sort((a, b) => a.at.CompareTo(b.at));
+            return hits.ConvertAll(h => h.hit).ToArray();
         }
     }
 }

@@ -25,8 +25,8 @@ namespace EveryPang.Tests.InGame
         public GameStageManager Stage { get { return GameStageManager.I; } }
         public GameUIManager UI { get { return GameUIManager.I; } }
 
-        /// <summary>The map with the stages before this one cleared, the stage's ready screen, its items chosen, start.</summary>
-        public static Board Enter(int stage, int seed = 1, int[] readyItems = null, Action<WorldMapSession> account = null, bool open = true)
+        /// <summary>The account's map (the stages before the given one cleared), the board's scene not entered yet.</summary>
+        public static Board OnMap(int stage = 1, Action<WorldMapSession> account = null)
         {
             var b = new Board();
             b.Session = WorldMapSession.Start(x =>
@@ -43,6 +43,13 @@ namespace EveryPang.Tests.InGame
                 if (type == LogType.Error || type == LogType.Exception)
                     b.Errors.Add(text + " " + (stack ?? "").Split('\n').FirstOrDefault(l => l.Contains("EveryPang.Game")));
             };
+            return b;
+        }
+
+        /// <summary>The map with the stages before this one cleared, the stage's ready screen, its items chosen, start.</summary>
+        public static Board Enter(int stage, int seed = 1, int[] readyItems = null, Action<WorldMapSession> account = null, bool open = true)
+        {
+            var b = OnMap(stage, account);
             b.Session.Stage(stage).OnClickBtn();
             b.Session.Settle();
             var ready = WorldMapSession.Sub<suStageReady>();
@@ -102,9 +109,17 @@ namespace EveryPang.Tests.InGame
             return sb.ToString();
         }
 
+        /// <summary>Called every frame the test waits (to watch what happens meanwhile).</summary>
+        public Action Watch { get; set; }
+
         public bool Run(Func<bool> until, int frames = 3000)
         {
-            return EngineHost.RunUntil(until, frames);
+            return EngineHost.RunUntil(() =>
+            {
+                if (Watch != null)
+                    Watch();
+                return until();
+            }, frames);
         }
 
         public Cell Cell(int x, int y)
@@ -163,6 +178,55 @@ namespace EveryPang.Tests.InGame
                 default: to = a.rightCell; break;
             }
             Swap(a.coord.x, a.coord.y, to.coord.x, to.coord.y);
+        }
+
+        /// <summary>
+        /// A swap that lines up three like blocks, one of them beside one of the given cells (e.g. a boss's), dragged;
+        /// false when the board has none.
+        /// </summary>
+        public bool SwapBeside(IEnumerable<Cell> targets)
+        {
+            var beside = new HashSet<Cell>(targets.SelectMany(c => new[] { c.topCell, c.bottomCell, c.leftCell, c.rightCell }).Where(c => c != null));
+            return SwapLining((c, moved) => beside.Contains(c) && (moved || c.linkFront == null && c.linkSkin == null));
+        }
+
+        /// <summary>A swap that lines up three like blocks, one of them as wanted (the cell, whether it is a moved one).</summary>
+        public bool SwapLining(Func<Cell, bool, bool> wanted)
+        {
+            Assert.True(Run(() => TakesTouch), "board busy" + Why());
+            // a block that moves (nothing over it), one that matches (a cover a match takes off)
+            Func<Cell, bool> plain = c => c != null && !c.IsLock() && c.linkFront == null && c.linkSkin == null && c.linkBlock != null
+                && c.linkBlock.blockInfo.IsMatchBlock() && c.linkBlock.blockInfo.special == BlockInfo.Special.NONE;
+            Func<Cell, bool> matches = c => c != null && c.linkBlock != null && c.linkBlock.blockInfo.IsMatchBlock()
+                && (c.linkFront == null || c.linkFront.GetNormalDestroyKind() == ObjectBase.DestroyKind.DIRECT)
+                && (c.linkSkin == null || c.linkSkin.GetNormalDestroyKind() == ObjectBase.DestroyKind.DIRECT);
+            foreach (Cell a in Stage.cellList.list.OrderBy(c => c.coord.y).ThenBy(c => c.coord.x).ToList())
+            {
+                foreach (Cell to in new[] { a.rightCell, a.bottomCell })
+                {
+                    if (!plain(a) || !plain(to) || a.linkBlock.blockInfo.type == to.linkBlock.blockInfo.type)
+                        continue;
+                    Func<Cell, BlockInfo.Type> type = c => c == a ? to.linkBlock.blockInfo.type : c == to ? a.linkBlock.blockInfo.type
+                        : matches(c) ? c.linkBlock.blockInfo.type : BlockInfo.Type.NONE;
+                    foreach (Cell moved in new[] { a, to })
+                    {
+                        foreach (bool across in new[] { true, false })
+                        {
+                            var line = new List<Cell> { moved };
+                            for (Cell c = across ? moved.leftCell : moved.topCell; c != null && type(c) == type(moved); c = across ? c.leftCell : c.topCell)
+                                line.Add(c);
+                            for (Cell c = across ? moved.rightCell : moved.bottomCell; c != null && type(c) == type(moved); c = across ? c.rightCell : c.bottomCell)
+                                line.Add(c);
+                            if (line.Count >= 3 && line.Any(c => wanted(c, c == a || c == to)))
+                            {
+                                Swap(a.coord.x, a.coord.y, to.coord.x, to.coord.y);
+                                return true;
+                            }
+                        }
+                    }
+                }
+            }
+            return false;
         }
 
         /// <summary>The cells matched with the given block type on the board now (none after a settled turn).</summary>

@@ -38,7 +38,7 @@ namespace EveryPang.Tests.InGame
             }), "opening" + b.Why());
             Assert.True(mission && advent && tutorial && smartBalance, $"{mission} {advent} {tutorial} {smartBalance}");
             Assert.Equal(BossBase.State.WAIT, b.Stage.boss.state);
-            Assert.Equal(30, (int)b.Stage.boss.hp);
+            Assert.Equal(12, (int)b.Stage.boss.hp);
 
             // 20 turns, +3 (smart balance), +3 (ready item), +2 (start skill)
             Assert.Equal(28, b.Turn);

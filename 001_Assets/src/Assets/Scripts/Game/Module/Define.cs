@@ -194,10 +194,10 @@ namespace EveryPang.Game.Define
 		NORMAL,
 	}
 
-	// 이전 버전의 셀 종류 이름: 지금의 CellInfo.Type 값
+	// 이전 버전의 셀 종류 이름: 지금의 CellInfo.Type 값 (BossBase.CheckEnableMove 는 NORMAL 을 보스가 설 수 없는 칸으로 쓴다)
 	public static class CellType
 	{
 		public const CellInfo.Type NONE = CellInfo.Type.EMPTY;
-		public const CellInfo.Type NORMAL = CellInfo.Type.BASE;
+		public const CellInfo.Type NORMAL = CellInfo.Type.EMPTY;
 	}
 }
