@@ -90,7 +90,8 @@ namespace EveryPang.Tests.InGame
     
         // Stage 14 (remove hypnosis): before the first touch two spiders weave webs over their area; after a turn the
         // turret shoots rocks at its target, the dog with a rock count turns to stone, the hypnotics device hypnotises a
-        // block beside it (one more to remove).
+        // block beside it (one more to remove); matching the hypnotised block takes the hypnosis off, and with none left
+        // the device hypnotises again.
         [Fact]
         public void G7_Obstacles_BetweenTurns_SpiderWebTurretRockBlockHypnosis()
         {
@@ -98,7 +99,7 @@ namespace EveryPang.Tests.InGame
             Assert.IsType<FrontSpiderWeb>(b.Cell(1, 2).linkFront);
             Assert.IsType<FrontSpiderWeb>(b.Cell(2, 2).linkFront);
             Assert.True(b.Cell(1, 2).IsLock());
-            Assert.IsType<DummyTurret>(b.Cell(1, 5).linkDummy);
+            Assert.IsType<DummyTurret>(b.Cell(8, 5).linkDummy);
             Assert.True(b.Cell(4, 6).linkBlock.blockInfo.rocksFlag);
             Assert.Equal(1, b.MissionLeft);
             Assert.Empty(SkinHypnosis.hypnosisList);
@@ -106,10 +107,17 @@ namespace EveryPang.Tests.InGame
             b.Swap(7, 8, 7, 9);
             Assert.IsType<DummyRocks>(b.Cell(4, 2).linkDummy);
             Assert.Equal(BlockInfo.Type.ROCKS, b.Type(4, 6));
-            var hypnotised = new[] { b.Cell(1, 7), b.Cell(2, 8), b.Cell(1, 9) }.Where(c => c.linkSkin is SkinHypnosis).ToList();
-            Assert.Single(hypnotised);
+            Assert.IsType<SkinHypnosis>(b.Cell(1, 8).linkSkin);
             Assert.Equal(2, b.MissionLeft);
             Assert.Equal(2, b.Count(c => c.linkFront is FrontSpiderWeb));
+
+            // the hypnotised chick matched with two more: the hypnosis goes (the chick stays); with none left, the
+            // device hypnotises it again
+            b.Swap(3, 7, 3, 8);
+            Assert.Equal(1, Kind(b, eBlockKind.Hypnosis));
+            Assert.Equal(BlockInfo.Type.HOOD, b.Type(1, 8));
+            Assert.IsType<SkinHypnosis>(b.Cell(1, 8).linkSkin);
+            Assert.Equal(2, b.MissionLeft);
         }
     }
 }

@@ -48,5 +48,57 @@ namespace EveryPang.Tests.InGame
             Assert.Equal(StageResult.Success_Next, StageManager.Instance.LastPlayedStageResult_);
             Assert.Equal(3, WorldMapSession.Info.stageInfo_.GetStageClearGrade(4));
         }
+    
+        // Stage 8 (find): the blueprint hidden under the one poison is found when a match takes the poison; stage 15
+        // (spread the antidotes over three cells, one there already): the match over it spreads them to the other two.
+        [Fact]
+        public void G8_FindAndSpreadAntidotes_CountDown()
+        {
+            var b = Board.Enter(8);
+            Assert.IsType<HidingMaterial>(b.Cell(3, 8).linkHiding);
+            Assert.Equal(1, b.MissionLeft);
+            b.Drag(b.Cell(5, 7), b.Cell(5, 8));
+            Assert.True(b.Run(() => b.Game.state == GameManager.State.SUCCESS), b.Why());
+            Assert.Equal(0, b.MissionLeft);
+            Assert.Null(b.Cell(3, 8).linkBack);
+
+            b = Board.Enter(15);
+            Assert.Equal(MissionInfo.MissionType.SPREAD_ANTIDOTES, b.Stage.stageInfo.missionInfo.missioinType);
+            Assert.Equal(2, b.MissionLeft);
+            b.Drag(b.Cell(5, 7), b.Cell(5, 8));
+            Assert.True(b.Run(() => b.Game.state == GameManager.State.SUCCESS), b.Why());
+            Assert.Equal(0, b.MissionLeft);
+            Assert.IsType<BackAntidotes>(b.Cell(4, 8).linkBack);
+            Assert.IsType<BackAntidotes>(b.Cell(5, 8).linkBack);
+        }
+
+        // A clear the app could not report (it was shut during the clear, after the board kept the result): the map
+        // of the next launch sends it (cs_game_end with the kept score, medal and start key).
+        [Fact]
+        public void G8_ClearNotReported_SentFromTheMapOfTheNextLaunch()
+        {
+            var b = Board.Enter(4);
+            string key = UserInfoManager.Instance.StageStartKey;
+            b.Drag(b.Cell(5, 8), b.Cell(5, 9));
+            int kept = 0;
+            Assert.True(b.Run(() =>
+            {
+                SaveLocalUtil.GetValue("InGame_Result_SuccessFlag", out kept, 0);
+                return kept == 1;
+            }), "result kept" + b.Why());
+            int score;
+            SaveLocalUtil.GetValue("InGame_Result_Score", out score, 0);
+            Assert.Empty(b.Sent("game_end"));
+
+            b.Session.Restart();
+            var end = b.Sent("game_end").Single();
+            Assert.Equal("1", end["clear_flag"]);
+            Assert.Equal("4", end["stage_idx"]);
+            Assert.Equal(key, end["start_key"]);
+            Assert.Equal(score.ToString(), end["score"]);
+            Assert.Equal(1, b.Session.User.Stages[4].Clears);
+            SaveLocalUtil.GetValue("InGame_Result_SuccessFlag", out kept, 0);
+            Assert.Equal(0, kept);
+        }
     }
 }
