@@ -6,7 +6,7 @@ namespace EveryPang.Tests.InGame
 {
     // G10 on stage 18 (a drop mission, one turn and the character's two): out of turns the continue dialog opens;
     // buying it (9 rubies, cs_game_consecutively) gives 5 turns; out of them again, closing the dialog fails the stage:
-    // cs_game_end not cleared with the mission's remaining count, the fail dialog.
+    // cs_game_end not cleared with the mission's remaining count, the fail dialog, closed back to the map.
     public class G10_OutOfTurnsTests
     {
         [Fact]
@@ -44,6 +44,10 @@ namespace EveryPang.Tests.InGame
             Assert.Contains("\"remain_cnt\":5", end["fail_remain_mission"]);
             Assert.Equal(1, b.Session.User.Stages[18].Fails);
             Assert.Equal("STAGE 18", b.UI.stageFailDialog.titleLabel.text);
+
+            Assert.True(b.Run(() => b.UI.stageFailDialog.isEnableSelectable, 300));
+            b.UI.stageFailDialog.OnCloseButtonDown();
+            b.BackOnMap();
         }
     }
 }
