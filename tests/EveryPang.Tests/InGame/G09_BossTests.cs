@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using EveryPang.Game;
 using Xunit;
@@ -9,7 +10,8 @@ namespace EveryPang.Tests.InGame
     // beside it take 3 HP a block (not through the skunk's stun: the stun goes first; a special block's blast does),
     // it acts after each turn (the wild pig charges elsewhere, the hedgehog throws thorns that freeze or petrify blocks,
     // the skunk stuns the blocks around it, the king spider's thorns blast blocks, the phoenix lays eggs), it gets angry
-    // at 40 % of its HP and dies at 0: the mission is done.
+    // at 40 % of its HP and dies at 0: the mission is done. The skunk's stun is its own form's skin; the phoenix's first
+    // death makes it an egg (HP of its own) whose rebirth counts down from 5, a turn less each turn.
     public class G09_BossTests
     {
         [Theory]
@@ -35,22 +37,43 @@ namespace EveryPang.Tests.InGame
             Cell at = boss.linkCell;
             int obstacles = Obstacles(b);
             bool acted = false, angry = false;
-            b.Watch = () => acted |= boss.state == BossBase.State.ACITON || boss.state == BossBase.State.MOVE;
+            var phoenix = boss as BossPhoenixBase;
+            var countdown = new List<string>();
+            int eggHp = 0;
+            var skins = new HashSet<SkinInfo.Type>();
+            b.Watch = () =>
+            {
+                acted |= boss.state == BossBase.State.ACITON || boss.state == BossBase.State.MOVE;
+                if (phoenix != null && phoenix.resurrectionCursor.activeSelf && countdown.LastOrDefault() != phoenix.resurrectionCursorText.text)
+                {
+                    eggHp = countdown.Count == 0 ? (int)boss.hp : eggHp;
+                    countdown.Add(phoenix.resurrectionCursorText.text);
+                }
+            };
             for (int turn = 0; turn < 16 && boss.state != BossBase.State.DEATH; turn++)
             {
                 // a match beside the boss if there is one (3 HP a block beside it), else one firing a special block
-                // (10 HP a boss cell in its blast), else the hint's
+                // (10 HP a boss cell in its blast), else the hint's; the phoenix's egg comes with HP of its own
+                int max = boss.maxhp;
                 if (b.SwapBeside(boss.linkCellList))
-                    Assert.True((int)boss.hp <= hp - 3 || boss.state == BossBase.State.DEATH, "no damage");
+                    Assert.True((int)boss.hp <= hp - 3 || boss.state == BossBase.State.DEATH || boss.maxhp != max, "no damage");
                 else if (!b.SwapLining((c, moved) => !moved && c.linkBlock.blockInfo.special != BlockInfo.Special.NONE))
                     b.SwapHint();
                 hp = boss.hp;                angry |= boss.angryFlag;
                 acted |= boss.linkCell != at || Obstacles(b) > obstacles;
+                skins.UnionWith(b.Stage.cellList.list.Where(c => c != null && c.linkSkin != null).Select(c => c.linkSkin.skinInfo.type));
             }
             Assert.Equal(BossBase.State.DEATH, boss.state);
             Assert.Equal(0, (int)boss.hp);
             Assert.True(angry, "angry");
             Assert.True(acted, "acted");
+            if (id.StartsWith("Skunk"))
+                Assert.Equal(new[] { id == "SkunkStun1" ? SkinInfo.Type.SKUNK_STUN1 : SkinInfo.Type.SKUNK_STUN2 }, skins);
+            if (phoenix != null)
+            {
+                Assert.Equal(new[] { "5", "4", "3", "2", "1" }.Take(Math.Max(1, countdown.Count)), countdown);
+                Assert.True(eggHp > 0, "the egg's HP");
+            }
             Assert.True(b.Run(() => b.Game.state == GameManager.State.SUCCESS), b.Why());
             Assert.Equal(0, b.MissionLeft);
         }
