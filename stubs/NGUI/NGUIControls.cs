@@ -1,7 +1,6 @@
 // Stand-in for NGUI 3.x controls and callbacks (global namespace): EventDelegate, UIButtonColor, UIButton,
 // UIButtonScale, UIPlaySound, UIEventTrigger, UIToggle, UIProgressBar, UIScrollBar, UIDragScrollView.
 // State only: values, enabled flags, and the delegate lists fired on click/change.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -47,17 +46,10 @@ public class EventDelegate
             return true;
         }
         if (target == null || string.IsNullOrEmpty(methodName)) return false;
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                null, Type.EmptyTypes, null);
-            if (m != null)
-            {
-                m.Invoke(target, null);
-                return true;
-            }
-        }
-        return false;
+        MethodInfo m = Messages.Find(target.GetType(), methodName, 0);
+        if (m == null) return false;
+        m.Invoke(target, null);
+        return true;
     }
 
     // Runs every delegate of the list; one-shot delegates are removed once run.

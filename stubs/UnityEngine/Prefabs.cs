@@ -22,12 +22,7 @@ namespace UnityEngine
         internal static GameObject Build(string name, IEnumerable<Type> components)
         {
             var go = new GameObject(name, true);
-            var added = new List<Component>();
-            foreach (Type t in components)
-            {
-                Component c = Engine.AddComponent(go, t);
-                if (c != null) added.Add(c);
-            }
+            foreach (Type t in components) Engine.AddComponent(go, t);
             foreach (Component c in go.m_Components.ToArray())
                 if (!(c is Transform)) Fill(c, go, 0, new HashSet<Type> { c.GetType() });
             return go;
