@@ -14,10 +14,8 @@ namespace UnityEngine
 
         [SerializeField] string m_State = "";
         [SerializeField] int m_StateHash;
-        [SerializeField] float m_Speed = 1f;
         float m_StartTime;
         float m_StartNormalized;
-        readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
 
         // The controller: a text asset (Resources path) whose lines "<state> <normalizedTime> <method> [<int>]" are its
         // clips' animation events (with the event's int parameter). The method is called on the object's scripts (as SendMessage) once the playing state's
@@ -27,17 +25,6 @@ namespace UnityEngine
         List<(int hash, float time, string method, object arg)> m_EventList;
         float m_EventsFrom;
         static readonly List<Animator> s_WithEvents = new List<Animator>();
-
-        public float speed
-        {
-            get { return m_Speed; }
-            set
-            {
-                m_StartNormalized = Normalized();
-                m_StartTime = Time.time;
-                m_Speed = value;
-            }
-        }
 
         // Unity hashes names with CRC32; any stable string hash does here.
         public static int StringToHash(string name)
@@ -51,29 +38,16 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
-        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
         public void Play(string stateName, int layer, float normalizedTime)
         {
             string full = stateName.StartsWith(BaseLayer, StringComparison.Ordinal) ? stateName : BaseLayer + stateName;
             Enter(stateName.StartsWith(BaseLayer, StringComparison.Ordinal) ? stateName.Substring(BaseLayer.Length) : stateName, StringToHash(full), normalizedTime);
         }
 
-        public void Play(int stateNameHash) => Play(stateNameHash, -1, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
         public void Play(int stateNameHash, int layer, float normalizedTime) => Enter(null, stateNameHash, normalizedTime);
 
-        public void CrossFade(string stateName, float transitionDuration) => Play(stateName, -1, 0f);
-        public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName, layer, 0f);
-
-        // Playing the state already playing without a time keeps its time, as in Unity.
         void Enter(string name, int hash, float normalizedTime)
         {
-            if (float.IsNegativeInfinity(normalizedTime))
-            {
-                if (hash == m_StateHash) return;
-                normalizedTime = 0f;
-            }
             m_State = name;
             m_StateHash = hash;
             m_StartNormalized = normalizedTime;
@@ -112,16 +86,9 @@ namespace UnityEngine
             }
         }
 
-        public void SetTrigger(string name)
-        {
-            m_Parameters[StringToHash(name)] = true;
-            Play(name, 0, 0f);
-        }
+        public void SetTrigger(string name) => Play(name, 0, 0f);
 
-        public void SetBool(string name, bool value) => m_Parameters[StringToHash(name)] = value;
-        public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
-
-        float Normalized() => m_StartNormalized + (Time.time - m_StartTime) * m_Speed / DefaultStateLength;
+        float Normalized() => m_StartNormalized + (Time.time - m_StartTime) / DefaultStateLength;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
             => new AnimatorStateInfo(m_State, m_StateHash, Normalized(), DefaultStateLength);
@@ -182,25 +149,12 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
-
-        public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
 
         // Cubic Hermite between the surrounding keys; clamped outside them.
         public float Evaluate(float time)

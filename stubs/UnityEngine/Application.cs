@@ -35,7 +35,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string dataPath => EngineHost.DataPath;
         public static string streamingAssetsPath => Path.Combine(EngineHost.DataPath ?? "", "StreamingAssets");

@@ -13,12 +13,6 @@ namespace UnityEngine
         readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (Directory.Exists(path)) return FromDirectory(path);
-            return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path)) : null;
-        }
-
         internal static AssetBundle FromDirectory(string dir)
         {
             var b = new AssetBundle { name = Path.GetFileName(dir.TrimEnd('/', '\\')) };
@@ -63,9 +57,6 @@ namespace UnityEngine
             return names.ToArray();
         }
 
-        public bool Contains(string name) => Find(name) != null;
-
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
 
         public Object LoadAsset(string name, Type type)

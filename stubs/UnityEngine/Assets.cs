@@ -68,11 +68,9 @@ namespace UnityEngine
     {
         [SerializeField] Texture2D m_Texture;
         [SerializeField] Rect m_Rect = new Rect(0f, 0f, 4f, 4f);
-        [SerializeField] Vector2 m_Pivot = new Vector2(2f, 2f);
 
         public Texture2D texture => m_Texture ?? (m_Texture = new Texture2D(4, 4) { name = name });
         public Rect rect => m_Rect;
-        public Vector2 pivot => m_Pivot;
     }
 
     public class Shader : Object
@@ -86,7 +84,6 @@ namespace UnityEngine
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] Texture m_MainTexture;
         [SerializeField] Vector2 m_MainTextureScale = Vector2.one;
-        [SerializeField] int m_RenderQueue = 3000;
 
         public Material() { }
         public Material(Shader shader) { m_Shader = shader; }
@@ -96,7 +93,6 @@ namespace UnityEngine
             m_Color = source.m_Color;
             m_MainTexture = source.m_MainTexture;
             m_MainTextureScale = source.m_MainTextureScale;
-            m_RenderQueue = source.m_RenderQueue;
             name = source.name;
         }
 
@@ -104,7 +100,6 @@ namespace UnityEngine
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
         public Vector2 mainTextureScale { get { return m_MainTextureScale; } set { m_MainTextureScale = value; } }
-        public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
     }
 
     public class Font : Object { }

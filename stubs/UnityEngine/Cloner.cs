@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original)
         {
             if (ReferenceEquals(original, null) || original.m_Destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -23,15 +23,8 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, 0);
 
-            Transform ct = clone.m_Transform;
-            if (parent == null || worldStays)
-            {
-                ct.m_LocalPosition = src.m_Transform.position;
-                ct.m_LocalRotation = src.m_Transform.rotation;
-            }
-            if (parent != null) ct.SetParent(parent, worldStays);
-            if (position.HasValue) ct.position = position.Value;
-            if (rotation.HasValue) ct.rotation = rotation.Value;
+            clone.m_Transform.m_LocalPosition = src.m_Transform.position;
+            clone.m_Transform.m_LocalRotation = src.m_Transform.rotation;
             Engine.AddTree(clone);
             return original is GameObject ? clone : map[original];
         }

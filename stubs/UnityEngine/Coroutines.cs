@@ -16,8 +16,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -33,28 +31,6 @@ namespace UnityEngine
         public override bool keepWaiting => !m_Predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_Seconds;
-        float m_End = -1f;
-        public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_End < 0f) m_End = Time.realtimeSinceStartup + m_Seconds;
-                return Time.realtimeSinceStartup < m_End;
-            }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
@@ -67,7 +43,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal bool m_Done;
         internal Coroutine m_Parent;        // a nested IEnumerator runs as a child of the coroutine that yielded it
         internal object m_Wait;             // what the coroutine waits for
@@ -95,7 +70,7 @@ namespace UnityEngine
             s_Invokes.Clear();
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!Object.IsAlive(owner) || !owner.m_GameObject.m_Live || !owner.m_GameObject.activeInHierarchy)
@@ -103,7 +78,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner?.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner, m_Routine = routine };
             s_Coroutines.Add(co);
             Advance(co);
             return co;
@@ -157,7 +132,7 @@ namespace UnityEngine
                         child.m_Waiters.Add(co);
                         return;
                     default:
-                        return;   // null, WaitForEndOfFrame, WaitForFixedUpdate, anything else: a later frame
+                        return;   // null, WaitForEndOfFrame, anything else: a later frame
                 }
             }
         }
@@ -237,8 +212,7 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
             => s_Invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-            => s_Invokes.Exists(i => i.Owner == (object)owner && (method == null || i.Method == method));
+        internal static bool IsInvoking(MonoBehaviour owner) => s_Invokes.Exists(i => i.Owner == (object)owner);
 
         internal static void RunInvokes()
         {

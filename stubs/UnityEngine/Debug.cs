@@ -46,42 +46,21 @@ namespace UnityEngine
         public static ILogger logger => s_Logger;
 
         public static void Log(object message) => s_Logger.Log(LogType.Log, message);
-        public static void Log(object message, Object context) => s_Logger.Log(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => s_Logger.Log(LogType.Log, string.Format(format, args));
-        public static void LogFormat(Object context, string format, params object[] args) => LogFormat(format, args);
         public static void LogWarning(object message) => s_Logger.Log(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => s_Logger.Log(LogType.Warning, message);
         public static void LogWarningFormat(string format, params object[] args) => s_Logger.Log(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => s_Logger.Log(LogType.Error, message);
-        public static void LogError(object message, Object context) => s_Logger.Log(LogType.Error, message);
 
-        public static void LogException(Exception exception) => LogException(exception, null);
-        public static void LogException(Exception exception, Object context)
-        {
-            if (s_Logger.IsLogTypeAllowed(LogType.Exception))
-                Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition) s_Logger.Log(LogType.Assert, "Assertion failed");
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) s_Logger.Log(LogType.Assert, message);
-        }
+        public static void LogException(Exception exception)
+            => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
 
         internal static void Write(LogType type, string condition, string stackTrace, bool raise = true)
         {
-            if (EngineHost.LogToConsole)
+            lock (s_Lock)
             {
-                lock (s_Lock)
-                {
-                    string prefix = type == LogType.Log ? "" : type + ": ";
-                    Console.Out.WriteLine(prefix + condition);
-                    if (type == LogType.Exception && stackTrace.Length > 0) Console.Out.WriteLine(stackTrace);
-                }
+                string prefix = type == LogType.Log ? "" : type + ": ";
+                Console.Out.WriteLine(prefix + condition);
+                if (type == LogType.Exception && stackTrace.Length > 0) Console.Out.WriteLine(stackTrace);
             }
             if (!raise || t_InCallback) return;
             t_InCallback = true;

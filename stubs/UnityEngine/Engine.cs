@@ -11,11 +11,9 @@ namespace UnityEngine
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
-        static readonly List<(Object obj, float time)> s_DestroyQueue = new List<(Object, float)>();
+        static readonly List<Object> s_DestroyQueue = new List<Object>();
         static List<GameObject> s_Building;   // non-null while a scene is built: its objects wake after the build
         static int s_BuildHandle;
-
-        internal static bool IsBuilding => s_Building != null;
 
         // Registration
 
@@ -149,7 +147,7 @@ namespace UnityEngine
                     m.m_StartQueued = false;
                     if (!m.m_EnabledLive || m.m_Started) continue;
                     m.m_Started = true;
-                    if (Messages.Call(Messages.Of(m).Start, m) is IEnumerator routine) Scheduler.Start(m, routine, "Start");
+                    if (Messages.Call(Messages.Of(m).Start, m) is IEnumerator routine) Scheduler.Start(m, routine);
                 }
             }
         }
@@ -166,14 +164,14 @@ namespace UnityEngine
 
         // Destruction
 
-        internal static void QueueDestroy(Object obj, float t) => s_DestroyQueue.Add((obj, Time.time + t));
+        internal static void QueueDestroy(Object obj) => s_DestroyQueue.Add(obj);
 
+        // End of frame: what Destroy was called on (what OnDestroy destroys in turn goes at the next frame's end).
         internal static void ProcessDestroyQueue()
         {
-            float now = Time.time;
-            var due = s_DestroyQueue.FindAll(e => e.time <= now);
-            s_DestroyQueue.RemoveAll(e => e.time <= now);
-            foreach (var e in due) DestroyNow(e.obj);
+            Object[] due = s_DestroyQueue.ToArray();
+            s_DestroyQueue.Clear();
+            foreach (Object obj in due) DestroyNow(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -271,7 +269,7 @@ namespace UnityEngine
                 if (!m.m_Destroyed) yield return m;
         }
 
-        internal static IEnumerable<Object> FindLive(Type type, bool firstOnly)
+        internal static IEnumerable<Object> FindLive(Type type)
         {
             foreach (GameObject go in LiveObjects())
             {
@@ -284,26 +282,6 @@ namespace UnityEngine
                 foreach (Component c in go.m_Components.ToArray())
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
             }
-        }
-
-        internal static GameObject FindGameObject(string name)
-        {
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                int cut = path.IndexOf('/');
-                string first = cut < 0 ? path : path.Substring(0, cut);
-                foreach (GameObject go in LiveObjects())
-                {
-                    if (go.m_Transform.m_Parent != null || go.name != first) continue;
-                    Transform t = cut < 0 ? go.m_Transform : go.m_Transform.Find(path.Substring(cut + 1));
-                    if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
-                }
-                return null;
-            }
-            foreach (GameObject go in LiveObjects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
         }
     }
 }

@@ -18,9 +18,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         public static List<string> OpenedUrls { get; } = new List<string>();
 
-        // Debug output to the console (the log callbacks get it either way).
-        public static bool LogToConsole { get; set; } = true;
-
         // SceneManager.LoadScene(name) runs build() to make the scene's root objects.
         public static void RegisterScene(string name, Action build) => SceneManagement.SceneManager.Register(name, build);
 
@@ -83,9 +80,6 @@ namespace UnityEngine
 
         // The app goes to the background (true) or comes back (false): OnApplicationPause to the scripts.
         public static void ApplicationPause(bool paused) => Messages.Broadcast("OnApplicationPause", paused);
-
-        // The app loses (false) or regains (true) focus: OnApplicationFocus to the scripts.
-        public static void ApplicationFocus(bool focused) => Messages.Broadcast("OnApplicationFocus", focused);
 
         // Fresh engine for the next test: destroys all objects, scenes, PlayerPrefs, time, quit flag.
         public static void Reset()

@@ -72,58 +72,31 @@ namespace UnityEngine
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
 
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            List<T> l = Collect<T>(true, false, includeInactive, null, true);
+            List<T> l = Collect<T>(true, false, true);
             return l.Count > 0 ? l[0] : default(T);
         }
-        public Component GetComponentInChildren(Type type)
-        {
-            List<Component> l = Collect<Component>(true, false, false, type, true);
-            return l.Count > 0 ? l[0] : null;
-        }
-        public T[] GetComponentsInChildren<T>() => Collect<T>(true, false, false).ToArray();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(true, false, includeInactive).ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(Collect<T>(true, false, includeInactive));
-        }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-            => Collect<Component>(true, false, includeInactive, type).ToArray();
+        public T[] GetComponentsInChildren<T>() => Collect<T>(true, false).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(true, includeInactive).ToArray();
 
         public T GetComponentInParent<T>()
         {
-            List<T> l = Collect<T>(false, true, false, null, true);
+            List<T> l = Collect<T>(false, false, true);
             return l.Count > 0 ? l[0] : default(T);
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Collect<T>(false, true, includeInactive).ToArray();
 
-        internal List<T> Collect<T>(bool children, bool parents, bool includeInactive, Type type = null, bool firstOnly = false)
+        // The components of type T on this object and below it (children) or above it (parents).
+        internal List<T> Collect<T>(bool children, bool includeInactive, bool firstOnly = false)
         {
             var result = new List<T>();
-            type = type ?? typeof(T);
-            if (children) CollectDown(m_Transform, type, includeInactive, firstOnly, result);
-            else if (parents)
+            if (children) CollectDown(m_Transform, typeof(T), includeInactive, firstOnly, result);
+            else
             {
                 for (Transform t = m_Transform; t != null && !(firstOnly && result.Count > 0); t = t.m_Parent)
-                    if (includeInactive || t.m_GameObject.activeInHierarchy) AddOwn(t.m_GameObject, type, firstOnly, result);
+                    if (includeInactive || t.m_GameObject.activeInHierarchy) AddOwn(t.m_GameObject, typeof(T), firstOnly, result);
             }
-            else AddOwn(this, type, false, result);
             return result;
         }
 
@@ -145,15 +118,11 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName) => SendMessage(methodName, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options)
         {
-            if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+            if (!Messages.Send(this, methodName, null) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public static GameObject Find(string name) => Engine.FindGameObject(name);
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         float Elapsed => m_Paused ? m_Elapsed : m_Elapsed + Time.time - m_Start;
         bool Running => m_Playing && Elapsed < m_Duration;
 
-        public bool isPlaying => Running && !m_Paused;
         public bool isStopped => !Running;
         public int particleCount => Running ? 1 : 0;
 

@@ -30,9 +30,6 @@ namespace UnityEngine
         [SerializeField] Vector2 m_Offset;
         [SerializeField] Vector2 m_Size = Vector2.one;
 
-        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
-
         internal override float Cast(Vector2 origin, Vector2 direction, float distance)
         {
             Vector3 center = transform.TransformPoint(new Vector3(m_Offset.x, m_Offset.y, 0f));
@@ -67,9 +64,6 @@ namespace UnityEngine
         internal Collider2D m_Collider;
 
         public Collider2D collider => m_Collider;
-        public Transform transform => m_Collider == null ? null : m_Collider.transform;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics
@@ -95,7 +89,7 @@ namespace UnityEngine
         {
             var hits = new System.Collections.Generic.List<(float at, RaycastHit2D hit)>();
             Vector2 dir = direction.sqrMagnitude > 0f ? direction.normalized : Vector2.zero;
-            foreach (Object o in Engine.FindLive(typeof(Collider2D), false))
+            foreach (Object o in Engine.FindLive(typeof(Collider2D)))
             {
                 var c = (Collider2D)o;
                 if (!c.isActiveAndEnabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;

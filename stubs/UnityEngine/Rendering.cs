@@ -31,7 +31,6 @@ namespace UnityEngine
             set { m_Materials = new[] { value }; }
         }
 
-        public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
         public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
     }
 
@@ -76,14 +75,11 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Object o in Engine.FindLive(typeof(Camera), false))
+                foreach (Object o in Engine.FindLive(typeof(Camera)))
                     if (o is Camera c && c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera")) return c;
                 return null;
             }
         }
-
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
         // Half extents of the view at distance z in front of the camera.
         Vector2 HalfView(float z)

@@ -16,29 +16,10 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            string file = FindFile(Root, path, type);
+            string file = FindFile(path, type);
             if (file == null)
                 return IsArt(type) ? Cached("art:" + type.FullName + ":" + path, () => Assets.Placeholder(type, Path.GetFileName(path))) : null;
-            return FromFile(file, type, "res:");
-        }
-
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static T[] LoadAll<T>(string path) where T : Object => Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var result = new List<Object>();
-            string dir = FileLookup.Resolve(Root, path);
-            if (dir == null || !Directory.Exists(dir)) return result.ToArray();
-            var files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
-            files.Sort(StringComparer.Ordinal);
-            foreach (string f in files)
-            {
-                if (f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
-                Object o = FromFile(f, type, "res:");
-                if (o != null) result.Add(o);
-            }
-            return result.ToArray();
+            return FromFile(file, type);
         }
 
         public static AsyncOperation UnloadUnusedAssets()
@@ -58,9 +39,9 @@ namespace UnityEngine
                && !typeof(Component).IsAssignableFrom(t);
 
         // The asset file for a path without extension: a prefab for GameObject/Component types, else any other file.
-        internal static string FindFile(string root, string path, Type type)
+        static string FindFile(string path, Type type)
         {
-            string dir = FileLookup.Resolve(root, Path.GetDirectoryName(path) ?? "");
+            string dir = FileLookup.Resolve(Root, Path.GetDirectoryName(path) ?? "");
             if (dir == null || !Directory.Exists(dir)) return null;
             string name = Path.GetFileName(path);
             bool wantPrefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
@@ -80,17 +61,17 @@ namespace UnityEngine
         }
 
         // Loads (once, until UnloadUnusedAssets) the asset a file holds, as the asked type.
-        internal static Object FromFile(string file, Type type, string cacheKind)
+        static Object FromFile(string file, Type type)
         {
             bool prefab = file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase);
             if (prefab)
             {
-                var go = (GameObject)Cached(cacheKind + file, () => Prefabs.LoadTemplate(Path.GetFileNameWithoutExtension(file), File.ReadAllText(file)));
+                var go = (GameObject)Cached("res:" + file, () => Prefabs.LoadTemplate(Path.GetFileNameWithoutExtension(file), File.ReadAllText(file)));
                 if (type.IsInstanceOfType(go)) return go;
                 return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
             }
             if (type.IsAssignableFrom(typeof(TextAsset)))
-                return Cached(cacheKind + file, () => new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) });
+                return Cached("res:" + file, () => new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) });
             if (IsArt(type))
                 return Cached("art:" + type.FullName + ":" + file, () => Assets.Placeholder(type, Path.GetFileNameWithoutExtension(file)));
             return null;

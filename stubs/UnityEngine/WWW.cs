@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -101,9 +100,7 @@ namespace UnityEngine
 
         public string url => m_Url;
         public bool isDone => true;
-        public float progress => 1f;
         public string error => m_Error;
-        public byte[] bytes => m_Bytes;
         public string text => new TextAsset(m_Bytes).text;
         public override bool keepWaiting => false;
 
