@@ -84,12 +84,6 @@ public class UIButtonColor : MonoBehaviour
 
     protected State mState = State.Normal;
 
-    public State state
-    {
-        get { return mState; }
-        set { SetState(value, false); }
-    }
-
     public virtual void SetState(State state, bool instant)
     {
         mState = state;

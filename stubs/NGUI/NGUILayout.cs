@@ -77,13 +77,7 @@ public class UIScrollView : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public bool hideInactive = true;
 
     // Setting it asks for a reposition on the next update.
     public bool repositionNow { set { if (value) enabled = true; } }
@@ -99,7 +93,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < transform.childCount; ++i)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+            if (t.gameObject.activeSelf) list.Add(t);
         }
         return list;
     }
@@ -116,29 +110,17 @@ public class UIGrid : MonoBehaviour
         enabled = false;
     }
 
-    // Lays the children out in cells from the top left, maxPerLine to a line (0 = one line).
+    // Lays the active children out in one line from the left, a cell apart.
     public virtual void Reposition()
     {
         List<Transform> list = GetChildList();
         for (int i = 0; i < list.Count; ++i)
-        {
-            int along = maxPerLine > 0 ? i % maxPerLine : i;
-            int across = maxPerLine > 0 ? i / maxPerLine : 0;
-            Vector3 pos = list[i].localPosition;
-            if (arrangement == Arrangement.Horizontal)
-                list[i].localPosition = new Vector3(along * cellWidth, -across * cellHeight, pos.z);
-            else
-                list[i].localPosition = new Vector3(across * cellWidth, -along * cellHeight, pos.z);
-        }
+            list[i].localPosition = new Vector3(i * cellWidth, 0f, list[i].localPosition.z);
     }
 }
 
 public class UITable : MonoBehaviour
 {
-    public int columns;
-    public Vector2 padding = Vector2.zero;
-    public bool hideInactive = true;
-
     protected virtual void Start()
     {
         Reposition();
@@ -151,39 +133,18 @@ public class UITable : MonoBehaviour
         enabled = false;
     }
 
-    // Lays the children out by their widget bounds, `columns` to a row (0 = one row), from the top left.
+    // Lays the active children out in one row from the left, each as wide as its widgets, their tops in line.
     public virtual void Reposition()
     {
-        List<Transform> list = new List<Transform>();
+        float x = 0f;
         for (int i = 0; i < transform.childCount; ++i)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
-        int cols = columns > 0 ? columns : Mathf.Max(1, list.Count);
-        int rows = (list.Count + cols - 1) / cols;
-        Vector3[] mins = new Vector3[list.Count];
-        Vector3[] maxs = new Vector3[list.Count];
-        float[] colWidth = new float[cols];
-        float[] rowHeight = new float[Mathf.Max(1, rows)];
-        for (int i = 0; i < list.Count; ++i)
-        {
-            NGUIMath.CalculateRelativeWidgetBounds(list[i], list[i], out mins[i], out maxs[i]);
-            colWidth[i % cols] = Mathf.Max(colWidth[i % cols], maxs[i].x - mins[i].x);
-            rowHeight[i / cols] = Mathf.Max(rowHeight[i / cols], maxs[i].y - mins[i].y);
-        }
-        float y = 0f;
-        for (int r = 0; r < rows; ++r)
-        {
-            float x = 0f;
-            for (int c = 0; c < cols && r * cols + c < list.Count; ++c)
-            {
-                int i = r * cols + c;
-                Vector3 pos = list[i].localPosition;
-                list[i].localPosition = new Vector3(x + padding.x - mins[i].x, y - padding.y - maxs[i].y, pos.z);
-                x += colWidth[c] + padding.x * 2f;
-            }
-            y -= rowHeight[r] + padding.y * 2f;
+            if (!t.gameObject.activeSelf) continue;
+            Vector3 min, max;
+            NGUIMath.CalculateRelativeWidgetBounds(t, t, out min, out max);
+            t.localPosition = new Vector3(x - min.x, -max.y, t.localPosition.z);
+            x += max.x - min.x;
         }
     }
 }

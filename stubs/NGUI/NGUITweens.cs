@@ -1,15 +1,13 @@
-// Stand-in for NGUI 3.x tweens (global namespace): UITweener and TweenPosition/Scale/Rotation/Alpha/Color.
-// A tween advances in its Update on the engine stand-in's time and runs onFinished when it reaches its end.
+// Stand-in for NGUI 3.x tweens (global namespace): UITweener and TweenPosition/Scale/Alpha/Color.
+// A tween advances in its Update on the engine stand-in's unscaled time (NGUI's default) and runs onFinished
+// when it reaches its end.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public static UITweener current;
-
     public float delay;
     public float duration = 1f;
-    public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool mStarted;
@@ -58,8 +56,8 @@ public abstract class UITweener : MonoBehaviour
 
     protected virtual void Update()
     {
-        float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-        float time = ignoreTimeScale ? RealTime.time : Time.time;
+        float delta = RealTime.deltaTime;
+        float time = RealTime.time;
         if (!mStarted)
         {
             mStarted = true;
@@ -72,10 +70,7 @@ public abstract class UITweener : MonoBehaviour
         Sample(mFactor, finished);
         if (!finished) return;
         enabled = false;
-        UITweener prev = current;
-        current = this;
         EventDelegate.Execute(onFinished);
-        current = prev;
     }
 
     // Gets or adds the tween on the object and starts it playing forward from its beginning.
@@ -105,17 +100,10 @@ public class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;
-    public bool worldSpace;
-
-    public Vector3 value
-    {
-        get { return worldSpace ? transform.position : transform.localPosition; }
-        set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
-    }
 
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        value = from * (1f - factor) + to * factor;
+        transform.localPosition = from * (1f - factor) + to * factor;
     }
 }
 
@@ -127,17 +115,6 @@ public class TweenScale : UITweener
     protected override void OnUpdate(float factor, bool isFinished)
     {
         transform.localScale = from * (1f - factor) + to * factor;
-    }
-}
-
-public class TweenRotation : UITweener
-{
-    public Vector3 from;
-    public Vector3 to;
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        transform.localRotation = Quaternion.Euler(from * (1f - factor) + to * factor);
     }
 }
 

@@ -59,16 +59,6 @@ public class UIWidget : UIRect
 
     public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(transform); } }
 
-    // The draw call of the panel that shows this widget (none while the widget is inactive or has no panel).
-    public UIDrawCall drawCall
-    {
-        get
-        {
-            UIPanel p = panel;
-            return p != null && isActiveAndEnabled ? p.drawCall : null;
-        }
-    }
-
     public bool UpdateVisibility(bool visibleByAlpha, bool visibleByPanel)
     {
         bool visible = visibleByAlpha && visibleByPanel;
@@ -266,12 +256,10 @@ public class UILabel : UIWidget
     }
 }
 
-// A panel's batch of widgets; only its render queue is kept.
+// A panel's batch of widgets; only its clipping modes are used.
 public class UIDrawCall
 {
     public enum Clipping { None, SoftClip }
-
-    public int renderQueue;
 }
 
 public class UIPanel : UIRect
@@ -279,7 +267,6 @@ public class UIPanel : UIRect
     public delegate void OnClippingMoved(UIPanel panel);
 
     public OnClippingMoved onClipMove;
-    public int depth;
     public int sortingOrder;
     public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
     // x, y = centre; z, w = size of the clipped area in the panel's local space
@@ -287,18 +274,6 @@ public class UIPanel : UIRect
 
     float mAlpha = 1f;
     Vector2 mClipOffset = Vector2.zero;
-    UIDrawCall mDrawCall;
-
-    // Panels render from queue 3000 up, in depth order.
-    internal UIDrawCall drawCall
-    {
-        get
-        {
-            if (mDrawCall == null) mDrawCall = new UIDrawCall();
-            mDrawCall.renderQueue = 3000 + depth;
-            return mDrawCall;
-        }
-    }
 
     public override float alpha
     {
@@ -356,8 +331,6 @@ public class UICamera : MonoBehaviour
 {
     static readonly List<UICamera> mList = new List<UICamera>();
 
-    public static GameObject hoveredObject;
-
     void OnEnable() { mList.Add(this); }
 
     void OnDisable() { mList.Remove(this); }
@@ -375,13 +348,8 @@ public class UICamera : MonoBehaviour
             Camera cam = mList[i].GetComponent<Camera>();
             if (cam == null) continue;
             RaycastHit hit;
-            if (Physics.Raycast(cam.ScreenPointToRay(inPos), out hit))
-            {
-                hoveredObject = hit.collider.gameObject;
-                return true;
-            }
+            if (Physics.Raycast(cam.ScreenPointToRay(inPos), out hit)) return true;
         }
-        hoveredObject = null;
         return false;
     }
 }

@@ -18,7 +18,6 @@ public class SkeletonAnimation : MonoBehaviour
 {
     public SkeletonDataAsset skeletonDataAsset;
     public bool loop;
-    public float timeScale = 1f;
 
     Skeleton mSkeleton;
     Spine.AnimationState mState;
@@ -61,7 +60,7 @@ public class SkeletonAnimation : MonoBehaviour
 
     protected virtual void Update()
     {
-        state.Update(Time.deltaTime * timeScale);
+        state.Update(Time.deltaTime);
     }
 }
 
@@ -69,23 +68,13 @@ public class SkeletonGhostRenderer : MonoBehaviour
 {
     public Color32 color;
     public float fadeSpeed;
-    public bool additive;
-    public int sortingLayerID;
-    public int sortingOrder;
 
-    Mesh mMesh;
-    Material[] mMaterials;
-
-    // Shows one ghost frame of the given mesh; it fades out at `speed` (alpha per second, 0 = stays) and hides.
+    // Shows one ghost frame of the given mesh (nothing is drawn); it fades out at `speed` (alpha per second,
+    // 0 = stays) and hides.
     public void Initialize(Mesh mesh, Material[] materials, Color32 color, bool additive, float speed, int sortingLayer, int sortingOrder)
     {
-        mMesh = mesh;
-        mMaterials = materials;
         this.color = color;
-        this.additive = additive;
         fadeSpeed = speed;
-        sortingLayerID = sortingLayer;
-        this.sortingOrder = sortingOrder;
         gameObject.SetActive(true);
     }
 

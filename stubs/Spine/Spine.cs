@@ -38,14 +38,8 @@ namespace Spine
 
     public class Bone
     {
-        public string Name { get; private set; }
         public float WorldX { get; internal set; }
         public float WorldY { get; internal set; }
-
-        internal Bone(string name)
-        {
-            Name = name;
-        }
     }
 
     public class Skeleton
@@ -59,7 +53,7 @@ namespace Spine
             Bone bone;
             if (!bones.TryGetValue(boneName, out bone))
             {
-                bone = new Bone(boneName);
+                bone = new Bone();
                 bones.Add(boneName, bone);
             }
             return bone;
