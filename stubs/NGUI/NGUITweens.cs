@@ -76,8 +76,7 @@ public abstract class UITweener : MonoBehaviour
     // Gets or adds the tween on the object and starts it playing forward from its beginning.
     public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
     {
-        T comp = go.GetComponent<T>();
-        if (comp == null) comp = go.AddComponent<T>();
+        T comp = NGUITools.AddMissingComponent<T>(go);
         comp.mStarted = false;
         comp.mFactor = 0f;
         comp.mDirection = 1f;
