@@ -14,6 +14,7 @@ namespace UnityEngine
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static List<GameObject> s_Building;   // non-null while a scene is built: its objects wake after the build
         static int s_BuildHandle;
+        static bool s_Compact;                // objects were destroyed since the lists were last compacted
 
         // Registration
 
@@ -211,6 +212,7 @@ namespace UnityEngine
                 t.m_GameObject.m_Destroyed = true;
                 foreach (Component c in t.m_GameObject.m_Components) c.m_Destroyed = true;
             }
+            s_Compact = true;
         }
 
         static void DestroyComponent(Component c)
@@ -221,6 +223,7 @@ namespace UnityEngine
             EndComponent(c);
             c.m_GameObject.m_Components.Remove(c);
             c.m_Destroyed = true;
+            s_Compact = true;
         }
 
         static void EndComponent(Component c)
@@ -241,6 +244,8 @@ namespace UnityEngine
 
         internal static void Compact()
         {
+            if (!s_Compact) return;
+            s_Compact = false;
             s_Objects.RemoveAll(go => go.m_Destroyed);
             s_Behaviours.RemoveAll(m => m.m_Destroyed);
         }
