@@ -12,6 +12,11 @@ public class uSpriteAnimationDelay : MonoBehaviour
 	private UISprite _sprite;
 	private float _time;
 
+	// 아틀라스와 namePrefix 로 고른 스프라이트 이름 (둘 중 하나가 바뀔 때만 다시 고른다)
+	private UIAtlas _namesAtlas;
+	private string _namesPrefix;
+	private List<string> _names = new List<string>();
+
 	void OnEnable()
 	{
 		if(_sprite == null)
@@ -29,20 +34,25 @@ public class uSpriteAnimationDelay : MonoBehaviour
 			return;
 		}
 
-		List<string> names = new List<string>();
-		for(int i = 0; i < _sprite.atlas.spriteList.Count; ++i)
+		if(_namesAtlas != _sprite.atlas || _namesPrefix != namePrefix)
 		{
-			string name = _sprite.atlas.spriteList[i].name;
-			if(name.StartsWith(namePrefix))
+			_namesAtlas = _sprite.atlas;
+			_namesPrefix = namePrefix;
+			_names.Clear();
+			for(int i = 0; i < _namesAtlas.spriteList.Count; ++i)
 			{
-				names.Add(name);
+				string name = _namesAtlas.spriteList[i].name;
+				if(name.StartsWith(namePrefix))
+				{
+					_names.Add(name);
+				}
 			}
+			_names.Sort(System.StringComparer.Ordinal);
 		}
-		if(names.Count == 0)
+		if(_names.Count == 0)
 		{
 			return;
 		}
-		names.Sort(System.StringComparer.Ordinal);
-		_sprite.spriteName = names[(int)(_time * framesPerSecond) % names.Count];
+		_sprite.spriteName = _names[(int)(_time * framesPerSecond) % _names.Count];
 	}
 }
