@@ -25,13 +25,13 @@ namespace EveryPang.OutGame
         {
             string code = UserInfoManager.Instance.UserInfo.settingInfo_.languageCode_.ToUpper();
             System.Type tableType = System.Type.GetType("MyData.Data.string_table_" + code);
+            System.Reflection.PropertyInfo idProperty = tableType.GetProperty("id");
             System.Reflection.PropertyInfo textProperty = tableType.GetProperty(code.ToLower());
 
             stringTable_.Clear();
             foreach (AData data in DataManager.GetDatas("string_table_" + code, () => (AData)System.Activator.CreateInstance(tableType)))
             {
-                string id = (string)tableType.GetProperty("id").GetValue(data);
-                stringTable_[id] = (string)textProperty.GetValue(data);
+                stringTable_[(string)idProperty.GetValue(data)] = (string)textProperty.GetValue(data);
             }
         }
 
