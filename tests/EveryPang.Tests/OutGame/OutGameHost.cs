@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
-using System.Reflection;
 using System.Threading;
 using EveryPang.ObnenixPlatform;
 using EveryPang.OutGame;
@@ -30,13 +29,7 @@ namespace EveryPang.Tests.OutGame
         /// </summary>
         public static void Boot()
         {
-            // a new launch of the app: the SDK's and PlatformManager's process statics as at launch
-            SdkHost.StartApp("outgame-device", newWorld: true);
-            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
-            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
-            typeof(Singleton<PlatformManager>).GetProperty("Instance").SetValue(null, fresh);
-
-            EveryPang.Player.Program.Boot();
+            SdkHost.LaunchGame("outgame-device", newWorld: true);
             // the title's loading has begun once it reports its first step (check_e LocalVersionLoad_Start)
             Assert.True(Pump(() => EveryPang.Player.Program.Server.Log.Any(x => x.Page == "cs_check_e"
                 && x.Fields["code"] == WWWRequest.FTEType.LocalVersionLoad_Start.ToString())), "no title");

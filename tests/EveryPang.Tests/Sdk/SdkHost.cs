@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using EveryPang.ObnenixPlatform;
 using Midavex.Impl;
 using Midavex.SDK;
 using UnityEngine;
@@ -47,6 +48,24 @@ namespace EveryPang.Tests.Sdk
             typeof(KGSession).GetProperty("unityAccount", Static).SetValue(null, null);
             typeof(MokChatManager).GetProperty("guildChatListeners", Static).SetValue(null, null);
             typeof(MokChatManager).GetProperty("worldChatListeners", Static).SetValue(null, null);
+        }
+
+        /// <summary>
+        /// A new launch of the game on the device: the SDK's statics as at launch (StartApp), the Facebook SDK with
+        /// nobody logged in and no stand-in answers left from another test, a new PlatformManager (a plain singleton
+        /// made once per process), then the Player's boot.
+        /// </summary>
+        public static void LaunchGame(string device, bool newWorld)
+        {
+            StartApp(device, newWorld);
+            Facebook.Unity.FB.LogOut();
+            Facebook.Unity.FB.StandInUserId = null;
+            Facebook.Unity.FB.StandInRequestTo = null;
+            Facebook.Unity.FB.StandInGraph.Clear();
+            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
+            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
+            typeof(Singleton<PlatformManager>).GetProperty("Instance").SetValue(null, fresh);
+            EveryPang.Player.Program.Boot();
         }
 
         /// <summary>Runs frames (a millisecond apart, so worker threads get their turn) until done or the time is up.</summary>

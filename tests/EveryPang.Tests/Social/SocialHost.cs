@@ -29,24 +29,6 @@ namespace EveryPang.Tests.Social
 
         public static OutGameUIManager UI { get { return OutGameUIManager.Instance; } }
 
-        /// <summary>A new start of the app on a device: the process's statics as at launch, then the Player's boot.</summary>
-        public static void StartApp(string device, bool newWorld)
-        {
-            SdkHost.StartApp(device, newWorld);
-            // the Facebook SDK of a new launch: nobody logged in, no stand-in answers left from another test
-            Facebook.Unity.FB.LogOut();
-            Facebook.Unity.FB.StandInUserId = null;
-            Facebook.Unity.FB.StandInRequestTo = null;
-            Facebook.Unity.FB.StandInGraph.Clear();
-            // PlatformManager is a plain singleton made once per process: a new launch has a new one
-            var instance = typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public);
-            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
-            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
-            instance.SetValue(null, fresh);
-            EveryPang.Player.Program.Boot();
-        }
-
-
         /// <summary>Frames, a millisecond apart so the SDK's worker threads get their turn, until done.</summary>
         public static bool Pump(Func<bool> done, int milliseconds = 30000)
         {
@@ -173,7 +155,7 @@ namespace EveryPang.Tests.Social
         /// </summary>
         public static UserState OnMap(string device, PlatformManager.eLoginType type, bool newWorld = true, Action arrange = null, bool settle = true)
         {
-            StartApp(device, newWorld);
+            SdkHost.LaunchGame(device, newWorld);
             if (arrange != null)
                 arrange();
             if (SignIn(type) is muFirstOpening)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using EveryPang.ObnenixPlatform;
 using EveryPang.GameServer;
 using EveryPang.OutGame;
@@ -24,13 +23,7 @@ namespace EveryPang.Tests.WorldMap
             PlatformManager.eLoginType login = PlatformManager.eLoginType.Guest, Action<GameServer.GameServer> beforeLogin = null, bool newWorld = true)
         {
             var s = new WorldMapSession();
-            // a new launch on this device: the SDK's and PlatformManager's process statics as at launch
-            EveryPang.Tests.Sdk.SdkHost.StartApp("worldmap", newWorld);
-            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
-            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
-            typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).SetValue(null, fresh);
-            Facebook.Unity.FB.LogOut();
-            EveryPang.Player.Program.Boot();
+            EveryPang.Tests.Sdk.SdkHost.LaunchGame("worldmap", newWorld);
             // TEMP until the in-game part registers the board's scene: an empty "Game" scene to switch to
             if (!EveryPang.Player.Program.Scenes.ContainsKey("Game"))
                 EngineHost.RegisterScene("Game", () => { });

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using EveryPang.GameServer;
 using EveryPang.OutGame;
 using EveryPang.ObnenixPlatform;
@@ -36,11 +35,7 @@ namespace EveryPang.Tests.OutGame.Screens
         /// a new device has no account to sign back in to.</summary>
         public static void Launch(bool newDevice)
         {
-            Sdk.SdkHost.StartApp("screens", newDevice);
-            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
-            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
-            typeof(Singleton<PlatformManager>).GetProperty("Instance").SetValue(null, fresh);
-            Player.Program.Boot();
+            Sdk.SdkHost.LaunchGame("screens", newDevice);
         }
 
         /// <summary>A new device's launch up to the title's login buttons.</summary>
