@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Diagnostics;
-using System.Threading;
 using EveryPang.ObnenixPlatform;
 using EveryPang.OutGame;
 using EveryPang.Tests.Sdk;
@@ -37,18 +35,7 @@ namespace EveryPang.Tests.OutGame
         }
 
         /// <summary>Frames, a millisecond apart so the SDK's worker threads get their turn, until done.</summary>
-        public static bool Pump(Func<bool> done, int milliseconds = 20000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                if (watch.ElapsedMilliseconds > milliseconds)
-                    return false;
-                EngineHost.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
+        public static bool Pump(Func<bool> done, int milliseconds = 20000) => SdkHost.Pump(done, milliseconds);
 
         /// <summary>The platform sign-in the title asks for (PlatformManager.StartPlatform, then the guest button).</summary>
         public static void LoginGuest()

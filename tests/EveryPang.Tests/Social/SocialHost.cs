@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using EveryPang.GameServer;
@@ -30,18 +29,7 @@ namespace EveryPang.Tests.Social
         public static OutGameUIManager UI { get { return OutGameUIManager.Instance; } }
 
         /// <summary>Frames, a millisecond apart so the SDK's worker threads get their turn, until done.</summary>
-        public static bool Pump(Func<bool> done, int milliseconds = 30000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                if (watch.ElapsedMilliseconds > milliseconds)
-                    return false;
-                EngineHost.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
+        public static bool Pump(Func<bool> done, int milliseconds = 30000) => SdkHost.Pump(done, milliseconds);
 
         public static void Frames(int n)
         {

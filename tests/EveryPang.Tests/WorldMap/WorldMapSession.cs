@@ -74,18 +74,7 @@ namespace EveryPang.Tests.WorldMap
         }
 
         /// <summary>Frames a millisecond apart (the sign-in SDK answers from its worker threads) until done, at most 30 s.</summary>
-        public static bool Pump(Func<bool> done)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done())
-            {
-                if (watch.ElapsedMilliseconds > 30000)
-                    return false;
-                EngineHost.Frame();
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
-        }
+        public static bool Pump(Func<bool> done) => EveryPang.Tests.Sdk.SdkHost.Pump(done, 30000);
 
         static muTitle Title { get { return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurMainUI_ as muTitle; } }
 

@@ -14,18 +14,7 @@ namespace EveryPang.Tests.OutGame.Screens
     {
         /// <summary>Frames a millisecond apart (the SDK's sign-in answers come from its own thread) until done, at most
         /// this long in real time.</summary>
-        public static bool Until(Func<bool> done, int milliseconds = 20000)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done())
-            {
-                if (watch.ElapsedMilliseconds > milliseconds)
-                    return false;
-                EngineHost.Frame();
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
-        }
+        public static bool Until(Func<bool> done, int milliseconds = 20000) => Sdk.SdkHost.Pump(done, milliseconds);
 
         public static GameServer.GameServer Server => Player.Program.Server;
 
