@@ -5,6 +5,7 @@ using EveryPang.OutGame;
 using UnityEngine;
 using Xunit;
 using static EveryPang.Tests.Social.SocialHost;
+using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.Social
 {

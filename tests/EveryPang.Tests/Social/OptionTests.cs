@@ -6,6 +6,7 @@ using Midavex.SDK;
 using UnityEngine;
 using Xunit;
 using static EveryPang.Tests.Social.SocialHost;
+using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.Social
 {

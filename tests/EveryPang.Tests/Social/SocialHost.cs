@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using EveryPang.GameServer;
 using EveryPang.ObnenixPlatform;
@@ -85,18 +84,6 @@ namespace EveryPang.Tests.Social
                 ["uid"] = login["uid"].ToString(), ["ukey"] = login["ukey"].ToString(), ["char_midx"] = charMidx.ToString(),
             }));
             return Server.User((int)login["uid"]);
-        }
-
-        /// <summary>A serialized (or private) field of a screen, as the prefab wired it.</summary>
-        public static T Field<T>(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null)
-                    return (T)f.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
         }
 
         /// <summary>The requests the game sent to the server so far, by page name (cs_...).</summary>

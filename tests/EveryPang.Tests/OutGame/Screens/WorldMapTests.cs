@@ -1,9 +1,9 @@
 using System.Linq;
-using System.Reflection;
 using EveryPang.GameServer;
 using EveryPang.OutGame;
 using UnityEngine;
 using Xunit;
+using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.OutGame.Screens
 {
@@ -28,7 +28,7 @@ namespace EveryPang.Tests.OutGame.Screens
             Assert.Same(Map.Instance.GetMapStageObject(3).transform, map.MapCharacter_.transCharPos_.parent);
             Assert.True(Map.Instance.GetCreatedMapPieceObject(2).mapChapterLock.gameObject.activeSelf);   // chapter 2 closed
             map.InitQuestIconList();                                        // as the quest screen refreshes it
-            MapQuestList quests = (MapQuestList)Field(map, "mapQuestList_");
+            MapQuestList quests = Field<MapQuestList>(map, "mapQuestList_");
             Assert.True(quests.gameObject.activeSelf);
             Assert.Equal(UserInfoManager.Instance.UserInfo.questInfo_.DicUserQuestInfo_.Count, quests.GetComponentsInChildren<MapQuestIcon>().Length);
             Assert.NotEmpty(UserInfoManager.Instance.UserInfo.questInfo_.DicUserQuestInfo_);   // stage 3 gives quest 1001
@@ -47,12 +47,7 @@ namespace EveryPang.Tests.OutGame.Screens
 
         static UIButton Button(int stageId)
         {
-            return (UIButton)Field(Map.Instance.GetMapStageObject(stageId), "stageBtn_");
-        }
-
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+            return Field<UIButton>(Map.Instance.GetMapStageObject(stageId), "stageBtn_");
         }
     }
 }
