@@ -24,9 +24,6 @@ namespace EveryPang.Tests.WorldMap
         {
             var s = new WorldMapSession();
             EveryPang.Tests.Sdk.SdkHost.LaunchGame("worldmap", newWorld);
-            // TEMP until the in-game part registers the board's scene: an empty "Game" scene to switch to
-            if (!EveryPang.Player.Program.Scenes.ContainsKey("Game"))
-                EngineHost.RegisterScene("Game", () => { });
             if (beforeLogin != null)
                 beforeLogin(s.Server);
             Assert.True(Pump(() => Title != null && Title.gameObject.activeInHierarchy), "title");
