@@ -17,7 +17,7 @@ namespace EveryPang.Tests.InGame
         static GameStageManager BuildBoard(Dictionary<Point, BlockInfo.Type> placed)
         {
             EngineHost.Reset();
-            EngineHost.DataPath = DataPath();
+            EngineHost.DataPath = Sdk.SdkHost.DataPath();
             GameStageManager stage = EngineHost.CreateSceneObject("GameStageManager", typeof(GameStageManager)).GetComponent<GameStageManager>();
 
             var stageInfo = new StageInfo();
@@ -106,16 +106,6 @@ namespace EveryPang.Tests.InGame
             Assert.Equal(row, Matched(benchmarks[0]));
             foreach (Point p in row)
                 Assert.Same(benchmarks[0], CellAt(stage, p.x, p.y).matchBenchmarkCell);
-        }
-
-        static string DataPath()
-        {
-            for (var dir = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                string path = System.IO.Path.Combine(dir.FullName, "001_Assets", "src", "Assets");
-                if (System.IO.Directory.Exists(path)) return path;
-            }
-            throw new System.IO.DirectoryNotFoundException("001_Assets/src/Assets");
         }
     }
 }

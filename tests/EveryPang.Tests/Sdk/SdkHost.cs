@@ -31,7 +31,7 @@ namespace EveryPang.Tests.Sdk
         public static void StartApp(string device = "device-1", bool newWorld = false)
         {
             EngineHost.Reset();
-            EngineHost.DataPath = Path.Combine(RepoRoot(), "001_Assets", "src", "Assets");
+            EngineHost.DataPath = DataPath();
             if (newWorld)
                 NZDevice.ResetWorld();
             NZDevice.key = device;
@@ -127,12 +127,15 @@ namespace EveryPang.Tests.Sdk
             return Wait(ref result);
         }
 
-        private static string RepoRoot()
+        /// <summary>The repository's 001_Assets/src/Assets, found upwards from the tests.</summary>
+        public static string DataPath()
         {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "EveryPang.sln")))
-                dir = Path.GetDirectoryName(dir);
-            return dir;
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string path = Path.Combine(dir.FullName, "001_Assets", "src", "Assets");
+                if (Directory.Exists(path)) return path;
+            }
+            throw new DirectoryNotFoundException("001_Assets/src/Assets");
         }
     }
 }
