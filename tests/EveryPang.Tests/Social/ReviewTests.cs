@@ -1,8 +1,8 @@
-using System.Collections.Generic;
 using System.Linq;
 using EveryPang.GameServer;
 using EveryPang.ObnenixPlatform;
 using EveryPang.OutGame;
+using EveryPang.Tests.WorldMap;
 using UnityEngine;
 using Xunit;
 using static EveryPang.Tests.Social.SocialHost;
@@ -16,14 +16,6 @@ namespace EveryPang.Tests.Social
     [Collection(SocialHost.Collection)]
     public class ReviewTests
     {
-        static void Page(UserState u, string name, params string[] fields)
-        {
-            var form = new Dictionary<string, string> { ["uid"] = u.Uid.ToString(), ["ukey"] = u.Ukey.ToString() };
-            for (int i = 0; i + 1 < fields.Length; i += 2)
-                form[fields[i]] = fields[i + 1];
-            Assert.Contains("\"error\":0", Server.Answer("cs_" + name, form));
-        }
-
         [Fact]
         public void Review_AfterAReviewStage_AskedOnce_ReviewSetAndTheStoreOpened()
         {
@@ -34,8 +26,8 @@ namespace EveryPang.Tests.Social
             for (int stage = 1; stage <= reviewStage; stage++)
             {
                 u.Heart = 5;
-                Page(u, "game_start", "stage_idx", stage.ToString(), "item_info", "null");
-                Page(u, "game_end", "stage_idx", stage.ToString(), "start_key", u.StartKey, "clear_flag", "1", "score", "3000",
+                WorldMapSession.Page(u, "game_start", "stage_idx", stage.ToString(), "item_info", "null");
+                WorldMapSession.Page(u, "game_end", "stage_idx", stage.ToString(), "start_key", u.StartKey, "clear_flag", "1", "score", "3000",
                     "grade", "3", "quest_block_info", "null", "special_char_drop", "0", "remain_turn", "0", "fail_remain_mission", "null");
             }
             var before = UserInfoManager.Instance;

@@ -136,11 +136,7 @@ namespace EveryPang.Tests.Social
             if (SignIn(type) is muFirstOpening)
             {
                 UserState u = Server.User(UserInfoManager.Instance.uid);
-                string answer = Server.Answer("cs_char_select", new Dictionary<string, string>
-                {
-                    ["uid"] = u.Uid.ToString(), ["ukey"] = u.Ukey.ToString(), ["char_midx"] = "201101",
-                });
-                Assert.Contains("\"error\":0", answer);
+                WorldMap.WorldMapSession.Page(u, "char_select", "char_midx", "201101");
                 foreach (var row in Server.Master.Table("mst_tutorial"))
                     u.Tutorials[row.I("tuto_id")] = 1;
                 // the game's own restart (AppController.ResetApp): the title signs in again with the same platform login

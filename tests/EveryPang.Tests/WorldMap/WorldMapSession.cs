@@ -107,10 +107,16 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>A page of the game server answered for this account (how the account got its progress).</summary>
         public string Page(string name, params string[] fields)
         {
-            var form = new Dictionary<string, string> { ["uid"] = User.Uid.ToString(), ["ukey"] = User.Ukey.ToString() };
+            return Page(User, name, fields);
+        }
+
+        /// <summary>A page of the game server answered for the account (its uid and ukey, then the fields: name, value...).</summary>
+        public static string Page(UserState user, string name, params string[] fields)
+        {
+            var form = new Dictionary<string, string> { ["uid"] = user.Uid.ToString(), ["ukey"] = user.Ukey.ToString() };
             for (int i = 0; i + 1 < fields.Length; i += 2)
                 form[fields[i]] = fields[i + 1];
-            string answer = Server.Answer("cs_" + name, form);
+            string answer = EveryPang.Player.Program.Server.Answer("cs_" + name, form);
             Assert.Contains("\"error\":0", answer);
             return answer;
         }
