@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using EveryPang.GameServer;
 using EveryPang.OutGame;
 using EveryPang.ObnenixPlatform;
@@ -15,18 +14,7 @@ namespace EveryPang.Tests.OutGame.Screens
     {
         /// <summary>Frames a millisecond apart (the SDK's sign-in answers come from its own thread) until done, at most
         /// this long in real time.</summary>
-        public static bool Until(Func<bool> done, int milliseconds = 20000)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done())
-            {
-                if (watch.ElapsedMilliseconds > milliseconds)
-                    return false;
-                EngineHost.Frame();
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
-        }
+        public static bool Until(Func<bool> done, int milliseconds = 20000) => Sdk.SdkHost.Pump(done, milliseconds);
 
         public static GameServer.GameServer Server => Player.Program.Server;
 
@@ -36,11 +24,7 @@ namespace EveryPang.Tests.OutGame.Screens
         /// a new device has no account to sign back in to.</summary>
         public static void Launch(bool newDevice)
         {
-            Sdk.SdkHost.StartApp("screens", newDevice);
-            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
-            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
-            typeof(Singleton<PlatformManager>).GetProperty("Instance").SetValue(null, fresh);
-            Player.Program.Boot();
+            Sdk.SdkHost.LaunchGame("screens", newDevice);
         }
 
         /// <summary>A new device's launch up to the title's login buttons.</summary>
