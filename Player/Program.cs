@@ -130,7 +130,7 @@ namespace EveryPang.Player
         }
 
         /// <summary>The repository's 001_Assets/src/Assets, found upwards from the program.</summary>
-        static string FindDataPath()
+        public static string FindDataPath()
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {

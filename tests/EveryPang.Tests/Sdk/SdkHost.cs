@@ -127,15 +127,7 @@ namespace EveryPang.Tests.Sdk
             return Wait(ref result);
         }
 
-        /// <summary>The repository's 001_Assets/src/Assets, found upwards from the tests.</summary>
-        public static string DataPath()
-        {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                string path = Path.Combine(dir.FullName, "001_Assets", "src", "Assets");
-                if (Directory.Exists(path)) return path;
-            }
-            throw new DirectoryNotFoundException("001_Assets/src/Assets");
-        }
+        /// <summary>The repository's 001_Assets/src/Assets, found as the Player finds it.</summary>
+        public static string DataPath() => EveryPang.Player.Program.FindDataPath();
     }
 }
