@@ -36,8 +36,8 @@ namespace EveryPang.GameServer
     /// <summary>WWWDefine.ErrorType values the server answers with.</summary>
     public static class Err
     {
-        public const int Normal = 1, Empty = 2, Type = 3, Already = 5, Ukey = 6, Overflow = 8, Lack = 11, Char = 13, Stage = 14,
-            NoTime = 15, NoState = 16, Item = 17, NotLogin = 22, Ruby = 23, GoodsType = 24,
+        public const int Normal = 1, Empty = 2, Type = 3, Already = 5, Ukey = 6, Overflow = 8, Lack = 11, Char = 13,
+            NoTime = 15, NoState = 16, NotLogin = 22, Ruby = 23, GoodsType = 24,
             QuestNone = 201, QuestRewardState = 204,
             GameItem = 210, GameHeart = 211, GameStage = 212, GameKey = 214, GameCnt = 215, GameAddTurn = 216,
             MailNone = 220, MailSeq = 221,
@@ -102,7 +102,6 @@ namespace EveryPang.GameServer
         Thread _thread;
         int _nextUid = 1001;
 
-        public readonly string DataRoot;
         public readonly Master Master;
 
         /// <summary>Server notices (cs_version: msg_type below 10; cs_image_notice_info: 10 and up).</summary>
@@ -126,7 +125,6 @@ namespace EveryPang.GameServer
         /// <param name="dataRoot">the repository's 001_Assets/src/Assets folder</param>
         public GameServer(string dataRoot, int seed = 1)
         {
-            DataRoot = dataRoot;
             Master = new Master(dataRoot);
             AssetBundleFolder = Path.Combine(dataRoot ?? ".", "StreamingAssets");
             _random = new Random(seed);

@@ -47,6 +47,9 @@ namespace EveryPang.GameServer
         /// <summary>Files that did not run, with the reason (shown in the server log).</summary>
         public readonly List<string> Problems = new List<string>();
 
+        /// <summary>MST_CONFIG row 1 (the one the client reads), or an empty row; found once, after loading.</summary>
+        public readonly Row Config;
+
         public Master(string dataRoot)
         {
             _db = new SqliteConnection("Data Source=:memory:");
@@ -54,6 +57,7 @@ namespace EveryPang.GameServer
             string root = Path.Combine(dataRoot ?? ".", "2_Etc", "MyData", "MyResources", "Generated", "Table", "SqliteQuery");
             RunFolder(Path.Combine(root, "CreateTable"));
             RunFolder(Path.Combine(root, "Insert"));
+            Config = Find("MST_CONFIG", "id", 1) ?? Table("MST_CONFIG").FirstOrDefault() ?? new Row();
         }
 
         void RunFolder(string folder)
@@ -117,12 +121,6 @@ namespace EveryPang.GameServer
         public Row Find(string table, string column, int value)
         {
             return Where(table, column, value).FirstOrDefault();
-        }
-
-        /// <summary>MST_CONFIG row 1 (the one the client reads), or an empty row.</summary>
-        public Row Config
-        {
-            get { return Find("MST_CONFIG", "id", 1) ?? Table("MST_CONFIG").FirstOrDefault() ?? new Row(); }
         }
 
         public void Dispose()

@@ -77,7 +77,6 @@ namespace EveryPang.GameServer
         public string StartKey = string.Empty;
         public int StartStage = -1, StartSpecialDrop, ContinueCount;
         public HashSet<int> VillageRewarded = new HashSet<int>();
-        public int TotalGoldMedals;
 
         // quests, tutorial
         public Dictionary<int, Quest> Quests = new Dictionary<int, Quest>();
