@@ -1,5 +1,6 @@
 // Stand-in for the game server's character and item pages: lists, the first character, the selected character,
 // and the harvest skill.
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -9,11 +10,7 @@ namespace EveryPang.GameServer
     {
         void RegisterCharacter()
         {
-            On("char_info", "count char_info[]", r => new JsonObject
-            {
-                ["count"] = r.User.Characters.Count,
-                ["char_info"] = Array(r.User.Characters.Values.OrderBy(c => c.CharIdx).Select(c => (JsonNode)CharJson(c, r.Now))),
-            });
+            On("char_info", "count char_info[]", r => CharList(r.User, r.Now));
             On("char_piece_info", "char_piece[]", r => new JsonObject
             {
                 ["char_piece"] = Array(r.User.Pieces.Keys.OrderBy(m => m).Select(m => (JsonNode)PieceJson(r.User, m))),
@@ -56,13 +53,23 @@ namespace EveryPang.GameServer
                 Require(skill != null, Err.NoState);
                 Require(r.Now >= ch.SkillReadyAt, Err.NoTime);
                 var g = new Gain();
-                Grant(u, r.Now, skill.I("goods_type"), skill.I("goods_price"), skill.I("goods_vol"), g);
+                Grant(u, r.Now, skill, g);
                 ch.SkillReadyAt = r.Now.AddSeconds(HarvestSeconds(skill, Master.Find("mst_character", "id", ch.CharMidx), ch));
                 g.AddChar(ch);
                 var a = new JsonObject();
                 Fill(r, a, g);
                 return a;
             });
+        }
+
+        /// <summary>count and char_info of a user's characters (cs_char_info, cs_friend_char).</summary>
+        JsonObject CharList(UserState u, DateTime now)
+        {
+            return new JsonObject
+            {
+                ["count"] = u.Characters.Count,
+                ["char_info"] = Array(u.Characters.Values.OrderBy(c => c.CharIdx).Select(c => (JsonNode)CharJson(c, now))),
+            };
         }
     }
 }

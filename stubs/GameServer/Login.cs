@@ -101,7 +101,7 @@ namespace EveryPang.GameServer
                 u.AdCount++;
                 u.AdNextAt = r.Now.AddMinutes(Master.Config.I("ad_waiting_minute"));
                 var g = new Gain();
-                Grant(u, r.Now, prize.I("goods_type"), prize.I("goods_price"), prize.I("goods_vol"), g);
+                Grant(u, r.Now, prize, g);
                 var a = new JsonObject();
                 PutAds(r, a);
                 Fill(r, a, g);

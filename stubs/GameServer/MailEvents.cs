@@ -40,7 +40,7 @@ namespace EveryPang.GameServer
             On("obnenix_reservation", "mail_box_info[]", r => OnceMails(r, "obnenix_reservation", g =>
             {
                 foreach (Row row in Master.Table("MST_OBNENIX_RESERVATION").OrderBy(x => x.I("id")))
-                    g.Mails.Add(AddMail(r.User, r.Now, 0, MailMsg.Event, row.I("goods_type"), row.I("goods_price"), row.I("goods_vol")));
+                    MailGoods(r.User, r.Now, MailMsg.Event, row, g);
             }));
 
             On("attendance_event_info", "type event_id num mail_box_info[]", r =>
@@ -63,7 +63,7 @@ namespace EveryPang.GameServer
                         u.AttendanceEvent = ev;
                         u.AttendanceDay = day;
                         u.AttendanceDate = r.Now.Date;
-                        g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.Attendance, reward.I("goods_type"), reward.I("goods_price"), reward.I("goods_vol")));
+                        MailGoods(u, r.Now, MailMsg.Attendance, reward, g);
                         a["type"] = AttendanceReceived;
                     }
                 }
@@ -83,7 +83,7 @@ namespace EveryPang.GameServer
                     Row reward = rows[u.DailyDay % rows.Count];
                     u.DailyDay++;
                     u.DailyDate = r.Now.Date;
-                    g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.DailyLogin, reward.I("goods_type"), reward.I("goods_price"), reward.I("goods_vol")));
+                    MailGoods(u, r.Now, MailMsg.DailyLogin, reward, g);
                     a["type"] = AttendanceReceived;
                 }
                 Fill(r, a, g);
@@ -125,8 +125,7 @@ namespace EveryPang.GameServer
             }
             else
             {
-                int cap;
-                Require(!Caps.TryGetValue(mail.GoodsType, out cap) || u.GetGoods(mail.GoodsType) + mail.GoodsVol <= cap, 30);
+                Require(!OverCap(u, mail.GoodsType, mail.GoodsVol), 30);
                 Grant(u, r.Now, mail.GoodsType, mail.GoodsPrice, mail.GoodsVol, g);
             }
             u.Mails.Remove(mail);

@@ -63,21 +63,33 @@ namespace EveryPang.GameServer
                 u.HeartRefillAt = DateTime.MaxValue;
         }
 
+        /// <summary>Refuses with the matching error when the user has less than vol of a goods type.</summary>
+        static void RequireGoods(UserState u, int type, int vol)
+        {
+            if (u.GetGoods(type) >= vol)
+                return;
+            switch (type)
+            {
+                case GoodsType.Ruby: throw new ServerError(Err.Ruby);
+                case GoodsType.Gold: throw new ServerError(9);
+                case GoodsType.Heart: throw new ServerError(26);
+                default: throw new ServerError(Err.Lack);
+            }
+        }
+
+        /// <summary>Whether vol more of a goods type would pass the client's maximum.</summary>
+        static bool OverCap(UserState u, int type, int vol)
+        {
+            int cap;
+            return Caps.TryGetValue(type, out cap) && u.GetGoods(type) + vol > cap;
+        }
+
         /// <summary>Takes vol of a goods type; refuses with the matching error when short.</summary>
         void Spend(UserState u, DateTime now, int type, int vol, Gain g)
         {
             if (vol <= 0)
                 return;
-            if (u.GetGoods(type) < vol)
-            {
-                switch (type)
-                {
-                    case GoodsType.Ruby: throw new ServerError(Err.Ruby);
-                    case GoodsType.Gold: throw new ServerError(9);
-                    case GoodsType.Heart: throw new ServerError(26);
-                    default: throw new ServerError(Err.Lack);
-                }
-            }
+            RequireGoods(u, type, vol);
             u.SetGoods(type, u.GetGoods(type) - vol);
             g.Types.Add(type);
             if (type == GoodsType.Heart)
@@ -115,11 +127,10 @@ namespace EveryPang.GameServer
                 case GoodsType.SpecialPackage:
                     for (int i = 0; i < vol; i++)
                         foreach (var row in Master.Where("mst_package_all", "package_id", price).ToList())
-                            Grant(u, now, row.I("item_type"), row.I("item_price"), row.I("item_vol"), g);
+                            Grant(u, now, row, g, "item_");
                     return;
                 default:
-                    int cap;
-                    if (Caps.TryGetValue(type, out cap) && u.GetGoods(type) + vol > cap)
+                    if (OverCap(u, type, vol))
                     {
                         g.Mails.Add(AddMail(u, now, 0, MailMsg.Overflow, type, price, vol));
                         return;
@@ -131,6 +142,18 @@ namespace EveryPang.GameServer
                     break;
             }
             g.Got.Add(Goods(type, price, vol));
+        }
+
+        /// <summary>Grant of the goods in a master row's columns (prefix)type, (prefix)price, (prefix)vol.</summary>
+        void Grant(UserState u, DateTime now, Row row, Gain g, string prefix = "goods_")
+        {
+            Grant(u, now, row.I(prefix + "type"), row.I(prefix + "price"), row.I(prefix + "vol"), g);
+        }
+
+        /// <summary>Mails (reward tab) the goods in a master row's columns, as Grant(row) reads them.</summary>
+        void MailGoods(UserState u, DateTime now, int msg, Row row, Gain g, string prefix = "goods_")
+        {
+            g.Mails.Add(AddMail(u, now, 0, msg, row.I(prefix + "type"), row.I(prefix + "price"), row.I(prefix + "vol")));
         }
 
         Character AddCharacter(UserState u, DateTime now, int midx, Gain g)

@@ -42,7 +42,7 @@ namespace EveryPang.GameServer
                 int n = r.I("heart");
                 string column = n == 1 ? "heart_buy_one" : n == 5 ? "heart_buy_price" : n == 10 ? "heart_buy_ten" : null;
                 Require(column != null, Err.Type);
-                Require(u.Heart + n <= Caps[GoodsType.Heart], 26);
+                Require(!OverCap(u, GoodsType.Heart, n), 26);
                 var g = new Gain();
                 Spend(u, r.Now, GoodsType.Ruby, Master.Config.I(column), g);
                 u.Heart += n;
@@ -76,7 +76,7 @@ namespace EveryPang.GameServer
                 int first = Purchase(r, id);
                 // item_vol already counts bonus_vol (RubyItem shows item_vol as the total, the bonus as a part of it)
                 foreach (Row row in Master.Where("mst_product_all", "product_id", id).ToList())
-                    Grant(r.User, r.Now, row.I("item_type"), row.I("item_price"), row.I("item_vol"), g);
+                    Grant(r.User, r.Now, row, g, "item_");
                 var a = new JsonObject { ["first"] = first };
                 Fill(r, a, g);
                 return a;
@@ -92,9 +92,9 @@ namespace EveryPang.GameServer
                 u.MonthlyStart[id] = r.Now.Date;
                 u.MonthlyDelivered[id] = 0;
                 foreach (Row row in Master.Where("mst_product_all", "product_id", id))
-                    g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.Monthly, row.I("item_type"), row.I("item_price"), row.I("item_vol")));
+                    MailGoods(u, r.Now, MailMsg.Monthly, row, g, "item_");
                 foreach (Row row in Master.Where("mst_product_daily_all", "product_id", id).Where(x => x.I("im_item_vol") > 0))
-                    g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.Monthly, row.I("im_item_type"), row.I("im_item_price"), row.I("im_item_vol")));
+                    MailGoods(u, r.Now, MailMsg.Monthly, row, g, "im_item_");
                 var a = new JsonObject { ["first"] = first };
                 Fill(r, a, g);
                 return a;
@@ -154,7 +154,7 @@ namespace EveryPang.GameServer
                     u.FreeCapsuleAt = r.Now.AddHours(Master.Config.I("free_capsule_time"));
                 else
                     Spend(u, r.Now, capsule.I("goods_type"), capsule.I("goods_vol"), g);
-                Grant(u, r.Now, prize.I("goods_type"), prize.I("goods_price"), prize.I("goods_vol"), g);
+                Grant(u, r.Now, prize, g);
                 var a = new JsonObject();
                 if (g.PieceMidx.Count > 0)
                 {
@@ -174,7 +174,6 @@ namespace EveryPang.GameServer
                 int paidWith = ticket == GoodsType.CouponNormal ? GoodsType.Gold : GoodsType.Ruby;
                 Row box = Master.Table("mst_character_randombox").Where(b => b.I("goods_type") == paidWith).OrderBy(b => b.I("id")).FirstOrDefault();
                 Require(box != null, Err.MstInfo);
-                Require(r.User.GetGoods(ticket) >= 1, Err.Lack);
                 var g = new Gain();
                 Spend(r.User, r.Now, ticket, 1, g);
                 return Gacha(r, box, false, g);
@@ -226,7 +225,7 @@ namespace EveryPang.GameServer
                 MailPackage(r.User, r.Now, id, g);
             else
                 foreach (Row row in Master.Where("mst_product_all", "product_id", id))
-                    g.Mails.Add(AddMail(r.User, r.Now, 0, MailMsg.Purchase, row.I("item_type"), row.I("item_price"), row.I("item_vol")));
+                    MailGoods(r.User, r.Now, MailMsg.Purchase, row, g, "item_");
             var a = new JsonObject();
             Fill(r, a, g);
             return a;
@@ -235,7 +234,7 @@ namespace EveryPang.GameServer
         void MailPackage(UserState u, DateTime now, int packageId, Gain g)
         {
             foreach (Row row in Master.Where("mst_package_all", "package_id", packageId))
-                g.Mails.Add(AddMail(u, now, 0, MailMsg.Purchase, row.I("item_type"), row.I("item_price"), row.I("item_vol")));
+                MailGoods(u, now, MailMsg.Purchase, row, g, "item_");
         }
 
         int MonthlyDays(int productId)
@@ -274,7 +273,7 @@ namespace EveryPang.GameServer
                 {
                     ++u.MonthlyDelivered[id];
                     foreach (Row row in Master.Where("mst_product_daily_all", "product_id", id).Where(x => x.I("da_item_vol") > 0))
-                        g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.MonthlyDaily, row.I("da_item_type"), row.I("da_item_price"), row.I("da_item_vol")));
+                        MailGoods(u, r.Now, MailMsg.MonthlyDaily, row, g, "da_item_");
                 }
                 DateTime end = MonthlyEnd(u, id);
                 // end_time: the days left after today (the client shows end_time + 1 days, day 30 - end_time of the pass)
@@ -323,7 +322,7 @@ namespace EveryPang.GameServer
             UserState u = r.User;
             g = g ?? new Gain();
             if (pay)
-                Require(u.GetGoods(box.I("goods_type")) >= box.I("goods_vol"), box.I("goods_type") == GoodsType.Ruby ? Err.Ruby : box.I("goods_type") == GoodsType.Gold ? 9 : Err.Lack);
+                RequireGoods(u, box.I("goods_type"), box.I("goods_vol"));
             Row grade = PickWeighted(Master.Where("mst_randombox_grade", "randombox_id", box.I("randombox_id")), "random_rate");
             bool ruby = box.I("goods_type") == GoodsType.Ruby;
             Row prize = grade == null ? null : PickWeighted(Master.Where("mst_randombox_kind", "char_grade", grade.I("random_grade"))
@@ -333,7 +332,7 @@ namespace EveryPang.GameServer
             if (pay)
                 Spend(u, r.Now, box.I("goods_type"), box.I("goods_vol"), g);
             if (prize != null)
-                Grant(u, r.Now, prize.I("item_type"), prize.I("item_price"), prize.I("item_vol"), g);
+                Grant(u, r.Now, prize, g, "item_");
             else
                 AddCharacter(u, r.Now, open[NextRandom(open.Count)].I("id"), g);
             var a = new JsonObject();

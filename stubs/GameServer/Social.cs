@@ -102,7 +102,7 @@ namespace EveryPang.GameServer
                 Require(JoinedInvites(u).Count >= reward.I("invite_success"), Err.NoState);
                 u.InviteRewards[reward.I("id")] = DateTime.SpecifyKind(r.Now, DateTimeKind.Utc);
                 var g = new Gain();
-                Grant(u, r.Now, reward.I("goods_type"), reward.I("goods_price"), reward.I("goods_vol"), g);
+                Grant(u, r.Now, reward, g);
                 var a = new JsonObject();
                 Fill(r, a, g);
                 return a;
@@ -117,7 +117,7 @@ namespace EveryPang.GameServer
                 u.ObnenixInvites += r.I("invite_count");
                 var g = new Gain();
                 foreach (Row row in Master.Table("MST_OBNENIX_INVITE").Where(x => x.I("invite_success") > before && x.I("invite_success") <= u.ObnenixInvites).OrderBy(x => x.I("id")))
-                    g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.Invite, row.I("goods_type"), row.I("goods_price"), row.I("goods_vol")));
+                    MailGoods(u, r.Now, MailMsg.Invite, row, g);
                 var a = new JsonObject();
                 Fill(r, a, g);
                 return a;
@@ -127,11 +127,7 @@ namespace EveryPang.GameServer
             {
                 UserState f;
                 Require(_users.TryGetValue(r.I("f_uidx"), out f), Err.Empty);
-                return new JsonObject
-                {
-                    ["count"] = f.Characters.Count,
-                    ["char_info"] = Array(f.Characters.Values.OrderBy(c => c.CharIdx).Select(c => (JsonNode)CharJson(c, r.Now))),
-                };
+                return CharList(f, r.Now);
             });
             On("random_friend", "friend_list[]", r =>
             {

@@ -52,7 +52,7 @@ namespace EveryPang.GameServer
                 Require(VillageComplete(u, v), Err.VillageNotComplete);
                 u.VillageRewarded.Add(v.I("id"));
                 var g = new Gain();
-                Grant(u, r.Now, v.I("goods_type"), v.I("goods_price"), v.I("goods_vol"), g);
+                Grant(u, r.Now, v, g);
                 var a = new JsonObject { ["chapter"] = v.I("chapter"), ["build_num"] = v.I("build_num") };
                 Fill(r, a, g);
                 return a;
@@ -73,7 +73,7 @@ namespace EveryPang.GameServer
                 Row mst = Master.Find("MST_QUEST", "id", id);
                 var g = new Gain();
                 if (mst != null)
-                    Grant(u, r.Now, mst.I("goods_type"), mst.I("goods_price"), mst.I("goods_vol"), g);
+                    Grant(u, r.Now, mst, g);
                 q.State = 2;
                 u.Quests.Remove(id);
                 u.QuestsDone.Add(id);
@@ -169,11 +169,11 @@ namespace EveryPang.GameServer
                 if (first)
                 {
                     foreach (var reward in Master.Where("MST_CLEAR_REWARD", "stage", stageIdx))
-                        g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.ClearReward, reward.I("goods_type"), reward.I("goods_price"), reward.I("goods_vol")));
+                        MailGoods(u, r.Now, MailMsg.ClearReward, reward, g);
                     int chapter = stage == null ? 0 : stage.I("chapter_index");
                     if (chapter > 0 && Master.Where("mst_stage", "chapter_index", chapter).Max(s => s.I("stage_index")) == stageIdx)
                         foreach (var reward in Master.Where("mst_chapter_clear_reward", "chapter_index", chapter))
-                            g.Mails.Add(AddMail(u, r.Now, 0, MailMsg.ChapterReward, reward.I("goods_type"), reward.I("goods_price"), reward.I("goods_vol")));
+                            MailGoods(u, r.Now, MailMsg.ChapterReward, reward, g);
                     if (Master.Config.I("everytown_stage") == stageIdx && stageIdx > 0)
                         g.Mails.Add(AddMail(u, r.Now, 2, MailMsg.Everytown, 0, 0, 0));
                 }
