@@ -208,10 +208,11 @@ namespace EveryPang.GameServer
             Require(u.Payloads.TryGetValue(payload, out expected) && expected == productId, Err.Normal);
             Require(r.S("receipt") == "1" && r.S("purchase_token").Length > 0 && r.S("order_id").Length > 0, Err.Normal);
             Require(!u.Orders.Contains(r.S("order_id")), Err.BillAlready);
-            Require(!IsOnce(productId) || !u.Bought.Contains(productId), Err.Already);
+            bool once = IsOnce(productId);
+            Require(!once || !u.Bought.Contains(productId), Err.Already);
             u.Payloads.Remove(payload);
             u.Orders.Add(r.S("order_id"));
-            if (IsOnce(productId))
+            if (once)
                 u.Bought.Add(productId);
             return u.Purchases++ == 0 ? 1 : 0;
         }
