@@ -156,20 +156,27 @@ namespace Midavex.Impl
             }
             else
             {
-                IdpAccount account = userId != null
-                    ? NZState.accounts.FirstOrDefault(a => a.idpCode == idpCode && a.userId == userId)
-                    : (d.signedIn.ContainsKey(idpCode) ? d.signedIn[idpCode] : null);
-                if (account == null)
-                {
-                    account = NZState.NewAccount(idpCode);
-                    if (userId != null)
-                        account.userId = userId;
-                }
+                IdpAccount account = Account(d, idpCode, userId);
                 d.signedIn[idpCode] = account;
                 p = account.playerId != null ? NZState.players[account.playerId] : NZState.NewPlayer(account);
             }
             NZState.StartSession(p);
             return p;
+        }
+
+        /// <summary>The IdP account of userId, or (no userId) the one signed in on this device; a new one when there is none.</summary>
+        private static IdpAccount Account(DeviceRecord d, string idpCode, string userId)
+        {
+            IdpAccount account = userId != null
+                ? NZState.accounts.FirstOrDefault(a => a.idpCode == idpCode && a.userId == userId)
+                : (d.signedIn.ContainsKey(idpCode) ? d.signedIn[idpCode] : null);
+            if (account == null)
+            {
+                account = NZState.NewAccount(idpCode);
+                if (userId != null)
+                    account.userId = userId;
+            }
+            return account;
         }
 
         /// <summary>Links the logged-in guest player to an IdP account that has no player yet.</summary>
@@ -182,15 +189,7 @@ namespace Midavex.Impl
             if (idpCode == "Guest")
                 throw new NZException(Code.InvalidParameter, "cannot connect to a guest account");
 
-            IdpAccount account = userId != null
-                ? NZState.accounts.FirstOrDefault(a => a.idpCode == idpCode && a.userId == userId)
-                : (d.signedIn.ContainsKey(idpCode) ? d.signedIn[idpCode] : null);
-            if (account == null)
-            {
-                account = NZState.NewAccount(idpCode);
-                if (userId != null)
-                    account.userId = userId;
-            }
+            IdpAccount account = Account(d, idpCode, userId);
             if (account.playerId != null && account.playerId != p.playerId)
                 throw new NZException(Code.AlreadyUsedIDPAccount, "this " + idpCode + " account already has a player");
 
