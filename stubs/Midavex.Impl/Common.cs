@@ -113,11 +113,8 @@ namespace Midavex.Impl.Internal
     /// <summary>Application lifecycle from the broker. When the application goes away its listeners go with it.</summary>
     public static class NZLifecycleListener
     {
-        public static NZLifecycleEvent lastEvent { get; private set; }
-
         public static void Notify(NZLifecycleEvent e)
         {
-            lastEvent = e;
             if (e == NZLifecycleEvent.APPLICATION_DESTROYED)
                 NZState.ClearListeners();
         }

@@ -21,15 +21,14 @@ namespace Midavex.Impl
             NZState.Reply(callback, () =>
             {
                 PlayerRecord p = NZState.RequirePlayer();
-                var matching = p.mailbox.Select(m => new { mail = m, dic = m.ToDictionary() })
-                    .Where(x => x.mail.messageBoxId == messageBoxId && states.Contains(x.mail.currentState))
-                    .OrderByDescending(x => x.mail.id).ToList();
-                var page = matching.Where(x => x.mail.id < pageKey).Take(count).ToList();
-                bool more = page.Count > 0 && matching.Any(x => x.mail.id < page.Last().mail.id);
+                var matching = p.mailbox.Where(m => m.messageBoxId == messageBoxId && states.Contains(m.currentState))
+                    .OrderByDescending(m => m.id).ToList();
+                var page = matching.Where(m => m.id < pageKey).Take(count).ToList();
+                bool more = page.Count > 0 && matching.Any(m => m.id < page.Last().id);
                 return new Dictionary<string, object>
                 {
-                    { "messages", page.Select(x => (object)x.dic).ToList() },
-                    { "nextPageKey", more ? page.Last().mail.id : -1L },
+                    { "messages", page.Select(m => (object)m.ToDictionary()).ToList() },
+                    { "nextPageKey", more ? page.Last().id : -1L },
                     { "maxCount", MaxCount },
                     { "totalCount", matching.Count },
                 };
