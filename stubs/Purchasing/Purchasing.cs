@@ -1,8 +1,7 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing): a store stand-in, playing the Google Play store
 // (storeSpecificId = the product's GooglePlay id, receipts shaped as Google Play receipts).
 // - UnityPurchasing.Initialize makes every product the game registered available and calls OnInitialized
-//   (OnInitializeFailed(NoProductsAvailable) when none was registered). Prices are 0 unless set with
-//   StandInStore.SetPrice(productId, price, isoCurrencyCode).
+//   (OnInitializeFailed(NoProductsAvailable) when none was registered). Prices are 0, with no currency.
 // - InitiatePurchase answers UNPAID: the listener's OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled),
 //   always, unless a test's own call switched the store to pay for the next purchase:
 //       UnityEngine.Purchasing.StandInStore.PayNextPurchase(true);
@@ -12,7 +11,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine.Purchasing
 {
@@ -167,7 +165,6 @@ namespace UnityEngine.Purchasing
     public class StandInStore : IStoreController, IExtensionProvider
     {
         static bool sPayNext;
-        static readonly Dictionary<string, ProductMetadata> sPrices = new Dictionary<string, ProductMetadata>();
 
         // Confirmed purchases (ConfirmPendingPurchase), oldest first.
         public static readonly List<Product> Confirmed = new List<Product>();
@@ -178,25 +175,17 @@ namespace UnityEngine.Purchasing
             sPayNext = pay;
         }
 
-        public static void SetPrice(string productId, decimal price, string isoCurrencyCode)
-        {
-            sPrices[productId] = Metadata(price, isoCurrencyCode);
-        }
-
         readonly IStoreListener mListener;
 
         internal StandInStore(IStoreListener listener, List<ProductDefinition> definitions)
         {
             mListener = listener;
-            products = new ProductCollection(definitions.ConvertAll(d =>
+            products = new ProductCollection(definitions.ConvertAll(d => new Product(d, new ProductMetadata
             {
-                ProductMetadata price;
-                if (!sPrices.TryGetValue(d.id, out price) && !sPrices.TryGetValue(d.storeSpecificId, out price))
-                {
-                    price = Metadata(0, string.Empty);
-                }
-                return new Product(d, price);
-            }).ToArray());
+                localizedPrice = 0,
+                localizedPriceString = "0",
+                isoCurrencyCode = string.Empty,
+            })).ToArray());
         }
 
         public ProductCollection products { get; private set; }
@@ -220,17 +209,6 @@ namespace UnityEngine.Purchasing
         {
             Confirmed.Add(product);
             product.receipt = null;
-        }
-
-        static ProductMetadata Metadata(decimal price, string isoCurrencyCode)
-        {
-            string text = price.ToString("0.##", CultureInfo.InvariantCulture);
-            return new ProductMetadata
-            {
-                localizedPrice = price,
-                localizedPriceString = string.IsNullOrEmpty(isoCurrencyCode) ? text : isoCurrencyCode + " " + text,
-                isoCurrencyCode = isoCurrencyCode,
-            };
         }
 
         // A Google Play receipt: {"Store","TransactionID","Payload":"{\"json\":\"{purchase}\",\"signature\"}"}.
