@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using EveryPang.ObnenixPlatform;
 using Midavex.Impl;
 using Midavex.SDK;
 using UnityEngine;
@@ -30,7 +31,7 @@ namespace EveryPang.Tests.Sdk
         public static void StartApp(string device = "device-1", bool newWorld = false)
         {
             EngineHost.Reset();
-            EngineHost.DataPath = Path.Combine(RepoRoot(), "001_Assets", "src", "Assets");
+            EngineHost.DataPath = DataPath();
             if (newWorld)
                 NZDevice.ResetWorld();
             NZDevice.key = device;
@@ -47,6 +48,24 @@ namespace EveryPang.Tests.Sdk
             typeof(KGSession).GetProperty("unityAccount", Static).SetValue(null, null);
             typeof(MokChatManager).GetProperty("guildChatListeners", Static).SetValue(null, null);
             typeof(MokChatManager).GetProperty("worldChatListeners", Static).SetValue(null, null);
+        }
+
+        /// <summary>
+        /// A new launch of the game on the device: the SDK's statics as at launch (StartApp), the Facebook SDK with
+        /// nobody logged in and no stand-in answers left from another test, a new PlatformManager (a plain singleton
+        /// made once per process), then the Player's boot.
+        /// </summary>
+        public static void LaunchGame(string device, bool newWorld)
+        {
+            StartApp(device, newWorld);
+            Facebook.Unity.FB.LogOut();
+            Facebook.Unity.FB.StandInUserId = null;
+            Facebook.Unity.FB.StandInRequestTo = null;
+            Facebook.Unity.FB.StandInGraph.Clear();
+            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
+            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
+            typeof(Singleton<PlatformManager>).GetProperty("Instance").SetValue(null, fresh);
+            EveryPang.Player.Program.Boot();
         }
 
         /// <summary>Runs frames (a millisecond apart, so worker threads get their turn) until done or the time is up.</summary>
@@ -108,12 +127,7 @@ namespace EveryPang.Tests.Sdk
             return Wait(ref result);
         }
 
-        private static string RepoRoot()
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "EveryPang.sln")))
-                dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
+        /// <summary>The repository's 001_Assets/src/Assets, found as the Player finds it.</summary>
+        public static string DataPath() => EveryPang.Player.Program.FindDataPath();
     }
 }

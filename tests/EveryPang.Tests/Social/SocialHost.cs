@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Reflection;
 using System.Threading;
 using EveryPang.GameServer;
 using EveryPang.ObnenixPlatform;
@@ -29,37 +27,8 @@ namespace EveryPang.Tests.Social
 
         public static OutGameUIManager UI { get { return OutGameUIManager.Instance; } }
 
-        /// <summary>A new start of the app on a device: the process's statics as at launch, then the Player's boot.</summary>
-        public static void StartApp(string device, bool newWorld)
-        {
-            SdkHost.StartApp(device, newWorld);
-            // the Facebook SDK of a new launch: nobody logged in, no stand-in answers left from another test
-            Facebook.Unity.FB.LogOut();
-            Facebook.Unity.FB.StandInUserId = null;
-            Facebook.Unity.FB.StandInRequestTo = null;
-            Facebook.Unity.FB.StandInGraph.Clear();
-            // PlatformManager is a plain singleton made once per process: a new launch has a new one
-            var instance = typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public);
-            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
-            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
-            instance.SetValue(null, fresh);
-            EveryPang.Player.Program.Boot();
-        }
-
-
         /// <summary>Frames, a millisecond apart so the SDK's worker threads get their turn, until done.</summary>
-        public static bool Pump(Func<bool> done, int milliseconds = 30000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                if (watch.ElapsedMilliseconds > milliseconds)
-                    return false;
-                EngineHost.Frame();
-                Thread.Sleep(1);
-            }
-            return true;
-        }
+        public static bool Pump(Func<bool> done, int milliseconds = 30000) => SdkHost.Pump(done, milliseconds);
 
         public static void Frames(int n)
         {
@@ -117,18 +86,6 @@ namespace EveryPang.Tests.Social
             return Server.User((int)login["uid"]);
         }
 
-        /// <summary>A serialized (or private) field of a screen, as the prefab wired it.</summary>
-        public static T Field<T>(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null)
-                    return (T)f.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
-        }
-
         /// <summary>The requests the game sent to the server so far, by page name (cs_...).</summary>
         public static int Sent(string page)
         {
@@ -173,17 +130,13 @@ namespace EveryPang.Tests.Social
         /// </summary>
         public static UserState OnMap(string device, PlatformManager.eLoginType type, bool newWorld = true, Action arrange = null, bool settle = true)
         {
-            StartApp(device, newWorld);
+            SdkHost.LaunchGame(device, newWorld);
             if (arrange != null)
                 arrange();
             if (SignIn(type) is muFirstOpening)
             {
                 UserState u = Server.User(UserInfoManager.Instance.uid);
-                string answer = Server.Answer("cs_char_select", new Dictionary<string, string>
-                {
-                    ["uid"] = u.Uid.ToString(), ["ukey"] = u.Ukey.ToString(), ["char_midx"] = "201101",
-                });
-                Assert.Contains("\"error\":0", answer);
+                WorldMap.WorldMapSession.Page(u, "char_select", "char_midx", "201101");
                 foreach (var row in Server.Master.Table("mst_tutorial"))
                     u.Tutorials[row.I("tuto_id")] = 1;
                 // the game's own restart (AppController.ResetApp): the title signs in again with the same platform login

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using EveryPang.ObnenixPlatform;
 using EveryPang.GameServer;
 using EveryPang.OutGame;
@@ -24,16 +23,7 @@ namespace EveryPang.Tests.WorldMap
             PlatformManager.eLoginType login = PlatformManager.eLoginType.Guest, Action<GameServer.GameServer> beforeLogin = null, bool newWorld = true)
         {
             var s = new WorldMapSession();
-            // a new launch on this device: the SDK's and PlatformManager's process statics as at launch
-            EveryPang.Tests.Sdk.SdkHost.StartApp("worldmap", newWorld);
-            var fresh = (PlatformManager)Activator.CreateInstance(typeof(PlatformManager), true);
-            typeof(PlatformManager).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fresh, null);
-            typeof(Singleton<PlatformManager>).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).SetValue(null, fresh);
-            Facebook.Unity.FB.LogOut();
-            EveryPang.Player.Program.Boot();
-            // TEMP until the in-game part registers the board's scene: an empty "Game" scene to switch to
-            if (!EveryPang.Player.Program.Scenes.ContainsKey("Game"))
-                EngineHost.RegisterScene("Game", () => { });
+            EveryPang.Tests.Sdk.SdkHost.LaunchGame("worldmap", newWorld);
             if (beforeLogin != null)
                 beforeLogin(s.Server);
             Assert.True(Pump(() => Title != null && Title.gameObject.activeInHierarchy), "title");
@@ -81,18 +71,7 @@ namespace EveryPang.Tests.WorldMap
         }
 
         /// <summary>Frames a millisecond apart (the sign-in SDK answers from its worker threads) until done, at most 30 s.</summary>
-        public static bool Pump(Func<bool> done)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done())
-            {
-                if (watch.ElapsedMilliseconds > 30000)
-                    return false;
-                EngineHost.Frame();
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
-        }
+        public static bool Pump(Func<bool> done) => EveryPang.Tests.Sdk.SdkHost.Pump(done, 30000);
 
         static muTitle Title { get { return OutGameUIManager.Instance == null ? null : OutGameUIManager.Instance.CurMainUI_ as muTitle; } }
 
@@ -128,10 +107,16 @@ namespace EveryPang.Tests.WorldMap
         /// <summary>A page of the game server answered for this account (how the account got its progress).</summary>
         public string Page(string name, params string[] fields)
         {
-            var form = new Dictionary<string, string> { ["uid"] = User.Uid.ToString(), ["ukey"] = User.Ukey.ToString() };
+            return Page(User, name, fields);
+        }
+
+        /// <summary>A page of the game server answered for the account (its uid and ukey, then the fields: name, value...).</summary>
+        public static string Page(UserState user, string name, params string[] fields)
+        {
+            var form = new Dictionary<string, string> { ["uid"] = user.Uid.ToString(), ["ukey"] = user.Ukey.ToString() };
             for (int i = 0; i + 1 < fields.Length; i += 2)
                 form[fields[i]] = fields[i + 1];
-            string answer = Server.Answer("cs_" + name, form);
+            string answer = EveryPang.Player.Program.Server.Answer("cs_" + name, form);
             Assert.Contains("\"error\":0", answer);
             return answer;
         }
