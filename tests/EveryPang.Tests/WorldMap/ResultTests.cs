@@ -67,6 +67,22 @@ namespace EveryPang.Tests.WorldMap
         }
 
         [Fact]
+        public void W4_LastStageCleared_NoStagePastItOpens_NextLoginReachesTheMap()
+        {
+            var s = WorldMapSession.Start(x =>
+            {
+                x.NoTutorials();
+                x.Clear(3, Enumerable.Range(1, 39).ToArray());
+            });
+            s.StartStage(40);
+            s.ReportClear(40, 9000, 3, false);
+            Assert.Equal(40, s.User.StageMax);
+
+            s.Restart();
+            Assert.Equal(40, WorldMapSession.Info.stageInfo_.lastOpenedStageID_);
+        }
+
+        [Fact]
         public void W4_UnsentClearResentWhenTheMapOpens_NextChapterFetched()
         {
             var s = WorldMapSession.Start(x =>
