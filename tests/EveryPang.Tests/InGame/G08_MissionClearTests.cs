@@ -41,6 +41,7 @@ namespace EveryPang.Tests.InGame
             Assert.Equal(3, b.Session.User.Stages[4].Grade);
             Assert.Equal(5, b.Session.User.StageMax);
             Assert.Equal("STAGE 4", b.UI.stageClearDialog.titleLabel.text);
+            Assert.DoesNotContain(b.Errors, e => e.Contains("Exception"));
             Assert.Equal(0, b.Game.questBlockDic.Count(x => x.Key == MyData.Data.eBlockKind.BlockMaterial && x.Value == 0));
 
             b.UI.stageClearDialog.OnNextButtonDown();

@@ -46,6 +46,7 @@ namespace EveryPang.Tests.InGame
             Assert.Equal("STAGE 18", b.UI.stageFailDialog.titleLabel.text);
 
             Assert.True(b.Run(() => b.UI.stageFailDialog.isEnableSelectable, 300));
+            Assert.DoesNotContain(b.Errors, e => e.Contains("Exception"));
             b.UI.stageFailDialog.OnCloseButtonDown();
             b.BackOnMap();
         }
