@@ -1,6 +1,7 @@
 // Headless Unity engine stand-in: builds objects from script class names (prefab text files, scene objects)
 // and fills their serialized fields as a saved prefab would have them: a field of a concrete Component or
-// GameObject type gets a blank child object carrying that component, strings "", arrays and lists empty,
+// GameObject type gets a blank child object carrying that component (one hidden from the inspector stays null:
+// nobody set it), strings "", arrays and lists empty,
 // [Serializable] classes an instance, art assets a blank placeholder. Depth-limited, no type twice on a path.
 // A prefab text file may add what a saved view holds beyond that (element counts, prefab references, scripts, children).
 using System;
@@ -60,6 +61,7 @@ namespace UnityEngine
         // "<field path> = <Class> ..., <Class> ...": an array or list field of these elements (each as above).
         // "<object path>/<name> = [@<Resources path> | <Class> ...]": a child <name> of that object: blank, a copy of
         // that prefab, or carrying these scripts; "= &<object path>": that object of this prefab, moved there.
+        // "<object path>/<name>.<target> = <value>": a line as above for that child (its field paths and references from it).
         // A field path is field names from the root's scripts joined by '.', "name[i]" for an element; an object path
         // is a field path (empty: the root) and then child names, each after a '/'.
         static void Set(GameObject root, string prefab, string line)
@@ -67,6 +69,14 @@ namespace UnityEngine
             int eq = line.IndexOf('=');
             string target = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
             int slash = target.LastIndexOf('/');
+            int dot = slash < 0 ? -1 : target.IndexOf('.', slash);
+            if (dot >= 0)
+            {
+                GameObject go = FindObject(root, target.Substring(0, dot));
+                if (go == null) Debug.LogWarning("Prefab " + prefab + ": no object " + target.Substring(0, dot));
+                else Set(go, prefab, target.Substring(dot + 1) + " = " + value);
+                return;
+            }
             if (slash >= 0)
             {
                 GameObject parent = FindObject(root, target.Substring(0, slash));
@@ -276,6 +286,7 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields.Of(target.GetType()))
             {
                 if (f.DeclaringType.Assembly == s_Stubs || f.FieldType.IsValueType || f.GetValue(target) != null) continue;
+                if (typeof(Object).IsAssignableFrom(f.FieldType) && f.IsDefined(typeof(HideInInspector), false)) continue;
                 object v = MakeValue(f.FieldType, f.Name, owner, depth, path);
                 if (v != null) f.SetValue(target, v);
             }
