@@ -141,6 +141,22 @@ namespace EveryPang.Tests.Shop
         }
 
         [Fact]
+        public void SpecialPieceShowsItsDescription()
+        {
+            Start(u => u.Pieces[204101] = "10000000000000000000"); // 204101's pieces are special (piece_kind 2)
+            var screen = Main<muCharacter>(eOutGameMainUIType.MU_Character);
+            screen.OnClickPuzzleList(true);
+            EngineHost.RunFrames(10);
+            screen.GetComponentsInChildren<CharacterItem>().First(i => i.CharacterMIDX == 204101).OnClickItem();
+            EngineHost.RunFrames(10);
+
+            ((suCharacterPuzzle)UI.CurSubUI_).GetComponentsInChildren<uPuzzleItem>().First(p => p.puzzleIcon.gameObject.activeSelf).OnClick();
+            EngineHost.RunFrames(10);
+
+            Assert.Equal(eOutGamePopUpUIType.POP_SpecialPuzzleDesc, UI.CurPopUpUI_.GetUIType());
+        }
+
+        [Fact]
         public void UserCharListShowsMyCharacters()
         {
             Start(u => AddCharacter(u, 203101));

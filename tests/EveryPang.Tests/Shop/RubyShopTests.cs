@@ -152,5 +152,34 @@ namespace EveryPang.Tests.Shop
             shop = Popup<suRubyShop>(eOutGamePopUpUIType.POP_RubyShop);
             Assert.Contains(shop.GetComponentsInChildren<MonthlyPackageItem>(), i => i.cachedPriceTable.product_id == 510101);
         }
+
+        [Fact]
+        public void MonthlyPassDailyRubiesShowOnTheMapTheNextDay()
+        {
+            Start(u => { });
+            var shop = Popup<suRubyShop>(eOutGamePopUpUIType.POP_RubyShop);
+            StandInStore.PayNextPurchase(true);
+            shop.GetComponentsInChildren<MonthlyPackageItem>().First(i => i.cachedPriceTable.product_id == 510101).OnClickItem();
+            EngineHost.RunFrames(30);
+
+            // the next day the app starts again: the map's opening popups, closed as a player does, up to the pass's daily reward
+            DateTime tomorrow = DateTime.UtcNow.AddDays(1);
+            Server.Clock = () => tomorrow;
+            Restart(false);
+            uOutGamePopUpUIBase pressed = null;
+            Until(() =>
+            {
+                if (UI.CurPopUpUI_ is popMonthlyGet)
+                    return true;
+                if (UI.CurPopUpUI_ != null && UI.CurPopUpUI_ != pressed)
+                    (pressed = UI.CurPopUpUI_).OnClickClose();
+                return false;
+            }, "POP_MonthlyGet");
+
+            // day 2 of the pass: its 10 rubies in the mailbox
+            var got = (popMonthlyGet)UI.CurPopUpUI_;
+            Assert.StartsWith(string.Format(StringLocalUtil.GetStrTable("store_daily_ruby_03"), 2), got.descriptionLabel.text);
+            Assert.Contains(UserInfoManager.Instance.MailInfo.giftMailList, m => m.recievedInfo_.goods_type == (int)eGoodsType.Ruby && m.recievedInfo_.goods_vol == 10);
+        }
     }
 }

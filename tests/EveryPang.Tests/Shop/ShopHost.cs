@@ -32,15 +32,17 @@ namespace EveryPang.Tests.Shop
             ScreensHost.CloseMapPopups();
         }
 
-        /// <summary>The app starts again (AppController.ResetApp): the returning user's login reads the server's state.</summary>
-        public static void Restart()
+        /// <summary>The app starts again (AppController.ResetApp): the returning user's login reads the server's state;
+        /// the map's arrival popups are closed unless the test looks at them.</summary>
+        public static void Restart(bool closePopups = true)
         {
             OutGameUIManager before = UI;
             AppController.Instance.ResetApp();
             Until(() => UI != null && UI != before, "the restart");
             ScreensHost.RunUntilMainUI<muMainMenu>();
             EngineHost.RunFrames(60);
-            ScreensHost.CloseMapPopups();
+            if (closePopups)
+                ScreensHost.CloseMapPopups();
         }
 
         public static Character AddCharacter(UserState u, int midx)
