@@ -151,6 +151,15 @@ namespace EveryPang.Tests.Shop
             Assert.Equal(30, User.Mails.Count(m => m.GoodsType == (int)eGoodsType.Ruby && m.GoodsVol == 10));
             shop = Popup<suRubyShop>(eOutGamePopUpUIType.POP_RubyShop);
             Assert.Contains(shop.GetComponentsInChildren<MonthlyPackageItem>(), i => i.cachedPriceTable.product_id == 510101);
+
+            // a running pass is not on sale: the second pass bought, the shop (back from the notice) offers it no more
+            StandInStore.PayNextPurchase(true);
+            shop.GetComponentsInChildren<MonthlyPackageItem>().First(i => i.cachedPriceTable.product_id == 510102).OnClickItem();
+            EngineHost.RunFrames(30);
+            UI.ClosePopUpUI();
+            EngineHost.RunFrames(10);
+            Assert.True(shop.gameObject.activeInHierarchy);
+            Assert.DoesNotContain(shop.GetComponentsInChildren<MonthlyPackageItem>(), i => i.cachedPriceTable.product_id == 510102);
         }
     }
 }

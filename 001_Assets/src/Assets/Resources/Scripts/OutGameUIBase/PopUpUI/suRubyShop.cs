@@ -140,9 +140,9 @@ namespace EveryPang.OutGame
                 cachedPackageList = new List<mst_product_set>();
                 for (int i = 0; i < list_set.Length; i++)
                 {
-                    if (list_set[i].product_id == 500101 && UserInfoManager.Instance.MonthlyInfo.cachedMonthlyData.end_time_2 != -1)
+                    if (list_set[i].product_id == 510101 && UserInfoManager.Instance.MonthlyInfo.cachedMonthlyData.end_time_2 != -1)
                         continue;
-                    else if (list_set[i].product_id == 500102 && UserInfoManager.Instance.MonthlyInfo.cachedMonthlyData.end_time != -1)
+                    else if (list_set[i].product_id == 510102 && UserInfoManager.Instance.MonthlyInfo.cachedMonthlyData.end_time != -1)
                         continue;
                     cachedPackageList.Add(list_set[i]);
                 }
