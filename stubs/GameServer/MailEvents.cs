@@ -77,11 +77,10 @@ namespace EveryPang.GameServer
                 UserState u = r.User;
                 var g = new Gain();
                 var a = new JsonObject();
-                var rows = Master.Table("MST_DAILY_REWARD").OrderBy(x => x.I("id")).ToList();
-                if (u.DailyDate != r.Now.Date && rows.Count > 0)
+                // every day the row 1 that the client's popLoginReward shows
+                Row reward = Master.Find("MST_DAILY_REWARD", "id", 1);
+                if (u.DailyDate != r.Now.Date && reward != null)
                 {
-                    Row reward = rows[u.DailyDay % rows.Count];
-                    u.DailyDay++;
                     u.DailyDate = r.Now.Date;
                     MailGoods(u, r.Now, MailMsg.DailyLogin, reward, g);
                     a["type"] = AttendanceReceived;

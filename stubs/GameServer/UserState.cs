@@ -87,7 +87,7 @@ namespace EveryPang.GameServer
         public List<Mail> Mails = new List<Mail>();
         public int NextMailSeq = 1;
         public HashSet<string> OnceRewards = new HashSet<string>();
-        public int AttendanceEvent, AttendanceDay, DailyDay;
+        public int AttendanceEvent, AttendanceDay;
         public DateTime AttendanceDate = DateTime.MinValue, DailyDate = DateTime.MinValue;
 
         // settings

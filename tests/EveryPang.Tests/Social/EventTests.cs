@@ -63,6 +63,7 @@ namespace EveryPang.Tests.Social
             Assert.Equal("+" + reward.I("goods_vol").ToString("N0"), Field<UILabel>(login, "itemName_").text);
             Assert.Equal(2, u.Mails.Count(m => m.MsgIdx == 851));
             Mail loginMail = u.Mails.Where(m => m.MsgIdx == 851).OrderBy(m => m.Seq).Last();
+            Assert.Equal((reward.I("goods_type"), reward.I("goods_vol")), (loginMail.GoodsType, loginMail.GoodsVol));
             Assert.Contains(UserInfoManager.Instance.MailInfo.giftMailList, m => m.recievedInfo_.seq == loginMail.Seq);
             Close(login);
             Settle();
