@@ -1,6 +1,7 @@
 // Stands in for the Facebook SDK for Unity (Facebook.Unity): no Facebook here. Init succeeds (it is local);
 // the player is not logged in, and a login answers cancelled, unless a test logs in through the stand-in-only
-// members: FB.StandInUserId = "<id>" makes the next logins succeed as that user; FB.StandInGraph["/me/friends"] =
+// members: FB.StandInUserId = "<id>" makes the next logins succeed as that user (the sign-in stand-in's Facebook
+// login signs in that user too); FB.StandInGraph["/me/friends"] =
 // "<json>" is what the Graph API answers for that path (without the query) while logged in, else an error;
 // FB.StandInRequestTo lists the friends an app request dialog picks (null: the dialog is cancelled).
 // Answers come inline, on the caller's thread.

@@ -174,6 +174,8 @@ namespace EveryPang.GameServer
             }
             u.IdpId = r.S("idpid");
             u.IdpCode = r.S("idpcode");
+            if (u.IdpCode == "facebook")
+                u.FbId = u.IdpId;
             if (r.S("fb_name").Length > 0)
                 u.Nick = r.S("fb_name");
             u.PicUrl = r.S("fb_pic_url");
@@ -209,6 +211,8 @@ namespace EveryPang.GameServer
             }
             u.IdpId = r.S("idpid");
             u.IdpCode = r.S("idpcode");
+            if (u.IdpCode == "facebook")
+                u.FbId = u.IdpId;
             JsonObject a = LoginAnswer(r, u);
             a["change_flag"] = changed;
             a["idpstatus"] = u.IdpStatus;

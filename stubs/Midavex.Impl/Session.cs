@@ -167,6 +167,9 @@ namespace Midavex.Impl
         /// <summary>The IdP account of userId, or (no userId) the one signed in on this device; a new one when there is none.</summary>
         private static IdpAccount Account(DeviceRecord d, string idpCode, string userId)
         {
+            // Facebook signs in the Facebook user of this phone (the Facebook stand-in's), when it has one
+            if (userId == null && idpCode == "Facebook")
+                userId = Facebook.Unity.FB.StandInUserId;
             IdpAccount account = userId != null
                 ? NZState.accounts.FirstOrDefault(a => a.idpCode == idpCode && a.userId == userId)
                 : (d.signedIn.ContainsKey(idpCode) ? d.signedIn[idpCode] : null);

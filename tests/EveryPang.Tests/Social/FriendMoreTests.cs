@@ -3,6 +3,7 @@ using System.Linq;
 using EveryPang.GameServer;
 using EveryPang.ObnenixPlatform;
 using EveryPang.OutGame;
+using EveryPang.Tests.Sdk;
 using Midavex.SDK;
 using UnityEngine;
 using Xunit;
@@ -75,16 +76,19 @@ namespace EveryPang.Tests.Social
         [Fact]
         public void Friends_FacebookHearts_SendToTheFriendsWhoPlay_ThenWaitForTheCoolTime()
         {
+            // the friend's phone signs in with its Facebook user; its game login sends that IdP account's id
+            Facebook.Unity.FB.StandInUserId = "fb-friend-2";
+            KGLocalPlayer friendPhone = SdkHost.LogIn("friend-phone", KGIdpCode.Facebook, newWorld: true);
             UserState friend = null;
-            UserState me = OnMap("fb-phone", PlatformManager.eLoginType.Facebook, arrange: () =>
+            UserState me = OnMap("fb-phone", PlatformManager.eLoginType.Facebook, newWorld: false, arrange: () =>
             {
                 Facebook.Unity.FB.StandInUserId = "fb-me";
                 Facebook.Unity.FB.StandInGraph["/me/friends"] =
                     "{\"data\":[{\"id\":\"fb-friend-2\",\"name\":\"Friend Two\",\"picture\":{\"data\":{\"url\":\"\",\"is_silhouette\":\"true\"}}}]}";
-                friend = PlaysOnServer("fb-friend-player", "fb-friend-2", "facebook", "Friend Two");
-                friend.FbId = "fb-friend-2";
+                friend = PlaysOnServer(friendPhone.playerId, friendPhone.idpProfile.idpUserId, "facebook", "Friend Two");
             });
-            // the login's friend steps: the Facebook friends (graph /me/friends) who play here
+            // the login's friend steps: the Facebook friends (graph /me/friends) who play here, by the Facebook id of their login
+            Assert.Equal("fb-me", me.FbId);
             Assert.Contains(friend.Uid, me.Friends);
 
             var pop = Assert.IsType<suFriend>(UI.OpenPopUpUI(eOutGamePopUpUIType.POP_Friend,
@@ -121,7 +125,7 @@ namespace EveryPang.Tests.Social
             Assert.True(Pump(() => me.Invites.Any(kv => kv.Key == "fb-friend-1")));
 
             // the friend joins; the first invite reward
-            Server.CreateUser("fb-friend-player", "facebook").FbId = "fb-friend-1";
+            PlaysOnServer("fb-friend-player", "fb-friend-1", "facebook", "Friend One");
             var first = Server.Master.Table("MST_INVITE_REWARD").OrderBy(r => r.I("id")).First();
             int before = me.GetGoods(first.I("goods_type"));
             int infos = Sent("cs_friend_invite_reward_info"); // the login's INVITEFRIEND step asked once
