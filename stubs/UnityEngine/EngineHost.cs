@@ -1,5 +1,5 @@
 // Headless Unity engine stand-in: EngineHost, the host API the Player and the tests drive the engine with
-// (Unity has no such class; the contract is /work/tools/ENGINEHOST.md).
+// (Unity has no such class; README.md, Stand-ins, describes it).
 using System;
 using System.Collections.Generic;
 
