@@ -89,9 +89,9 @@ namespace EveryPang.Tests.InGame
         }
     
         // Stage 14 (remove hypnosis): before the first touch two spiders weave webs over their area; after a turn the
-        // turret shoots rocks at its target, the dog with a rock count turns to stone, the hypnotics device hypnotises a
-        // block beside it (one more to remove); matching the hypnotised block takes the hypnosis off, and with none left
-        // the device hypnotises again.
+        // turret shoots rocks at its target, the dog with a rock count turns to stone, the hypnotised block beside the
+        // hypnotics device hypnotises a block beside it (one more to remove); matching a hypnotised block takes the
+        // hypnosis off, and with none left the stage is cleared.
         [Fact]
         public void G7_Obstacles_BetweenTurns_SpiderWebTurretRockBlockHypnosis()
         {
@@ -102,22 +102,27 @@ namespace EveryPang.Tests.InGame
             Assert.IsType<DummyTurret>(b.Cell(8, 5).linkDummy);
             Assert.True(b.Cell(4, 6).linkBlock.blockInfo.rocksFlag);
             Assert.Equal(1, b.MissionLeft);
-            Assert.Empty(SkinHypnosis.hypnosisList);
+            Assert.IsType<SkinHypnosis>(Assert.Single(SkinHypnosis.hypnosisList));
 
             b.Swap(7, 8, 7, 9);
             Assert.IsType<DummyRocks>(b.Cell(4, 2).linkDummy);
             Assert.Equal(BlockInfo.Type.ROCKS, b.Type(4, 6));
-            Assert.IsType<SkinHypnosis>(b.Cell(1, 8).linkSkin);
+            Assert.IsType<SkinHypnosis>(b.Cell(1, 7).linkSkin);
             Assert.Equal(2, b.MissionLeft);
             Assert.Equal(2, b.Count(c => c.linkFront is FrontSpiderWeb));
 
-            // the hypnotised chick matched with two more: the hypnosis goes (the chick stays); with none left, the
-            // device hypnotises it again
+            // the hypnotised chick matched with two more: the hypnosis goes (the chick stays); freeing the
+            // rest clears the stage
             b.Swap(3, 7, 3, 8);
             Assert.Equal(1, Kind(b, eBlockKind.Hypnosis));
             Assert.Equal(BlockInfo.Type.HOOD, b.Type(1, 8));
-            Assert.IsType<SkinHypnosis>(b.Cell(1, 8).linkSkin);
-            Assert.Equal(2, b.MissionLeft);
+            Assert.Null(b.Cell(1, 8).linkSkin);
+            Assert.Equal(1, b.MissionLeft);
+            while (b.Turn > 0 && b.Game.state != GameManager.State.SUCCESS)
+                if (!b.SwapLining((c, moved) => c.linkSkin is SkinHypnosis))
+                    b.SwapHint();
+            Assert.Equal(GameManager.State.SUCCESS, b.Game.state);
+            Assert.Equal(0, b.MissionLeft);
         }
     }
 }
