@@ -116,6 +116,9 @@ namespace EveryPang.Tests.Shop
             Assert.Equal(1, Sent("cs_package_starter_buy", from));
             Assert.Contains(500201, User.Bought);
             Assert.Contains(User.Mails, m => m.GoodsType == (int)eGoodsType.Gold && m.GoodsVol == 5000);
+            UI.ClosePopUpUI();
+            EngineHost.RunFrames(10);
+            Assert.True(shop.gameObject.activeInHierarchy);
             Assert.DoesNotContain(shop.GetComponentsInChildren<PackageItem>(), i => i.cachedPriceTable.product_id == 500201);
 
             // the server refuses a second payload for it
