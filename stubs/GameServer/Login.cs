@@ -172,10 +172,7 @@ namespace EveryPang.GameServer
                 r.User = u;
                 return new JsonObject { ["uid"] = u.Uid, ["idpstatus"] = 1 };
             }
-            u.IdpId = r.S("idpid");
-            u.IdpCode = r.S("idpcode");
-            if (u.IdpCode == "facebook")
-                u.FbId = u.IdpId;
+            SetIdp(u, r);
             if (r.S("fb_name").Length > 0)
                 u.Nick = r.S("fb_name");
             u.PicUrl = r.S("fb_pic_url");
@@ -209,14 +206,20 @@ namespace EveryPang.GameServer
             {
                 u.PlayerId = playerId;
             }
-            u.IdpId = r.S("idpid");
-            u.IdpCode = r.S("idpcode");
-            if (u.IdpCode == "facebook")
-                u.FbId = u.IdpId;
+            SetIdp(u, r);
             JsonObject a = LoginAnswer(r, u);
             a["change_flag"] = changed;
             a["idpstatus"] = u.IdpStatus;
             return a;
+        }
+
+        /// <summary>The IdP account the login carries; a Facebook one is also the Facebook id that friends are matched by.</summary>
+        static void SetIdp(UserState u, Req r)
+        {
+            u.IdpId = r.S("idpid");
+            u.IdpCode = r.S("idpcode");
+            if (u.IdpCode == "facebook")
+                u.FbId = u.IdpId;
         }
 
         /// <summary>Issues a new ukey (none for a withdrawn account) and answers the account's state.</summary>

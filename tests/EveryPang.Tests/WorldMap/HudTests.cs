@@ -14,12 +14,15 @@ namespace EveryPang.Tests.WorldMap
             var s = WorldMapSession.Start(x => x.NoTutorials());
             var ui = OutGameUIManager.Instance;
             Transform[] hud = WorldMapSession.MainMenu.GetComponentsInChildren<Transform>(true);
+            void Tap(string button) => hud.Single(t => t.name == button).gameObject.SendMessage("OnClick");
+            uTopPriceHud Hud(string goods) => hud.Single(t => t.name == goods).GetComponent<uTopPriceHud>();
 
-            // uOpenSubUIBtn: NGUI sends the tap to the button's UIEventTrigger
-            foreach (var (button, screen) in new[] { ("MailBtn", eOutGameSubUIType.SU_Mail), ("OptionBtn", eOutGameSubUIType.SU_Option),
-                ("LuckyCapsuleBtn", eOutGameSubUIType.SU_LuckyCapsule) })
+            // uOpenSubUIBtn: NGUI sends the tap to the button's UIEventTrigger; uTopPriceHud: gold charge (a sub screen)
+            foreach (var (tap, screen) in new (System.Action, eOutGameSubUIType)[] {
+                (() => Tap("MailBtn"), eOutGameSubUIType.SU_Mail), (() => Tap("OptionBtn"), eOutGameSubUIType.SU_Option),
+                (() => Tap("LuckyCapsuleBtn"), eOutGameSubUIType.SU_LuckyCapsule), (() => Hud("GoldHud").OnclickHud(), eOutGameSubUIType.SU_GoldCharge) })
             {
-                hud.Single(t => t.name == button).gameObject.SendMessage("OnClick");
+                tap();
                 s.Settle();
                 Assert.Equal(screen, ui.CurSubUI_.GetUIType());
                 ui.CurSubUI_.OnClickClose();
@@ -27,24 +30,17 @@ namespace EveryPang.Tests.WorldMap
                 Assert.Null(ui.CurSubUI_);
             }
 
-            // uTopPriceHud: heart charge, ruby shop (popups) and gold charge (a sub screen)
-            hud.Single(t => t.name == "HeartHud").GetComponent<uTopPriceHud>().OnclickHud();
-            s.Settle();
-            Assert.Equal(eOutGamePopUpUIType.POP_HeartCharge, ui.CurPopUpUI_.GetUIType());
-            s.CloseStartPopups();
-            hud.Single(t => t.name == "RubyHud").GetComponent<uTopPriceHud>().OnclickHud();
-            s.Settle();
-            Assert.Equal(eOutGamePopUpUIType.POP_RubyShop, ui.CurPopUpUI_.GetUIType());
-            s.CloseStartPopups();
-            hud.Single(t => t.name == "GoldHud").GetComponent<uTopPriceHud>().OnclickHud();
-            s.Settle();
-            Assert.Equal(eOutGameSubUIType.SU_GoldCharge, ui.CurSubUI_.GetUIType());
-            ui.CurSubUI_.OnClickClose();
-            s.Settle();
-            Assert.Null(ui.CurSubUI_);
+            // uTopPriceHud: heart charge and ruby shop (popups)
+            foreach (var (goods, popup) in new[] { ("HeartHud", eOutGamePopUpUIType.POP_HeartCharge), ("RubyHud", eOutGamePopUpUIType.POP_RubyShop) })
+            {
+                Hud(goods).OnclickHud();
+                s.Settle();
+                Assert.Equal(popup, ui.CurPopUpUI_.GetUIType());
+                s.CloseStartPopups();
+            }
 
             // uOpenMainUIBtn: the characters screen
-            hud.Single(t => t.name == "CharacterBtn").gameObject.SendMessage("OnClick");
+            Tap("CharacterBtn");
             Assert.True(s.Run(() => ui.CurMainUI_ is muCharacter), "MU_Character");
         }
     }
