@@ -27,12 +27,12 @@ namespace EveryPang.OutGame
 
 		public virtual void OnBeforeClosed(OutGameUIOptionBase _optionBase = null)
 		{
-			openOption_ = _optionBase;
+			closeOption_ = _optionBase;
 		}
 
 		public virtual void OnClosed(OutGameUIOptionBase _optionBase = null)
 		{
-			openOption_ = _optionBase;
+			closeOption_ = _optionBase;
 		}
 
 		public virtual eOutGameMainUIType GetUIType()
