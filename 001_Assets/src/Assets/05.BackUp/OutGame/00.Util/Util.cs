@@ -125,8 +125,8 @@ namespace EveryPang.OutGame
 			//시분초 부분을 다시 스플릿 해줌.
 			string[] hours = splits[1].Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
 
-			_dateString = splits[0];			//이 시점의 sprits는 연월일.			
-			_hourString = hours[0];	//hours[0] = 시
+			_dateString = _date.ToShortDateString();			//연월일.			
+			_hourString = _date.Hour.ToString();	//시 (24시간제)
 		}
 		#endregion
 
