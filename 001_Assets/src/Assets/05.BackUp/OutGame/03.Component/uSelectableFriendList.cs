@@ -36,7 +36,8 @@ namespace EveryPang.OutGame
 			}
 			else
 			{
-                SelectedFriendInfoList.Clear();
+                if(SelectedFriendInfoList != null)
+                    SelectedFriendInfoList.Clear();
 			}
 		}
 
@@ -59,7 +60,7 @@ namespace EveryPang.OutGame
 
 		private void OnUpdatedScrollView(Transform _scrollViewElement, int _index)
 		{
-			if(_index < 0 || _index >= totalFriendList_.Count * 0.5f)
+			if(_index < 0 || _index >= TotalFriendList.Count * 0.5f)
 			{
 				_scrollViewElement.gameObject.SetActive(false);
 				return;
