@@ -71,7 +71,7 @@ namespace DG.Tweening
 
         static bool Running(Tween t, object targetOrId)
         {
-            return t.active && t.parent == null && !t.completed && ReferenceEquals(t.target, targetOrId);
+            return t.active && t.parent == null && !t.completed && (ReferenceEquals(t.target, targetOrId) || ReferenceEquals(t.id, targetOrId));
         }
 
         public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
@@ -212,6 +212,12 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t.delay = delay;
+            return t;
+        }
+
+        public static T SetId<T>(this T t, object id) where T : Tween
+        {
+            t.id = id;
             return t;
         }
 

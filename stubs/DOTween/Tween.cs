@@ -19,6 +19,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal object target;
+        internal object id;
         internal float delay;
         internal float duration;
         internal Ease ease = Ease.OutQuad;

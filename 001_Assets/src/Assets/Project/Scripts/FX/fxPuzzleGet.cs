@@ -142,7 +142,7 @@ namespace EveryPang.OutGame
                 StopCoroutine(corutine);
                 corutine = null;
             }
-            DG.Tweening.DOTween.Clear(true);
+            DG.Tweening.DOTween.Kill(this);
         }
 
         void OnDisable()
@@ -152,7 +152,7 @@ namespace EveryPang.OutGame
                 StopCoroutine(corutine);
                 corutine = null;
             }
-            DG.Tweening.DOTween.Clear(true);
+            DG.Tweening.DOTween.Kill(this);
         }
 
         public override void PlayFx()
@@ -173,7 +173,7 @@ namespace EveryPang.OutGame
             {
                 StopCoroutine(corutine);
             }
-            DG.Tweening.DOTween.Clear(true);
+            DG.Tweening.DOTween.Kill(this);
             SoundManager.Instance.StopFXAll();
             PlayRestoreFX();
         }
@@ -242,9 +242,9 @@ namespace EveryPang.OutGame
             puzzleHoleFx.SetActive(true);
             rootpos.transform.localPosition = Vector3.down * 470f;
 
-            rootpos.transform.DOLocalMoveY(270f, showpuzzleduration).SetEase(Ease.InOutExpo);
+            rootpos.transform.DOLocalMoveY(270f, showpuzzleduration).SetEase(Ease.InOutExpo).SetId(this);
             commonPuzzle.transform.localScale = Vector3.zero;
-            commonPuzzle.transform.DOScale(1f, showpuzzleduration).SetEase(Ease.InOutExpo);
+            commonPuzzle.transform.DOScale(1f, showpuzzleduration).SetEase(Ease.InOutExpo).SetId(this);
 
             yield return new WaitForSeconds(showpuzzleduration*0.5f);
             clipingPanel.clipping = UIDrawCall.Clipping.None;
@@ -273,6 +273,7 @@ namespace EveryPang.OutGame
             seq.Insert(1.2f,circlealpha); 
             seq.Insert(0.3f,puzzlealpha); 
             seq.SetDelay(0.5f);
+            seq.SetId(this);
 
             yield return seq.WaitForCompletion();
 
@@ -290,11 +291,11 @@ namespace EveryPang.OutGame
 
             float uitweenduration = 0.5f;
 
-            yield return rootpos.transform.DOLocalMoveY(Screen.height, uitweenduration).SetEase(Ease.InOutExpo).WaitForCompletion();
+            yield return rootpos.transform.DOLocalMoveY(Screen.height, uitweenduration).SetEase(Ease.InOutExpo).SetId(this).WaitForCompletion();
             puzzleHoleFx.SetActive(false);
             yield return new WaitForEndOfFrame();
-            rootUI.transform.DOScale(1f, uitweenduration).SetDelay(0.2f);
-            yield return rootUI.transform.DOLocalMove(Vector3.zero, uitweenduration).SetEase(Ease.OutExpo).SetDelay(0.5f).WaitForCompletion();
+            rootUI.transform.DOScale(1f, uitweenduration).SetDelay(0.2f).SetId(this);
+            yield return rootUI.transform.DOLocalMove(Vector3.zero, uitweenduration).SetEase(Ease.OutExpo).SetDelay(0.5f).SetId(this).WaitForCompletion();
         }
 
         IEnumerator ApprochPuzzle()
@@ -311,21 +312,21 @@ namespace EveryPang.OutGame
             yield return DOTween.To(() => spinedelta, (x) => spinedelta = x, duration, duration).OnUpdate(() =>
             {
                 rootpos.transform.localPosition =  Evdanix.Util.GetSplineCurve(_point1,startPos,endPos,_point2,spinedelta / duration);
-            }).WaitForCompletion();
+            }).SetId(this).WaitForCompletion();
 
             puzzleInfFx.SetActive(true);
             SoundManager.Instance.PlayFx("item-use", false);
             fxPuzzles[0].puzzleIcon.alpha = 1f;
-            fxPuzzles[0].transform.DOScale(2.1f, 0.5f);
-            DOTween.To(() => fxPuzzles[0].puzzleIcon.alpha, (x) => fxPuzzles[0].puzzleIcon.alpha = x, 0f, 0.5f);
+            fxPuzzles[0].transform.DOScale(2.1f, 0.5f).SetId(this);
+            DOTween.To(() => fxPuzzles[0].puzzleIcon.alpha, (x) => fxPuzzles[0].puzzleIcon.alpha = x, 0f, 0.5f).SetId(this);
 
             fxPuzzles[1].puzzleIcon.alpha = 1f;
-            fxPuzzles[1].transform.DOScale(2.1f, 0.5f).SetDelay(0.1f);
-            DOTween.To(() => fxPuzzles[1].puzzleIcon.alpha, (x) => fxPuzzles[1].puzzleIcon.alpha = x, 0f, 0.5f).SetDelay(0.1f);
+            fxPuzzles[1].transform.DOScale(2.1f, 0.5f).SetDelay(0.1f).SetId(this);
+            DOTween.To(() => fxPuzzles[1].puzzleIcon.alpha, (x) => fxPuzzles[1].puzzleIcon.alpha = x, 0f, 0.5f).SetDelay(0.1f).SetId(this);
 
             fxPuzzles[2].puzzleIcon.alpha = 1f;
-            fxPuzzles[2].transform.DOScale(2.1f, 0.5f).SetDelay(0.2f);
-            DOTween.To(() => fxPuzzles[2].puzzleIcon.alpha, (x) => fxPuzzles[2].puzzleIcon.alpha = x, 0f, 0.5f).SetDelay(0.2f)
+            fxPuzzles[2].transform.DOScale(2.1f, 0.5f).SetDelay(0.2f).SetId(this);
+            DOTween.To(() => fxPuzzles[2].puzzleIcon.alpha, (x) => fxPuzzles[2].puzzleIcon.alpha = x, 0f, 0.5f).SetDelay(0.2f).SetId(this)
                 .OnComplete(() => {
                     puzzleInfFx.SetActive(false);
                 });
