@@ -159,7 +159,7 @@ namespace EveryPang.Game
                 else if(item_count == 1)
                 {
                     _addItemArray = new int[1];
-                    _addItemArray[0] = _mstItemAddTurn.item2_price;                    
+                    _addItemArray[0] = ((Data.eGoodsType)_mstItemAddTurn.item2_type == Data.eGoodsType.None) ? _mstItemAddTurn.item3_price : _mstItemAddTurn.item2_price;
                     buyButton.transform.localPosition = new Vector3(-80.0f, -160.0f, 0.0f);
                     plusIcon.SetActive(true);
                     plusIcon.transform.localPosition = new Vector3(48.0f, -160.0f, 0.0f);
@@ -170,6 +170,7 @@ namespace EveryPang.Game
                 }
                 else
                 {
+                    _addItemArray = null;
                     buyButton.transform.localPosition = new Vector3(0.0f, -160.0f, 0.0f);
                     plusIcon.SetActive(false);
                     itemRoot.SetActive(false);
