@@ -68,7 +68,7 @@ namespace EveryPang.OutGame
             {
                 UnityEngine.Object.Destroy(this.instanceChar.gameObject);
             }
-            GameObject obj2 = ResourceManager.Instance.InstantiateSpin(UserInfoManager.Instance.SelectCharMIDX, 0, "UI");
+            GameObject obj2 = ResourceManager.Instance.InstantiateSpin(character.id, 0, "UI");
             obj2.transform.SetParent(this.selectCharRoot);
             obj2.transform.localPosition = Vector3.zero;
             obj2.transform.localScale = Vector3.one;
