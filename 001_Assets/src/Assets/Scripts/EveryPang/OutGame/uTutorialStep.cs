@@ -176,7 +176,7 @@ namespace EveryPang.OutGame
 
         private void SkipDialogueTextEffect()
         {
-            string strDialogue = StringLocalUtil.GetStrTable(this.stepTableInfo_.dialogue_id);
+            string strDialogue = StringLocalUtil.GetStrTable(this.stepTableInfo_.dialogue_id).Replace("\\n", "\n");
             if (coDialgueTextEffect_ != null)
             {
                 StopCoroutine(coDialgueTextEffect_);
