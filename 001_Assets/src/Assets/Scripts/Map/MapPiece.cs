@@ -215,9 +215,10 @@ public class MapPiece : MonoBehaviour
             restorableBuildingList.Add(restorableBuilding);
         }
 
-        mapChapterLock = go.GetComponent<MapChapterLock>();
-        if (mapChapterLock != null)
+        MapChapterLock chapterLock = go.GetComponent<MapChapterLock>();
+        if (chapterLock != null)
         {
+            mapChapterLock = chapterLock;
             mapChapterLock.Init();
         } 
         return go;
