@@ -413,12 +413,12 @@ namespace EveryPang.OutGame
 
                 nextOpenUi = cachedUITable[key] as uOutGameMainUIBase;
 
+                bool reloadSameUI = false;
                 if (CurMainUI_ != null)
                 {
                     if(_uiType == CurMainUI_.GetUIType())
                     {
-                        DestroyImmediate(CurMainUI_.gameObject);
-                        cachedUITable.Remove(key);
+                        reloadSameUI = true;
                     }
                     else
                     {
@@ -433,6 +433,23 @@ namespace EveryPang.OutGame
                     CurMainUI_ = null;
                     currentActiveMainUI.gameObject.SetActive(false);
                     currentActiveMainUI.OnClosed(currentActiveMainUI.CloseOption);
+
+                    if (reloadSameUI)
+                    {
+                        DestroyImmediate(currentActiveMainUI.gameObject);
+                        cachedUITable.Remove(key);
+                        nextOpenUi = null;
+                        if (uiPrefab == null)
+                        {
+                            uiPrefab = ResourceManager.Instance.LoadUIPrefab(uiPrefabDirectoryFullPath_ + _uiType.ToString()) as GameObject;
+                        }
+                        if (uiPrefab != null)
+                        {
+                            GameObject reloadedUiObj = NGUITools.AddChild(outGameMainUIRoot_.gameObject, uiPrefab) as GameObject;
+                            cachedUITable.Add(key, reloadedUiObj.GetComponent<uOutGameUIBase>());
+                            nextOpenUi = cachedUITable[key] as uOutGameMainUIBase;
+                        }
+                    }
                 }
 
                 if (nextOpenUi != null)
@@ -1011,6 +1028,16 @@ namespace EveryPang.OutGame
 
                             imagePopup.onClosed_ = closedAction;
                         }
+                        else if (_onClose != null)
+                        {
+                            _onClose();
+                        }
+                    }
+                    break;
+                default:
+                    if (_onClose != null)
+                    {
+                        _onClose();
                     }
                     break;
             }
