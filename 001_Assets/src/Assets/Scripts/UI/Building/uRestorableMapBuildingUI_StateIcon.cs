@@ -24,6 +24,7 @@ public class uRestoreStateIcon : MonoBehaviour
     {
         lackMaterial.SetActive(false);
         lackGoldMedal.SetActive(false);
+        buildComplete.SetActive(false);
 
         switch (state_)
         {
@@ -32,6 +33,9 @@ public class uRestoreStateIcon : MonoBehaviour
                 break;
             case State.LACK_GOLD_MEDAL:
                 lackGoldMedal.SetActive(true);
+                break;
+            case State.BUILD_COMPLETE:
+                buildComplete.SetActive(true);
                 break;
             default:
                 {
