@@ -175,6 +175,8 @@ namespace EveryPang.OutGame
         {
             alreadyGotResourceCount_ = 0;
             alreadyGotMedal_ = 0;
+            newGotResourceCount_ = 0;
+            newGotGoldMedal_ = 0;
             var lastOpenedStageID = UserInfoManager.Instance.UserInfo.stageInfo_.lastOpenedStageID_;
             var clearedStageID = lastOpenedStageID - 1;
 
