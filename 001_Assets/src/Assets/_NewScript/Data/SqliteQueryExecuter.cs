@@ -62,14 +62,22 @@ namespace MyData.Data
         public void Execute(string _query, string _data)
         {
             Execute("BEGIN");
-            foreach (string line in (_query + _data).Split('\n'))
+            try
             {
-                if (line.Trim().Length > 0)
+                foreach (string line in (_query + _data).Split('\n'))
                 {
-                    Execute(line);
+                    if (line.Trim().Length > 0)
+                    {
+                        Execute(line);
+                    }
                 }
+                Execute("COMMIT");
             }
-            Execute("COMMIT");
+            catch
+            {
+                Execute("ROLLBACK");
+                throw;
+            }
         }
     }
 
