@@ -440,6 +440,10 @@ namespace EveryPang.ObnenixPlatform
                     DefaultObnenixCallback(result);
                 });
             }
+            else
+            {
+                SetPlatformResult(PlatformResult.FailResult("Obnenix 계정에서만 사용 가능합니다."));
+            }
         }
         /// <summary>
         /// Obnenix 초대 메시지 보내기
