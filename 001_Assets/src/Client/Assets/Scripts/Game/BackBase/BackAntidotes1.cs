@@ -20,7 +20,7 @@ namespace EveryPang.Game
 
 			for(int i = 0; i < cell_list.Length; i++)
 			{
-				edgeSprites[i].gameObject.SetActive(true);
+				edgeSprites[i].gameObject.SetActive(false);
 
 				Cell cell = cell_list[i];
 
