@@ -23,7 +23,7 @@ namespace EveryPang.OutGame
             else if (typeof(T) == typeof(float))
                 value = PlayerPrefs.GetFloat(_key);
             else
-                value = PlayerPrefs.GetString(_key);
+                value = Convert.ChangeType(PlayerPrefs.GetString(_key), typeof(T));
 
             _value = (T)value;
             return true;
