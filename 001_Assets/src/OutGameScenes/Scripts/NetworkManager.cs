@@ -83,6 +83,7 @@ namespace EveryPang.OutGame
                 {
                     if (DateTime.UtcNow.Minute == 0)
                     {
+                        lastEventInfoRecievedDay_ = DateTime.UtcNow.Day;
                         StartCoroutine(Co_RequestEventInfo(() =>
                         {
                             lastEventInfoRecievedDay_ = DateTime.UtcNow.Day;
