@@ -62,7 +62,7 @@ namespace EveryPang.OutGame
 
             QuestInfo questInfo = new QuestInfo(_questdata);
             dicUserQuestInfo_.Add(_questdata.quest_idx, questInfo);
-            dicNewQuestInfo_.Add(_questdata.quest_idx, questInfo);
+            dicNewQuestInfo_[_questdata.quest_idx] = questInfo;
         }
 
         public void RemoveQuestInfo(int _questID) {
