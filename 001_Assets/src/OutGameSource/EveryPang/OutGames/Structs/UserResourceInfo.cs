@@ -131,7 +131,7 @@ namespace EveryPang.OutGame {
                 int totalCount = 1 + rechargeCount;
                 UserInfoManager.Instance.UserInfo.goodsInfo.AddGoodsCount(eGoodsType.Heart, totalCount);
                 if (UserInfoManager.Instance.UserInfo.goodsInfo.GetGoodsCount(eGoodsType.Heart) < 5) {
-                    int nextRechargetime = totalCount * rechargeCoolTime;
+                    int nextRechargetime = rechargeCoolTime - (int)(thisTime % rechargeCoolTime);
 
                     SetHeartRechargeTime(nextRechargetime);
                 }
