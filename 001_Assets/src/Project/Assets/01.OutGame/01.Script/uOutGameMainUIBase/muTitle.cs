@@ -98,7 +98,6 @@ namespace EveryPang.OutGame
                                 _currentValue = 1;
                                 yield return new WaitForSeconds(0.5f);
                                 IsPatchIng = false;
-                                StopCoroutine(WaitForEnd);
                                 break;
                             }
                         }
