@@ -38,7 +38,9 @@ namespace EveryPang.OutGame
 
         public void ClearAllRequest()
         {
-			StopCoroutine (RequestCorutineQueue (_currentWWW));
+			if (_currentCoroutine != null)
+				StopCoroutine (_currentCoroutine);
+			_currentCoroutine = null;
 
 			if (_currentWWW != null)
 				_currentWWW._packetData.Clear();
@@ -51,6 +53,7 @@ namespace EveryPang.OutGame
         }
 
 		WWWPacketDeco _currentWWW = null;
+		Coroutine _currentCoroutine = null;
 		const float _checkTimeInterval = 0.2f;
 
 		IEnumerator RequestCorutineQueue(WWWPacketDeco data)
@@ -229,7 +232,8 @@ namespace EveryPang.OutGame
             }
 
 			if (packet.PageName == "cs_game_start") {
-				StopCoroutine (RequestCorutineQueue (_currentWWW));
+				if (_currentCoroutine != null)
+					StopCoroutine (_currentCoroutine);
                 _currentWWW = null;
 
                 ClearAllRequest();
@@ -271,7 +275,7 @@ namespace EveryPang.OutGame
 			if (_requestWaitNameList.Contains (_currentWWW._packetData.PageName))
 				_requestWaitNameList.Remove (_currentWWW._packetData.PageName);
 			
-            StartCoroutine(RequestCorutineQueue(_currentWWW));
+            _currentCoroutine = StartCoroutine(RequestCorutineQueue(_currentWWW));
         }
 	}
 
