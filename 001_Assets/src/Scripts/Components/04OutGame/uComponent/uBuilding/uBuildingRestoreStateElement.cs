@@ -77,7 +77,7 @@ namespace EveryPang.OutGame {
             , bool _isShowResourceGetEffect
             , System.Action _eventRestoreEffectEnd) {
 
-            bool isWait = true;
+            bool isWait = _isShowResourceGetEffect || _isShowGoldMedalGetEffect;
 
             if (_isShowResourceGetEffect && _isShowGoldMedalGetEffect) {
                 this.resourceEffectInfo_.StartEffect(this
