@@ -116,6 +116,7 @@ namespace EveryPang.Game
 			_createParticleTime += Time.fixedDeltaTime;
 			if (_createParticleTime >= 0.1f)
 			{
+				_createParticleTime = 0.0f;
                 var particle = GameObjectManager.I.CreateGameObject("Particle", "Particle_RainbowEffect");
                 particle.transform.SetParent(GameManager.I.root);
                 particle.transform.position = transform.position;
