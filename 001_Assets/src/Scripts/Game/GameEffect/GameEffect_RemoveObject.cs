@@ -70,7 +70,7 @@ namespace EveryPang.Game
 										if (targetCell.linkBlock.blockInfo.special == BlockInfo.Special.NONE)
 										{
 											var score = 20 + GameManager.I.character.GetBlockBonusScore(targetCell.linkBlock.blockInfo);
-											GameManager.I.AddScore(20);
+											GameManager.I.AddScore(score);
 
 											var scoreTextObject = GameObjectManager.I.CreateGameObject("UI", "UIScoreText");
 											scoreTextObject.transform.SetParent(GameUIManager.I.uiNumberTextRoot);
