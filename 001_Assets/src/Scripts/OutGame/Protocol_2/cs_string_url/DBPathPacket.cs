@@ -96,7 +96,7 @@ namespace EveryPang.OutGame
             {
                 if (_delegateSet.errorDel != null)
                     _delegateSet.errorDel();
-
+                return;
             }
             if (string.IsNullOrEmpty(info.ab_down_url))
             {
