@@ -101,6 +101,7 @@ namespace EveryPang.OutGame
                 if (_delegateSet.errorDel != null)
                     _delegateSet.errorDel();
 
+                return;
             }
 
             if (string.IsNullOrEmpty(info.con_url))
