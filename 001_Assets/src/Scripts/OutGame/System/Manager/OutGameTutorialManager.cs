@@ -321,7 +321,6 @@ namespace EveryPang.OutGame
                     {
                         if (curMainUi.GetUIType() == eOutGameMainUIType.MU_Character 
                             && curMainUi.GetComponent<muCharacter>().UiState == muCharacter.TabType.MY 
-                            && curSubUi != null && curSubUi.GetUIType() == eOutGameSubUIType.SU_CharacterGet
                             && curSubUi != null && curSubUi.GetUIType() == eOutGameSubUIType.SU_CharInfo)
                         {
                             isChangeScene = true;
