@@ -37,7 +37,7 @@ namespace EveryPang.OutGame
         public void ChangeShowState(bool state, bool immediately = false)
         {
             IsShow = state;
-            if (immediately || _anim == null || EndStateID <= 0)
+            if (immediately || _anim == null || EndStateID == 0)
             {
                 CachedObj.SetActive(IsShow);
                 return;
