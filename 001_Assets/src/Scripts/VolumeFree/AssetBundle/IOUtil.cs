@@ -9,7 +9,8 @@ namespace EveryPang.OutGame
         /// </summary>
         public static string pathForStreamingAssetBundleFile(string _bundleName)
         {
-            return "file://" + System.IO.Path.Combine(Application.streamingAssetsPath, _bundleName);
+            string path = System.IO.Path.Combine(Application.streamingAssetsPath, _bundleName);
+            return path.Contains("://") ? path : "file://" + path;
         }
     }
 }
