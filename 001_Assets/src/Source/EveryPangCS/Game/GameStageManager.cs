@@ -1143,7 +1143,7 @@ namespace EveryPang.Game
 					}
 				}
 
-				if(cellRect.xMin > 0)
+				if(cellRect.xMin >= 0)
 				{
 					break;
 				}
@@ -1162,7 +1162,7 @@ namespace EveryPang.Game
 					}
 				}
 
-				if(cellRect.xMax > 0)
+				if(cellRect.xMax >= 0)
 				{
 					break;
 				}
@@ -1182,7 +1182,7 @@ namespace EveryPang.Game
 					}
 				}
 
-				if(cellRect.yMin > 0)
+				if(cellRect.yMin >= 0)
 				{
 					break;
 				}
@@ -1201,7 +1201,7 @@ namespace EveryPang.Game
 					}
 				}
 
-				if(cellRect.yMax > 0)
+				if(cellRect.yMax >= 0)
 				{
 					break;
 				}
