@@ -291,7 +291,7 @@ namespace EveryPang.OutGame
 		public GameObject InstantiateSpin(int midx, int sortingorder, string layername)
 		{
 			Object obj = null;
-			if (this.cachedLoadedSpineCharacter.ContainsKey(midx))
+			if (this.cachedLoadedSpineCharacter.ContainsKey(midx) && IsExitsCharacterSpine(midx))
 			{
 				obj = this.cachedLoadedSpineCharacter[midx];
 			}
@@ -645,7 +645,6 @@ namespace EveryPang.OutGame
 			string path = "PJS/Prefabs/Quest/QuestIcon";
 
 			MapQuestIcon mapQuestIcon = Resources.Load<MapQuestIcon>( path );
-			MapQuestIcon objCopy = GameObject.Instantiate<MapQuestIcon>( mapQuestIcon )as MapQuestIcon;
 
 			return mapQuestIcon;
 		}
