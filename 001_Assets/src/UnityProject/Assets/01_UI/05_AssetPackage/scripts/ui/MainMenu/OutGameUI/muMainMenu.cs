@@ -681,8 +681,10 @@ namespace EveryPang.OutGame
                                         },
                                         (error) =>
                                         {
+                                            _inGameResultSuccessFlag = 0;
                                             SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 0);
                                             Debug.Log("StageSuccess Error : " + error);
+                                            CheckPopupAndDisplay(_onEnd);
                                         });
                                 }
                                 else
@@ -691,6 +693,7 @@ namespace EveryPang.OutGame
                                     SaveLocalUtil.SaveValue("InGame_Result_SuccessFlag", 0);
                                     WWWRequest.Requestcheck_d(string.Format("Game result of local data is error - stageId : {0}, stageStartKey : {1}", stageId, stageStartKey));
                                     Debug.Log(string.Format("Game result of local data is error - stageId : {0}, stageStartKey : {1}", stageId, stageStartKey));
+                                    CheckPopupAndDisplay(_onEnd);
                                 }
                             }
                             else
