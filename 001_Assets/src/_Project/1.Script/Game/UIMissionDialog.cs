@@ -44,6 +44,7 @@ namespace EveryPang.Game
 			
 			if(isEnable)
 			{
+				_currentActiveTime = 0f;
                 missionIcon.Init(GameStageManager.I.stageInfo.missionInfo);
                 missionLabel.text = StringLocalUtil.GetStrTable(string.Format("mission_{0}", GameStageManager.I.stageInfo.missionInfo.stageKind));
 
