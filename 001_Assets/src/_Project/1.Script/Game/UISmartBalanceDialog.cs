@@ -17,6 +17,7 @@ namespace EveryPang.Game
 				_currentActiveTime += Time.deltaTime;
 				if(_currentActiveTime >= activeTime)
 				{
+					_currentActiveTime = 0f;
 					Enable(false);
 				}
 			}
