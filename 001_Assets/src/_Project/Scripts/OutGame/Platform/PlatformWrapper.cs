@@ -247,6 +247,8 @@ namespace EveryPang.OutGame
                 return;
             }
 
+            IsInitPlatform = true;
+
             if (!IsLoginPlatform)
             {
                 int temp = 0;
@@ -300,7 +302,26 @@ namespace EveryPang.OutGame
             {
                 InitPlatform(callback);
                 return;
-            }           
+            }
+
+            Social.localUser.Authenticate((bool success) =>
+            {
+                var result = new GGResult();
+                if (success)
+                {
+                    PlayerID = Social.localUser.id;
+                    PlayerName = Social.localUser.userName;
+                }
+                else
+                {
+                    result.Error = "Login Failed";
+                }
+
+                IsLoginPlatform = Social.localUser.authenticated;
+
+                if (callback != null)
+                    callback(result);
+            });
         }
 
         public override void UserInfo(System.Action<IPlatformResult> callback = null)
