@@ -48,6 +48,7 @@ namespace EveryPang.Game
 
 		private int _addExp;						//< 총 획득 경험치
 		private float _addExpUnit = 100f;			//< 경험치 증가 속도
+		private float _addExpFraction;				//< 누적된 소수점 경험치
 
 		private System.Collections.Generic.List<EveryPang.OutGame.mail_box_info> _mailBoxInfoList;
 
@@ -141,7 +142,9 @@ namespace EveryPang.Game
 				}
 				break;
 			case 7:
-				_currentExp += (int)(_addExpUnit * Time.deltaTime);
+				_addExpFraction += _addExpUnit * Time.deltaTime;
+				_currentExp += (int)_addExpFraction;
+				_addExpFraction -= (int)_addExpFraction;
 				if(_currentLevel < _level && _currentLevel < _maxLevel && _currentExp >= _maxExp)
 				{
 					_currentLevel++;
