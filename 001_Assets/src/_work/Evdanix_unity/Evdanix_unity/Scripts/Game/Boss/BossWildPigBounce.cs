@@ -53,9 +53,9 @@ namespace EveryPang.Game
 						}
 						
 						bool emptyLeft = false;
-						for(int x = 0; x < (int)bossInfo.size + 2; x++)
+						for(int y = 0; y < (int)bossInfo.size + 2; y++)
 						{
-							Cell cell = this.linkCell.GetNearCell(x, 0);					
+							Cell cell = this.linkCell.GetNearCell(0, y);
 							if(cell.CheckNearEmptyCell() == 0)
 								continue;
 							
