@@ -227,7 +227,7 @@ namespace EveryPang.OutGame
                 }
                 else
                 {
-                    curFriendCharacter.gameObject.SetActive(i == 0); //캐릭터들 중 첫번째만 노출
+                    curFriendCharacter.gameObject.SetActive(dicCreatedStageFriendCharacter_.Count == 1); //캐릭터들 중 첫번째만 노출
                 }
             }
             
