@@ -79,7 +79,7 @@ namespace Midavex.SDK
                 KGSharedData.LoadSharedData(true);
                 if (KGSharedData.instance == null)
                     KGDebug.Error("KGSharedData -> null");
-
+                else
                 switch (KGSharedData.instance.configuration.debugLevel)
                 {
                     case KGConfiguration.KGDebugLevel.Verbose:
