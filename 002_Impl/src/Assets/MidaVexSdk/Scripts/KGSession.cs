@@ -510,8 +510,6 @@ namespace Midavex.SDK
             {
                 listeners.Remove(listener);
             });
-
-            InterfaceBroker.UnregisterNotiHandler("Noti://Session.notifyOnlinePushMessage");
         }
 
         internal static void UnregisterOnlinePushListeners()
