@@ -213,7 +213,7 @@ namespace Midavex.SDK
 		public static void LoadMessages(string messageBoxId, KGMessageState states, long nextPageKey, int count, KGResultWithMessagesCallback callback)
 		{
 			_LoadMessages(messageBoxId, states, nextPageKey, count, delegate(KGResult a, List<KGMessage> b, long c, int d, int e) {
-				callback.Invoke(a, b, c, d, e);
+				if (callback != null) callback.Invoke(a, b, c, d, e);
 			});
 		}
 		#endregion
@@ -243,7 +243,7 @@ namespace Midavex.SDK
 		public static void LoadUnreadMessageCount(string messageBoxId, KGResultWithMessageCountCallback callback)
 		{
 			_LoadUnreadMessageCount(messageBoxId, delegate(KGResult x, int y) {
-				callback.Invoke(x, y);
+				if (callback != null) callback.Invoke(x, y);
 			});
 		}
 		#endregion
@@ -279,7 +279,7 @@ namespace Midavex.SDK
 		public static void MarkAsReadMessages(List<KGMessage> messages, KGResultCallback callback)
 		{
 			_MarkAsReadMessages(messages, delegate(KGResult x) {
-				callback.Invoke(x);
+				if (callback != null) callback.Invoke(x);
 			});
 		}
 		#endregion
@@ -318,7 +318,7 @@ namespace Midavex.SDK
 		public static void DeleteMessages(List<KGMessage> messages, KGResultCallback callback)
 		{
 			_DeleteMessages(messages, delegate(KGResult x) {
-				callback.Invoke(x);
+				if (callback != null) callback.Invoke(x);
 			});
 		}
 		#endregion
