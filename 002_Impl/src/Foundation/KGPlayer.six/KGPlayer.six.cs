@@ -40,7 +40,7 @@ namespace Midavex.SDK
 		public KGIdpProfile idpProfile
 		{
 			get {
-				var profile = GetValueOrDefault(keyIdpProfile, new Dictionary<string, object>());
+				var profile = GetValueOrDefault(keyIdpProfile, (Dictionary<string, object>)null);
 				if (profile == null) return null;
 				else return KGIdpProfile.CreateProfile(profile);
 			}
@@ -108,7 +108,7 @@ namespace Midavex.SDK
 		public static void LoadFriendPlayers(KGResultWithPlayersCallback callback)
 		{
 			_LoadFriendPlayers(delegate(KGResult x, List<KGPlayer> y) {
-				callback.Invoke(x, y);
+				if (callback != null) callback.Invoke(x, y);
 			});
 		}
 		#endregion
