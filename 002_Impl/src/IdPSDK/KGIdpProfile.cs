@@ -56,6 +56,8 @@ namespace Midavex.SDK
                 return new KGObnenixProfile(dic);
             if (string.Equals(idpCode, KGIdpCodeString.AppleGameCenter, StringComparison.OrdinalIgnoreCase))
                 return new KGAppleGameCenterProfile(dic);
+            if (string.Equals(idpCode, KGIdpCodeString.Oculus, StringComparison.OrdinalIgnoreCase))
+                return new KGIdpProfile(dic);
 
             throw new InvalidOperationException("unknown idp code : " + idpCode);
         }
