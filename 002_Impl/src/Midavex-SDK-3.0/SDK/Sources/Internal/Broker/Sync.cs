@@ -53,7 +53,8 @@ namespace Midavex.SDK.Internal
 
             KGApplication.asyncManager.RunAsync(() =>
             {
-                T result = task();
+                T result = default(T);
+                try { result = task(); } catch (System.Exception e) { KGDebug.Exception(e); }
 
                 KGApplication.asyncManager.QueueOnMainThread(() =>
                 {
@@ -78,6 +79,10 @@ namespace Midavex.SDK.Internal
                 {
                     result = task();
                 }
+                catch (System.Exception e)
+                {
+                    result = Midavex.Base.KGApiResult.Create(KGBase.KGResultCode.ClientException, e.Message);
+                }
                 finally
                 {
 
@@ -98,7 +103,8 @@ namespace Midavex.SDK.Internal
             var ft = new KGUnity.KGFuture<T>();
             KGApplication.asyncManager.RunAsync(() =>
             {
-                T result = task();
+                T result = default(T);
+                try { result = task(); } catch (System.Exception e) { KGDebug.Exception(e); }
 
                 ft.Produce(result);
             });
@@ -116,7 +122,7 @@ namespace Midavex.SDK.Internal
             var ft = new KGUnity.KGFuture<object>();
             KGApplication.asyncManager.RunAsync(() =>
             {
-                task();
+                try { task(); } catch (System.Exception e) { KGDebug.Exception(e); }
                 ft.Produce(new object());
             });
 
