@@ -140,6 +140,7 @@ namespace Midavex.SDK.Internal
             uri = uri,
             args = @params(),
             isGetter = true,
+            futureWithoutContent = ft,
         };
 
         InterfaceBroker.Request(ctx, rawResult =>
@@ -169,8 +170,11 @@ namespace Midavex.SDK.Internal
             isGetter = true, 
         };
 
-        InterfaceBroker.Request(ctx, rawResult =>
+        try
         {
+        InterfaceBroker.Request(ctx, new KGRawRequest() { scheme = ctx.uri, content = ctx.args }, rawResult =>
+        {
+            if (rawResult.code == KGResultCode.APINotExists) KGDebug.Error("API NOT EXISTS!!! : " + uri);
             if (rawResult.code == KGResultCode.Success)
             {
 				try {
@@ -188,6 +192,12 @@ namespace Midavex.SDK.Internal
             else
                 ft.Produce(default(T));
         });
+        }
+        catch (Exception e)
+        {
+            KGDebug.Exception(e);
+            ft.Produce(default(T));
+        }
 
         return ft.Acquire();
     }
