@@ -581,7 +581,7 @@ namespace Midavex.SDK.Internal
                     }
 
                     KGDebug.Verbose(x.ToString());
-                    KGDebug.Verbose(y.ToString());
+                    KGDebug.Verbose(y == null ? "null" : y.ToString());
 
                     var content = new Dictionary<string, object>();
                     UpdateContent(ref content, responseKey, y);
