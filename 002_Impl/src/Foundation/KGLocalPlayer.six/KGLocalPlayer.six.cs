@@ -62,7 +62,7 @@ namespace Midavex.SDK
 		public void SaveCustomProperty(string key, string val, KGResultCallback callback)
 		{
 			_SaveCustomProperty(key, val, delegate(KGResult x) {
-				callback.Invoke(x);
+				if (callback != null) callback.Invoke(x);
 			});
 		}
 		#endregion
@@ -93,7 +93,7 @@ namespace Midavex.SDK
 		public void SaveCustomProperties(Dictionary<string, string> properties, KGResultCallback callback)
 		{
 			_SaveCustomProperties(properties, delegate(KGResult x) {
-				callback.Invoke(x);
+				if (callback != null) callback.Invoke(x);
 			});
 		}
 		#endregion

@@ -43,7 +43,7 @@ namespace Midavex.SDK
 		/// <param name="callback">처리결과를 통지 받을 콜백</param>
 		public static void ShowCouponPopup(KGResultCallback callback) {
 			_ShowCouponPopup(delegate (KGResult x) {
-				callback.Invoke(x);
+				if (callback != null) callback.Invoke(x);
 			});
 		}
 		#endregion
@@ -72,7 +72,7 @@ namespace Midavex.SDK
 		/// <param name="callback">처리결과를 통지 받을 콜백</param>
 		private static void UseCoupon(string couponCode, KGResultCallback callback) {
 			_UseCoupon(couponCode, delegate (KGResult x) {
-				callback.Invoke(x);
+				if (callback != null) callback.Invoke(x);
 			});
 		}
 		#endregion
