@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Midavex.SDK;
 using Xunit;
 
@@ -118,6 +119,14 @@ namespace EveryPang.Tests.Sdk
             Assert.Equal(KGResultCode.InvalidParameter, failed.code);
             Assert.False(KGSession.isLoggedIn);
             Assert.Null(KGLocalPlayer.currentPlayer);
+        }
+
+        [Fact]
+        public async Task Broker_GetterBeforeStartAnswersDefault()
+        {
+            var isLoggedIn = Task.Run(() => KGSession.isLoggedIn);
+            Assert.True(await Task.WhenAny(isLoggedIn, Task.Delay(3000)) == isLoggedIn, "isLoggedIn before Start never answered");
+            Assert.False(await isLoggedIn);
         }
 
         [Fact]
