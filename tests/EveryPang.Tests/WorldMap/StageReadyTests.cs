@@ -68,6 +68,25 @@ namespace EveryPang.Tests.WorldMap
         }
 
         [Fact]
+        public void W3_StageReady_StartWhileARequestRunsKeepsTheServersStartKey()
+        {
+            var s = WorldMapSession.Start(x => x.User.Ruby = 20);
+
+            s.Stage(1).OnClickBtn();
+            s.Settle();
+            var ready = WorldMapSession.Sub<suStageReady>();
+            ready.ItemControls[0].OnClickItem();
+            WorldMapSession.Pop<popReadyItemBuy>().OnClickLeftBuy();
+            EngineHost.Frame();                                            // cs_item_buy sent, its answer not yet taken
+            Assert.True(WWWManager.Instance.IsRequest);
+            ready.OnClickStartBtn();
+            s.Run(() => !string.IsNullOrEmpty(UserInfoManager.Instance.StageStartKey), 300);
+
+            Assert.Equal(1, s.User.StartStage);
+            Assert.Equal(s.User.StartKey, UserInfoManager.Instance.StageStartKey);
+        }
+
+        [Fact]
         public void W3_StageReady_FriendRankingOfTheStage()
         {
             // a friend on the same platform (another phone) who has played stage 1
