@@ -52,5 +52,12 @@ namespace EveryPang.Tests.OutGame.Screens
             EngineHost.RunFrames(60);
             Assert.False(ScreensHost.UI.CurSubUI_ is suImageNotice);
         }
+
+        [Fact]
+        public void A3_MapNoticeOfAnUnhandledKind_MapGoesOnToTheAttendanceCheck()
+        {
+            ScreensHost.NewUserToWorldMap(user => ScreensHost.Server.Notices.Add(new Notice { MsgType = 11, Title = "Other", Msg = "Not a popup kind" }));
+            Assert.True(ScreensHost.Until(() => ScreensHost.Pages.Contains("cs_attendance_event_info")), "the map's next request after the notice");
+        }
     }
 }
