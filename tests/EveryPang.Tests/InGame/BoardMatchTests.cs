@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G3 (swap and match) and G5 (a row of four is its own match): a board built by GameStageManager from a stage's
+    // Swap and match, and a row of four as its own match: a board built by GameStageManager from a stage's
     // StageInfo and StageDisposeInfo list, matches found by Cell.CheckMatch through GameStageManager.CheckMatch.
     public class BoardMatchTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G1: from stage ready into the board: cs_game_start, the stage file's cells and blocks (no match on the board, a
+    // From stage ready into the board: cs_game_start, the stage file's cells and blocks (no match on the board, a
     // move possible), the mission board and the turns; leaving through the pause dialog sends cs_game_end and the map
     // comes back.
     public class G01_EnterStageTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G2 on stage 10 (the hedgehog boss), failed ten times before, with the three ready items chosen: the opening shows
+    // On stage 10 (the hedgehog boss), failed ten times before, with the three ready items chosen: the opening shows
     // the mission, the boss comes in, the stage's tutorial is read, smart balance gives a free +3 turns, the ready items
     // add 3 turns, a rainbow block and a special block, and the character's start skill 2 turns.
     public class G02_OpeningTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G3: a swap dragged on the board: one that lines up three owls removes them and costs a turn; one that lines up
+    // A swap dragged on the board: one that lines up three owls removes them and costs a turn; one that lines up
     // nothing swaps back and costs nothing.
     public class G03_SwapTests
     {

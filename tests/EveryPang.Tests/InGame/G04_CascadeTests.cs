@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G4: one swap on stage 5 sets off seven matches in a row: blocks drop into the gaps and new ones come in from the
+    // One swap on stage 5 sets off seven matches in a row: blocks drop into the gaps and new ones come in from the
     // top, each match scores 60 times its place in the combo, and seven combos bring the combo message and its bonus.
     public class G04_CascadeTests
     {

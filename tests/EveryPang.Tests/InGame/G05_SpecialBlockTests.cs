@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G5: on stage 3 five swaps make the five special blocks where the moved block was (five in a line: rainbow,
+    // On stage 3 five swaps make the five special blocks where the moved block was (five in a line: rainbow,
     // square: butterfly, L: big, four down: horizontal, four across: vertical); then the vertical and the horizontal
     // swapped fire together (cross), and the rainbow swapped with a dog takes every dog off the board.
     public class G05_SpecialBlockTests

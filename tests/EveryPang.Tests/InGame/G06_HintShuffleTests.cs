@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G6 on stage 7, one row of cells that make no new blocks: the hint shows the one move after a while; after it no
+    // On stage 7, one row of cells that make no new blocks: the hint shows the one move after a while; after it no
     // move is left but three chicks, so the board shuffles until they have one; after that move nothing can match
     // even shuffled, and the stage fails (no-move message, cs_game_end, fail dialog).
     public class G06_HintShuffleTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G7: the obstacles of the board, as the stage files lay them out.
+    // The obstacles of the board, as the stage files lay them out.
     public class G07_ObstacleTests
     {
         static int Kind(Board b, eBlockKind kind)

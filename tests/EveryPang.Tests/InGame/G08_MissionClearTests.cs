@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G8 on stage 4 (drop the material): the material drops out at the bottom and the mission counts down to 0; the
+    // On stage 4 (drop the material): the material drops out at the bottom and the mission counts down to 0; the
     // stage is clear: the clear message, last fever (each turn left becomes a special block, all fired), the bonus,
     // cs_game_end with the score and medal, the clear dialog; Next goes back to the map (to show the next stage).
     public class G08_MissionClearTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G9: a boss of each family and form (12 HP acting every turn; the skunk 18 every second turn): it comes in, matches
+    // A boss of each family and form (12 HP acting every turn; the skunk 18 every second turn): it comes in, matches
     // beside it take 3 HP a block (not through the skunk's stun: the stun goes first; a special block's blast does),
     // it acts after each turn (the wild pig charges elsewhere, the hedgehog throws thorns that freeze or petrify blocks,
     // the skunk stuns the blocks around it, the king spider's thorns blast blocks, the phoenix lays eggs), it gets angry

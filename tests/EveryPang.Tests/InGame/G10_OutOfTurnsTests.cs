@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G10 on stage 18 (a drop mission, one turn and the character's two): out of turns the continue dialog opens;
+    // On stage 18 (a drop mission, one turn and the character's two): out of turns the continue dialog opens;
     // buying it (9 rubies, cs_game_consecutively) gives 5 turns; out of them again, closing the dialog fails the stage:
     // cs_game_end not cleared with the mission's remaining count, the fail dialog, closed back to the map.
     public class G10_OutOfTurnsTests

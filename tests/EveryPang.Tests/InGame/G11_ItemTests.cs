@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G11: the in-game items, chosen on the item window and used with a touch on the board: hammer (one block),
+    // The in-game items, chosen on the item window and used with a touch on the board: hammer (one block),
     // free swap (no match needed), shuffle, cross (a row and a column); each spent through cs_game_use_item, none costs
     // a turn; an item the player has none of is bought on the spot (POP_BuyItem, cs_item_buy).
     public class G11_ItemTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G12: the selected character's skills on the board (mst_character / mst_character_skill) and the character piece
+    // The selected character's skills on the board (mst_character / mst_character_skill) and the character piece
     // of a stage with a special drop (cs_game_start special_char_drop) found on the board and sent with the clear.
     public class G12_CharacterTests
     {

@@ -9,9 +9,9 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G13 on stage 1: the pause dialog stops the hint and resumes; restart from it ends this play (cs_game_end) and
+    // On stage 1: the pause dialog stops the hint and resumes; restart from it ends this play (cs_game_end) and
     // its fail dialog starts the stage again (cs_game_start, a new board); the score's memory altered (a cheat) is
-    // caught: cs_check_h, the notice, and the app quits when it is closed. (Exit to the map: G1.)
+    // caught: cs_check_h, the notice, and the app quits when it is closed. (Exit to the map: G01_EnterStageTests.)
     public class G13_PauseLeaveTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EveryPang.Tests.InGame
 {
-    // G14: every stage of mst_stage plays: from its map button, stage ready and start (stage 0, the boss tutorial, from
+    // Every stage of mst_stage plays: from its map button, stage ready and start (stage 0, the boss tutorial, from
     // StageManager.StartTutorialStage), the board opens its stage file (GameStageManager.Open), a mission of the row's
     // stage kind (a FindHay stage removes hay), and takes a touch; pause and exit lead back to the map for the next.
     public class G14_EveryStageTests

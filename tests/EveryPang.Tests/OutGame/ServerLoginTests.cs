@@ -9,7 +9,7 @@ using Server = EveryPang.Player.Program;
 
 namespace EveryPang.Tests.OutGame
 {
-    /// <summary>A1 Start the app: the server-login sequence (NetworkManager.StartServerLogin) against the game server.</summary>
+    /// <summary>Start the app: the server-login sequence (NetworkManager.StartServerLogin) against the game server.</summary>
     [Collection(OutGameHost.Collection)]
     public class ServerLoginTests
     {

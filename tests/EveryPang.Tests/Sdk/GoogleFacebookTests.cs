@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.Sdk
 {
-    /// <summary>P7 Google Play Games and Facebook (graph requests and game requests, as PlatformManager makes them).</summary>
+    /// <summary>Google Play Games and Facebook (graph requests and game requests, as PlatformManager makes them).</summary>
     [Collection(SdkHost.Collection)]
     public class GoogleFacebookTests
     {

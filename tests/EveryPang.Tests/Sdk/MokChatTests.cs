@@ -5,7 +5,7 @@ using Room = Midavex.SDK.MokChatManager.MokChatRoomType;
 
 namespace EveryPang.Tests.Sdk
 {
-    /// <summary>P8 MOK chat: subscribe, world id, join / leave, send, history and incoming messages.</summary>
+    /// <summary>MOK chat: subscribe, world id, join / leave, send, history and incoming messages.</summary>
     [Collection(SdkHost.Collection)]
     public class MokChatTests
     {

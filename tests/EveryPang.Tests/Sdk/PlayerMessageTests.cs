@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EveryPang.Tests.Sdk
 {
-    /// <summary>P3 Players and P4 Messages: two phones of Obnenix friends, as PlatformManager and NetworkManager use them.</summary>
+    /// <summary>Players and messages: two phones of Obnenix friends, as PlatformManager and NetworkManager use them.</summary>
     [Collection(SdkHost.Collection)]
     public class PlayerMessageTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EveryPang.Tests.Sdk
 {
-    /// <summary>P5 Rankings: reported scores rank the players of the world, friends among themselves.</summary>
+    /// <summary>Rankings: reported scores rank the players of the world, friends among themselves.</summary>
     [Collection(SdkHost.Collection)]
     public class RankingTests
     {

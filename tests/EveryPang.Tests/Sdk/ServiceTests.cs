@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.Sdk
 {
-    /// <summary>P6 Services: coupons, promotions, push, infodesk, support views, app options, system, permissions, logs.</summary>
+    /// <summary>Services: coupons, promotions, push, infodesk, support views, app options, system, permissions, logs.</summary>
     [Collection(SdkHost.Collection)]
     public class ServiceTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EveryPang.Tests.Sdk
 {
-    /// <summary>P1 Session and P2 Log in / out, and the broker's error paths.</summary>
+    /// <summary>Session and log in / out, and the broker's error paths.</summary>
     [Collection(SdkHost.Collection)]
     public class SessionTests
     {

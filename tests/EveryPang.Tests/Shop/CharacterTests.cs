@@ -9,7 +9,7 @@ using static EveryPang.Tests.Shop.ShopHost;
 
 namespace EveryPang.Tests.Shop
 {
-    // S4: characters: the gacha (cs_char_random, cs_char_ticket) and the character get screen, the character screen
+    // Characters: the gacha (cs_char_random, cs_char_ticket) and the character get screen, the character screen
     // (harvest skill cs_char_skill_get, puzzle), the character info's change (cs_char_change), a player's character list.
     public class CharacterTests
     {

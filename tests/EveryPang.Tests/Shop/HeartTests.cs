@@ -8,7 +8,7 @@ using static EveryPang.Tests.Shop.ShopHost;
 
 namespace EveryPang.Tests.Shop
 {
-    // S2: hearts: the heart charge popup (cs_heart_buy, prices from MST_CONFIG), recharge over time, cs_heart_info on a heart error.
+    // Hearts: the heart charge popup (cs_heart_buy, prices from MST_CONFIG), recharge over time, cs_heart_info on a heart error.
     public class HeartTests
     {
         [Fact]

@@ -9,7 +9,7 @@ using static EveryPang.Tests.Shop.ShopHost;
 
 namespace EveryPang.Tests.Shop
 {
-    // S3: the lucky capsule (SU_LuckyCapsule): free / gold / ruby / ticket capsules (cs_lucky_capsule), the free-capsule timer.
+    // The lucky capsule (SU_LuckyCapsule): free / gold / ruby / ticket capsules (cs_lucky_capsule), the free-capsule timer.
     public class LuckyCapsuleTests
     {
         // The capsule effect, then the prize's popup, closed as its button does; the prize is applied on closing.

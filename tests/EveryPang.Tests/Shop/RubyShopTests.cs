@@ -9,7 +9,7 @@ using static EveryPang.Tests.Shop.ShopHost;
 
 namespace EveryPang.Tests.Shop
 {
-    // S1: the ruby shop (POP_RubyShop) buying through the store stand-in: cs_payload, the store, then the server's grant.
+    // The ruby shop (POP_RubyShop) buying through the store stand-in: cs_payload, the store, then the server's grant.
     public class RubyShopTests
     {
         [Fact]

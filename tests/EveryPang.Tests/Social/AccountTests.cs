@@ -9,7 +9,7 @@ using static EveryPang.Tests.Social.SocialHost;
 
 namespace EveryPang.Tests.Social
 {
-    /// <summary>A4: the account buttons of the option screen, and the account states the login answers.</summary>
+    /// <summary>The account buttons of the option screen, and the account states the login answers.</summary>
     [Collection(SocialHost.Collection)]
     public class AccountTests
     {

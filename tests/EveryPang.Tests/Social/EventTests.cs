@@ -9,7 +9,7 @@ using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.Social
 {
-    /// <summary>M4: the attendance event and the login reward, shown by the world map's opening popups.</summary>
+    /// <summary>The attendance event and the login reward, shown by the world map's opening popups.</summary>
     [Collection(SocialHost.Collection)]
     public class EventTests
     {

@@ -12,7 +12,7 @@ using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.Social
 {
-    /// <summary>M2: a friend's profile and characters, random friends, Facebook invites and their rewards.</summary>
+    /// <summary>A friend's profile and characters, random friends, Facebook invites and their rewards.</summary>
     [Collection(SocialHost.Collection)]
     public class FriendMoreTests
     {

@@ -10,7 +10,7 @@ using static EveryPang.Tests.Social.SocialHost;
 namespace EveryPang.Tests.Social
 {
     /// <summary>
-    /// M2: the Obnenix friends popup (POP_Friend opens POP_FriendObnenix for an Obnenix login). The friend list is the
+    /// The Obnenix friends popup (POP_Friend opens POP_FriendObnenix for an Obnenix login). The friend list is the
     /// login's PLATFORMFRIEND / GAMEFRIEND steps: the platform's friends who play, as the server knows them.
     /// </summary>
     [Collection(SocialHost.Collection)]

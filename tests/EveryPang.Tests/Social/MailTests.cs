@@ -9,7 +9,7 @@ using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.Social
 {
-    /// <summary>M1: the mailbox lists what cs_mailbox_info and the other answers carried, and receives a mail.</summary>
+    /// <summary>The mailbox lists what cs_mailbox_info and the other answers carried, and receives a mail.</summary>
     [Collection(SocialHost.Collection)]
     public class MailTests
     {

@@ -10,7 +10,7 @@ using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.Social
 {
-    /// <summary>M3: the option screen's toggles, language and help links.</summary>
+    /// <summary>The option screen's toggles, language and help links.</summary>
     [Collection(SocialHost.Collection)]
     public class OptionTests
     {

@@ -10,7 +10,7 @@ using static EveryPang.Tests.Social.SocialHost;
 namespace EveryPang.Tests.Social
 {
     /// <summary>
-    /// M5: after clearing a review_stage stage, the map asks for a review (OutGameUIManager.CheckAndShowReviewRequestPopup,
+    /// After clearing a review_stage stage, the map asks for a review (OutGameUIManager.CheckAndShowReviewRequestPopup,
     /// muMainMenu's call when it moves the character on): cs_review_set and the store page.
     /// </summary>
     [Collection(SocialHost.Collection)]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.WorldMap
 {
-    // W2: the map's HUD (MU_MainMenu's top and bottom HUD): a tap on each button opens its screen.
+    // The map's HUD (MU_MainMenu's top and bottom HUD): a tap on each button opens its screen.
     public class HudTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EveryPang.Tests.WorldMap
 {
-    // W6: the map's quest icons open the quest screen (progress from quest_info and MST_QUEST); a finished quest's
+    // The map's quest icons open the quest screen (progress from quest_info and MST_QUEST); a finished quest's
     // reward is received once (cs_quest_reward) and the next quest follows; a quest in progress goes to its stage.
     public class QuestTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.WorldMap
 {
-    // W4: a played stage's result goes to the server (cs_game_end) the way the board reports it, and the map it
+    // A played stage's result goes to the server (cs_game_end) the way the board reports it, and the map it
     // returns to shows it: the medal, the next stage opened and the character moved there, gifts pushed meanwhile;
     // a result that could not be sent is kept and sent again when the map opens.
     public class ResultTests

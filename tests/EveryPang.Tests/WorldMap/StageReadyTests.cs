@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.WorldMap
 {
-    // W3: a stage button on the map opens the stage-ready screen; ready items are bought and chosen there; start
+    // A stage button on the map opens the stage-ready screen; ready items are bought and chosen there; start
     // spends a heart and the chosen items (cs_game_start) and loads the board.
     public class StageReadyTests
     {

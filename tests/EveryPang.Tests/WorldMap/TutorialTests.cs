@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.WorldMap
 {
-    // W7: the out-game tutorial (mst_tutorial, tutorial_step): the first village material opens tutorial 1 on the
+    // The out-game tutorial (mst_tutorial, tutorial_step): the first village material opens tutorial 1 on the
     // map; its steps are shown (uTutorialStep) and followed; the last one clears it on the server (cs_tutorial_clear_req).
     public class TutorialTests
     {

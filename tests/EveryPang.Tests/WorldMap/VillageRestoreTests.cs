@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.WorldMap
 {
-    // W5: village buildings are restored by the materials and gold medals of their stages; a finished one gives its
+    // Village buildings are restored by the materials and gold medals of their stages; a finished one gives its
     // reward once (cs_village_reward_req) through the restore popup, the chest and the item-get popup.
     public class VillageRestoreTests
     {

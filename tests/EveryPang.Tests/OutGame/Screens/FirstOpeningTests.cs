@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EveryPang.Tests.OutGame.Screens
 {
-    // W1: muFirstOpening -> muCharacterSelect -> cs_char_select -> the first stage (cs_game_start, scene "Game")
+    // muFirstOpening -> muCharacterSelect -> cs_char_select -> the first stage (cs_game_start, scene "Game")
     public class FirstOpeningTests
     {
         [Fact]
@@ -24,7 +24,7 @@ namespace EveryPang.Tests.OutGame.Screens
 
             EngineHost.RunFrames(30);
             select.OnClickNext();   // the whole line
-            EngineHost.RegisterScene("Game", () => { });   // the board itself is the in-game part's (issue 6)
+            EngineHost.RegisterScene("Game", () => { });   // the board itself is for the InGame tests
             select.OnClickNext();   // on to the first stage
             Assert.True(ScreensHost.Until(() => SceneManager.GetActiveScene().name == "Game"), "scene Game");
             Assert.Contains("cs_game_start", ScreensHost.Pages);

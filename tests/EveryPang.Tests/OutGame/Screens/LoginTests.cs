@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.OutGame.Screens
 {
-    // A2: the KR terms screen, the Obnenix login button (PlatformManager.Login -> KGSessionForCustomUI.Login),
+    // The KR terms screen, the Obnenix login button (PlatformManager.Login -> KGSessionForCustomUI.Login),
     // and a returning player's auto-login (PlatformManager.StartPlatform -> KGSession.Start) on the next launch
     public class LoginTests
     {

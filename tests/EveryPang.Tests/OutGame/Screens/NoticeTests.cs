@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EveryPang.Tests.OutGame.Screens
 {
-    // A3: cs_version's notices on the title (an info notice, then maintenance: quit), and an image notice on the map
+    // cs_version's notices on the title (an info notice, then maintenance: quit), and an image notice on the map
     // (cs_image_notice_info -> SU_ImageNotice; "not again today" keeps it away on the next start)
     public class NoticeTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EveryPang.Tests.OutGame.Screens
 {
-    // A5: Escape on the world map -> POP_TwoBtn "Quit the game?" -> quit; the application paused and resumed
+    // Escape on the world map -> POP_TwoBtn "Quit the game?" -> quit; the application paused and resumed
     public class QuitPauseTests
     {
         [Fact]

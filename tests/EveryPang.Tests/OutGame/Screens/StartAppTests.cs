@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EveryPang.Tests.OutGame.Screens
 {
-    // A1: Player -> AppStart -> OutgameUI -> MU_Intro (version, strings, title) -> login -> server login -> first opening
+    // Player -> AppStart -> OutgameUI -> MU_Intro (version, strings, title) -> login -> server login -> first opening
     public class StartAppTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using static EveryPang.Tests.WorldMap.Shown;
 
 namespace EveryPang.Tests.OutGame.Screens
 {
-    // W2: the world map: chapters as map pieces, stage buttons with medals, the chapter lock, the player's character,
+    // The world map: chapters as map pieces, stage buttons with medals, the chapter lock, the player's character,
     // the next chapter made on scroll, the quest list, and a stage button opening the stage-ready screen
     public class WorldMapTests
     {
