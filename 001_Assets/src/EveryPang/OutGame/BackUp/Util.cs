@@ -120,11 +120,6 @@ namespace EveryPang.OutGame
 				_date = _date.ToLocalTime();
 			}
 			
-			string[] splits = _date.ToString().Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-
-			//시분초 부분을 다시 스플릿 해줌.
-			string[] hours = splits[1].Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-
 			_dateString = _date.ToShortDateString();			//연월일.			
 			_hourString = _date.Hour.ToString();	//시 (24시간제)
 		}
