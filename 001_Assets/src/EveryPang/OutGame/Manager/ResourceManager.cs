@@ -635,7 +635,7 @@ namespace EveryPang.OutGame
 				cachedTutorialStep_ = Resources.Load<uTutorialStep>( path );
 			}
 
-			uTutorialStep objCopy = GameObject.Instantiate<uTutorialStep>( cachedTutorialStep_ )as uTutorialStep;
+			uTutorialStep objCopy = GameObject.Instantiate<uTutorialStep>( cachedTutorialStep_ );
 
 			return objCopy;
 		}
