@@ -390,6 +390,16 @@ namespace EveryPang.OutGame
             {
 
                 uOutGameMainUIBase nextOpenUi = null;
+                if (CurMainUI_ != null && _uiType == CurMainUI_.GetUIType())
+                {
+                    // 같은 UI를 다시 열면 지금 것을 닫고 지운 뒤 새로 만든다.
+                    uOutGameMainUIBase sameMainUI = CurMainUI_;
+                    CurMainUI_ = null;
+                    sameMainUI.gameObject.SetActive(false);
+                    sameMainUI.OnClosed(sameMainUI.CloseOption);
+                    DestroyImmediate(sameMainUI.gameObject);
+                    cachedUITable.Remove(key);
+                }
                 if (cachedUITable.ContainsKey(key) == false)
                 {
                     if (uiPrefab == null)
@@ -413,43 +423,18 @@ namespace EveryPang.OutGame
 
                 nextOpenUi = cachedUITable[key] as uOutGameMainUIBase;
 
-                bool reloadSameUI = false;
                 if (CurMainUI_ != null)
                 {
-                    if(_uiType == CurMainUI_.GetUIType())
+                    int prevKey = MakeUIKey(CurMainUI_.GetUIType());
+                    if (prevUiList.Contains(prevKey) == false)
                     {
-                        reloadSameUI = true;
-                    }
-                    else
-                    {
-                        int prevKey = MakeUIKey(CurMainUI_.GetUIType());
-                        if (prevUiList.Contains(prevKey) == false)
-                        {
-                            prevUiList.Add(prevKey);
-                        }
+                        prevUiList.Add(prevKey);
                     }
 
                     uOutGameMainUIBase currentActiveMainUI = CurMainUI_;
                     CurMainUI_ = null;
                     currentActiveMainUI.gameObject.SetActive(false);
                     currentActiveMainUI.OnClosed(currentActiveMainUI.CloseOption);
-
-                    if (reloadSameUI)
-                    {
-                        DestroyImmediate(currentActiveMainUI.gameObject);
-                        cachedUITable.Remove(key);
-                        nextOpenUi = null;
-                        if (uiPrefab == null)
-                        {
-                            uiPrefab = ResourceManager.Instance.LoadUIPrefab(uiPrefabDirectoryFullPath_ + _uiType.ToString()) as GameObject;
-                        }
-                        if (uiPrefab != null)
-                        {
-                            GameObject reloadedUiObj = NGUITools.AddChild(outGameMainUIRoot_.gameObject, uiPrefab) as GameObject;
-                            cachedUITable.Add(key, reloadedUiObj.GetComponent<uOutGameUIBase>());
-                            nextOpenUi = cachedUITable[key] as uOutGameMainUIBase;
-                        }
-                    }
                 }
 
                 if (nextOpenUi != null)
