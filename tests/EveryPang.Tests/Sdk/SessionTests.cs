@@ -130,14 +130,15 @@ namespace EveryPang.Tests.Sdk
         }
 
         [Fact]
-        public void Broker_CallBeforeStartIsDroppedWithoutCallback()
+        public void Broker_CallBeforeStartAnswersClientException()
         {
-            KGResult early = null;
+            KGResult early = null, invitable = null;
             KGSessionForCustomUI.Login(KGIdpCode.Guest, r => early = r);
-            Assert.False(SdkHost.Pump(() => early != null, 300));
+            KGObnenixProfile.LoadInvitableFriendProfiles(0, 10, (r, totalCount, profiles) => invitable = r);
+            Assert.Equal(KGResultCode.ClientException, SdkHost.Wait(ref early).code);
+            Assert.Equal(KGResultCode.ClientException, SdkHost.Wait(ref invitable).code);
 
             SdkHost.Start();
-            Assert.Null(early);
             Assert.True(SdkHost.Login(KGIdpCode.Guest).isSuccess);
         }
     }

@@ -78,7 +78,9 @@ namespace EveryPang.ObnenixPlatform
                 }
                 else
                 {
-                    ResumePlatform();
+                    OutGame.OutGameUIManager.Instance.SimpleOneBtnPopUp(OutGame.StringLocalUtil.GetStrTable( "popup_title01" ), OutGame.StringLocalUtil.GetStrTable( "error02" )).onClosed_ = () => {
+                        ResumePlatform();
+                    };
                 }
             });
         }
@@ -912,7 +914,7 @@ namespace EveryPang.ObnenixPlatform
             if (targets == null || targets.Count <= 0)
             {
                 Debug.Log("선택한 친구가 없습니다.");
-                SetPlatformResult(PlatformResult.FailResult("선택한 친구가 없습니다."));
+                end(new Midavex.SDK.KGResult(Midavex.SDK.KGResultCode.Failure, "선택한 친구가 없습니다."), null);
                 return;
             }
             var ids = new List<string>();

@@ -52,9 +52,9 @@ namespace Midavex.SDK
 		internal Dictionary<string, object> customProperty
 		{
 			get {
-				Dictionary<string, object> properties = GetValueOrDefault(keyCustomProperty, new Dictionary<string, object>());
-				if (properties == null) return new Dictionary<string, object>();
-				else return properties;
+				Dictionary<string, object> properties = GetValueOrDefault(keyCustomProperty, (Dictionary<string, object>)null);
+				if (properties == null) this[keyCustomProperty] = properties = new Dictionary<string, object>();
+				return properties;
 			}
 		}
 

@@ -124,10 +124,7 @@ namespace Midavex.SDK.Internal
         catch (Exception e)
         {
             KGDebug.Exception(e);
-            if (ctx.futureWithoutContent != null)
-            {
-                ctx.futureWithoutContent.Produce(new KGResult(KGResultCode.ClientException, e.ToString()));
-            }
+            callback(KGRawResult.CreateFromRawData(KGResultCode.ClientException, e.ToString(), new Dictionary<string, object>()));
         }
     }
 

@@ -21,8 +21,13 @@ namespace EveryPang.OutGame
             if (this.PageName != packet.PageName)
                 return false;
 
-            string temp1 = System.Text.Encoding.UTF8.GetString(this.MakeWWWForm().data);
-            string temp2 = System.Text.Encoding.UTF8.GetString(packet.MakeWWWForm().data);
+            WWWForm form1 = this.MakeWWWForm();
+            WWWForm form2 = packet.MakeWWWForm();
+            if (form1 == null || form2 == null)
+                return form1 == form2;
+
+            string temp1 = System.Text.Encoding.UTF8.GetString(form1.data);
+            string temp2 = System.Text.Encoding.UTF8.GetString(form2.data);
 
             return temp1 == temp2;
         }
